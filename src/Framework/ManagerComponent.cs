@@ -1,0 +1,7 @@
+namespace Framework
+{
+    public abstract class ManagerComponent : ManagerAccessBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,46 @@
+using LuaInterface;
+using System;
+
+public class LuaInterface_LuaFieldWrap
+{
+    public static void Register(LuaState L)
+    {
+        // Exposes LuaField to Lua; Get and Set take their arguments from the Lua stack.
+        L.BeginClass(typeof(LuaField), typeof(object), null);
+        L.RegFunction("Get", new LuaCSFunction(LuaInterface_LuaFieldWrap.Get));
+        L.RegFunction("Set", new LuaCSFunction(LuaInterface_LuaFieldWrap.Set));
+        L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
+        L.EndClass();
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    private static int Get(IntPtr L)
+    {
+        int num;
+        try
+        {
+            // The field pushes its own results; the count it returns goes back to Lua.
+            num = ((LuaField)ToLua.CheckObject(L, 1, typeof(LuaField))).Get(L);
+        }
+        catch (Exception exception)
+        {
+            num = LuaDLL.toluaL_exception(L, exception, null, null);
+        }
+        return num;
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    private static int Set(IntPtr L)
+    {
+        int num;
+        try
+        {
+            num = ((LuaField)ToLua.CheckObject(L, 1, typeof(LuaField))).Set(L);
+        }
+        catch (Exception exception)
+        {
+            num = LuaDLL.toluaL_exception(L, exception, null, null);
+        }
+        return num;
+    }
+}

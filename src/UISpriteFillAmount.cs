@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Fills a sprite from a starting amount up to full.
+/// </summary>
+public class UISpriteFillAmount : MonoBehaviour
+{
+
+	private UISprite uiSprite;
+	private float value;
+	private float rate;
+	private float duration = 1;
+
+	private void Awake()
+	{
+		uiSprite = GetComponent<UISprite>();
+	}
+
+	public void StartFillAmountAnim(float minValue, float time)
+	{
+		duration = time;
+		rate = 0;
+		if (minValue < 1)
+		{
+			value = minValue;
+		}
+		else
+		{
+			value = 0;
+		}
+	}
+
+	private void Update()
+	{
+		if (value < 1)
+		{
+			rate += Time.deltaTime;
+			// rate accumulates and is added to value each frame, so the fill speeds up rather than
+			// moving linearly.
+			value = rate / duration + value;
+			uiSprite.fillAmount = value;
+		}
+		else
+		{
+			uiSprite.fillAmount = 1;
+		}
+	}
+}
