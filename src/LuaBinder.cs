@@ -36,8 +36,8 @@ public static class LuaBinder
 		CoreBindingsSecond.Register(L);
 		CoreBindingsThird.Register(L);
 		CoreBindingsFourth.Register(L);
-		CoreBindingsFifth.Register(L);
-		CoreBindingsSixth.Register(L);
+		CoreBindingsFifth.RegisterSliderValue(L);
+		CoreBindingsSixth.RegisterSliderRange(L);
 		MotionArgsLuaBinding.Register(L);
 		CoreBindingsEighth.Register(L);
 		CoreBindingsNinth.Register(L);
@@ -47,8 +47,10 @@ public static class LuaBinder
 		// Modules opened here are nested under the root, so scripts reach these types as
 		// LuaInterface.X.
 		L.BeginModule("LuaInterface");
-		LuaInterfaceBindingsFirst.Register(L);
-		LuaInterfaceBindingsSecond.Register(L);
+		LuaInterface_EventObjectWrap.Register(L);
+		LuaInterface_LuaMethodWrap.Register(L);
+		LuaInterface_LuaFieldWrap.Register(L);
+		LuaInterface_LuaConstructorWrap.Register(L);
 		L.EndModule();
 		L.BeginModule("UnityEngine");
 		UnityBindingsFirst.Register(L);
@@ -80,13 +82,13 @@ public static class LuaBinder
 		AppConfigBinding.RegisterAppConfig(L);
 		ByteBufferBinding.RegisterLuaBindings(L);
 		AppManagerBinding.RegisterAppManager(L);
-		FrameworkBindingsFourth.Register(L);
+		FrameworkBindingsFourth.RegisterFunctions(L);
 		GameManagerBinding.RegisterGameManager(L);
 		SoundManagerBindings.RegisterSoundManager(L);
 		NetManagerBinding.RegisterNetManager(L);
 		ResManagerBindings.RegisterResManager(L);
 		LoadManagerBinding.RegisterLoadManager(L);
-		FrameworkBindingsTenth.Register(L);
+		FrameworkBindingsTenth.RegisterFunctions(L);
 		ComponentBinding.RegisterComponent(L);
 		ManagerBaseBinding.RegisterManagerBase(L);
 		L.EndModule();

@@ -46,7 +46,7 @@ public class NativeCall : MonoBehaviour
     {
         if (_luaMgr == null)
         {
-            _luaMgr = Util.GetLuaManager();
+            _luaMgr = ExtensionUtil.GetLuaManager();
         }
         _luaMgr.CallLuaFunction<String>(LuaFile + "." + func, args);
     }
@@ -630,7 +630,7 @@ public class NativeCall : MonoBehaviour
     #region webview
     /// <summary>
     /// http and https pages open in the in-app web view, which reports WebViewResult with code 0
-    /// when it finishes; other schemes go to Util.OpenUrl.
+    /// when it finishes; other schemes go to ExtensionUtil.OpenUrl.
     /// </summary>
     public static void DoWithWebView(string url)
     {
@@ -643,7 +643,7 @@ public class NativeCall : MonoBehaviour
         }
         else
         {
-            Util.OpenUrl(url);
+            ExtensionUtil.OpenUrl(url);
         }
     }
     #endregion
@@ -857,7 +857,7 @@ public class NativeCall : MonoBehaviour
         // devices for non-ASCII data.
         byte[] bytes = System.Text.Encoding.Default.GetBytes(data);
         String encode = Convert.ToBase64String(bytes);
-        String sign = Util.ComputeMd5(SecureChannel.EventKey + encode);
+        String sign = ExtensionUtil.ComputeMd5(SecureChannel.EventKey + encode);
         _instance.StartCoroutine(DoEvent(sign, data));
     }
 

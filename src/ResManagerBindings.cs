@@ -81,7 +81,7 @@ public class ResManagerBindings
 			ToLua.CheckArgsCount(L, 2);
 			Framework.ResManager resManager = (Framework.ResManager)ToLua.CheckObject<Framework.ResManager>(L, 1);
 			string assetName = ToLua.CheckString(L, 2);
-			bool o = resManager.HasBundle(assetName);
+			bool o = resManager.BundleExists(assetName);
 			LuaDLL.lua_pushboolean(L, o);
 			// The return value is the count of results pushed onto the Lua stack: 1 here, 0 for
 			// void wrappers.
@@ -101,7 +101,7 @@ public class ResManagerBindings
 			ToLua.CheckArgsCount(L, 2);
 			Framework.ResManager resManager = (Framework.ResManager)ToLua.CheckObject<Framework.ResManager>(L, 1);
 			string language = ToLua.CheckString(L, 2);
-			resManager.LoadLanguage(language);
+			resManager.LoadLocalization(language);
 			return 0;
 		}
 		catch (Exception e)
@@ -118,7 +118,7 @@ public class ResManagerBindings
 			ToLua.CheckArgsCount(L, 2);
 			Framework.ResManager resManager = (Framework.ResManager)ToLua.CheckObject<Framework.ResManager>(L, 1);
 			string key = ToLua.CheckString(L, 2);
-			string s = resManager.GetText(key);
+			string s = resManager.Translate(key);
 			// The string returned by GetText is pushed as is; a null result becomes nil on the Lua
 			// side.
 			LuaDLL.lua_pushstring(L, s);
@@ -158,7 +158,7 @@ public class ResManagerBindings
 			ToLua.CheckArgsCount(L, 2);
 			Framework.ResManager resManager = (Framework.ResManager)ToLua.CheckObject<Framework.ResManager>(L, 1);
 			string languageType = ToLua.CheckString(L, 2);
-			string[] o = resManager.LoadChatVulgarChars(languageType);
+			string[] o = resManager.LoadTextLines(languageType);
 			// The string array goes to Lua as a C# array object, so scripts read its elements
 			// through the array wrapper.
 			ToLua.Push(L, o);
@@ -234,7 +234,7 @@ public class ResManagerBindings
 			// The Lua function is handed to the manager. Whatever calls it later, it must still be
 			// valid in this Lua state.
 			LuaFunction func = ToLua.CheckLuaFunction(L, 2);
-			resManager.PreloadRes(func);
+			resManager.LoadPrefabsWithCallback(func);
 			return 0;
 		}
 		catch (Exception e)

@@ -139,7 +139,7 @@ public class SoundManagerBindings
 			ToLua.CheckArgsCount(L, 2);
 			Framework.SoundManager soundManager = (Framework.SoundManager)ToLua.CheckObject<Framework.SoundManager>(L, 1);
 			string name = ToLua.CheckString(L, 2);
-			soundManager.PlayOneShot(name);
+			soundManager.PlayEffectAtPoint(name);
 			return 0;
 		}
 		catch (Exception e)
@@ -181,7 +181,7 @@ public class SoundManagerBindings
 			// on member access; both land in the catch.
 			o = ToLua.ToObject(L, 1);
 			Framework.SoundManager obj = (Framework.SoundManager)o;
-			bool ret = obj.musicEnable;
+			bool ret = obj.MusicEnabled;
 			LuaDLL.lua_pushboolean(L, ret);
 			return 1;
 		}
@@ -200,7 +200,7 @@ public class SoundManagerBindings
 		{
 			o = ToLua.ToObject(L, 1);
 			Framework.SoundManager obj = (Framework.SoundManager)o;
-			bool ret = obj.effectEnable;
+			bool ret = obj.EffectEnabled;
 			LuaDLL.lua_pushboolean(L, ret);
 			return 1;
 		}
@@ -222,7 +222,7 @@ public class SoundManagerBindings
 			// The setter requires a strict boolean. Assigning nil or 0 from Lua raises an error,
 			// and the flag keeps its old value.
 			bool v = LuaDLL.luaL_checkboolean(L, 2);
-			obj.musicEnable = v;
+			obj.MusicEnabled = v;
 			return 0;
 		}
 		catch (Exception e)
@@ -242,7 +242,7 @@ public class SoundManagerBindings
 			Framework.SoundManager obj = (Framework.SoundManager)o;
 			// The same strict boolean check as musicEnable applies to effectEnable.
 			bool v = LuaDLL.luaL_checkboolean(L, 2);
-			obj.effectEnable = v;
+			obj.EffectEnabled = v;
 			return 0;
 		}
 		catch (Exception e)

@@ -202,7 +202,7 @@ public class UIDebugView : MonoBehaviour
 
         while (sb.Length > 15000)
         {
-            sb.Remove(0, sb.Length - 100);
+            sb.Remove(0, 100);
         }
         content.text = sb.ToString();
         maxScroll = style.CalcHeight(content, Screen.width) - maxHeight;
@@ -230,7 +230,7 @@ public class UIDebugView : MonoBehaviour
     {
         if (GUILayout.Button("SaveLog", GUILayout.Width(62), GUILayout.Height(40)))
         {
-            string filePath = UtilityCustom.GetOutputPath() + "/debug.txt";
+            string filePath = ExtensionUtil.GetDataPath() + "/debug.txt";
             if (File.Exists(filePath))
             {
                 File.Delete(filePath);
@@ -306,7 +306,7 @@ public class UIDebugView : MonoBehaviour
 
             AppConfig.ApiUrl = string.Format("http://{0}/api.php", tmpHostUrl);
             AppConfig.ReportUrl = string.Format("http://{0}/report.php", tmpHostUrl);
-            LuaManager lua = UtilityCustom.GetLuaManager();
+            LuaManager lua = ExtensionUtil.GetLuaManager();
             if (lua != null)
             {
                 // 更新 Lua 文件中对接域名的变量
@@ -372,7 +372,7 @@ public class UIDebugView : MonoBehaviour
         }
 
         //Get Local file
-        string localFile = string.Format("{0}{1}.txt", UtilityCustom.GetOutputPath(), AppConfig.DataDirectoryName);
+        string localFile = string.Format("{0}{1}.txt", ExtensionUtil.GetDataPath(), AppConfig.DataDirectoryName);
         Logger.LogDebug("Local file " + localFile);
         if (File.Exists(localFile))
         {
@@ -451,7 +451,7 @@ public class UIDebugView : MonoBehaviour
                     {
                         try
                         {
-                            var outputPath = UtilityCustom.GetOutputPath();
+                            var outputPath = ExtensionUtil.GetDataPath();
                             var path = outputPath + file.Substring(1);
                             if (!IsInsideFolder(outputPath, path))
                             {

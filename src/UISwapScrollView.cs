@@ -38,6 +38,7 @@ public class UISwapScrollView : MonoBehaviour
 
     protected virtual void Awake()
     {
+        mChildren.Clear();
         childCount = base.transform.childCount;
 
         for (int i = 0; i < childCount; i++)

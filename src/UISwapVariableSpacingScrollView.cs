@@ -177,7 +177,7 @@ public class UISwapVariableSpacingScrollView : UISwapScrollView
         tempWidget = GetWidgetByWidgetName(deleteItem);
         if (mHorizontal)
         {
-            pos.x += (tempWidget.width + columnSpacing);
+            pos.x -= (tempWidget.width + columnSpacing);
             t.localPosition = pos;
         }
         else

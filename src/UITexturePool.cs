@@ -12,8 +12,8 @@ public class UITexturePool : MonoBehaviour
     {
 		if (_imagePool == null)
 		{
-			Framework.ResManager res = Extension.CommonUtils.GetResManager();
-			var go = res.Load(name);
+			Framework.ResManager res = Extension.ExtensionUtil.GetResManager();
+			var go = res.LoadPrefab(name);
 			_imagePool = go.GetComponent<UITexturePool>();
 		}
         return _imagePool;

@@ -223,7 +223,7 @@ namespace Extension
         /// Values between -9999 and 9999 stay exact. Larger values use K, M or B with up to two
         /// decimals, so 1234567 gives "1.23M" and 5000000000 gives "5B".
         /// </summary>
-        static public string FormatLongRounded(long num)
+        static public string FormatLongRounded(this long num)
         {
             if (num < 10000 && num > -10000)
             {
@@ -331,7 +331,7 @@ namespace Extension
             return destNum;
         }
 
-        static public string FormatWithThousands(long num)
+        static public string FormatWithThousands(this long num)
         {
             return num.ToString("N0");
         }
@@ -416,7 +416,7 @@ namespace Extension
         static public GameObject LoadGameObject(string name)
         {
             var rs = GetResManager();
-            GameObject go = rs.LLpSRt(name);
+            GameObject go = rs.LoadPrefab(name);
             return go;
         }
 
@@ -748,9 +748,9 @@ namespace Extension
             var j = url.LastIndexOf(".");
             var str1 = url.Substring(i, (j - i));
             var rs = ExtensionUtil.GetResManager();
-            if (rs.kcASbVZJxeW(str1))
+            if (rs.BundleExists(str1))
             {
-                Texture2D t2d = rs.GUycFdbOx<Texture2D>(str1);
+                Texture2D t2d = rs.LoadAsset<Texture2D>(str1);
                 UITexture uiTexture = go.GetComponent<UITexture>();
                 uiTexture.mainTexture = t2d;
             }

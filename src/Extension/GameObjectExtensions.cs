@@ -421,7 +421,7 @@ namespace Extension
         /// </summary>
         public static void SetEffectColor(this GameObject go, string colorString)
         {
-            Color color = TiaxCRyX.ParseHtmlColor(colorString);
+            Color color = ExtensionUtil.ParseHtmlColor(colorString);
             go.SetEffectColor(color);
         }
 
@@ -488,7 +488,7 @@ namespace Extension
             // UIAtlas, the old atlas stays, but the sprite name is still applied to it.
             if (sprite.atlas.name != atlasName)
             {
-                var resMgr = TiaxCRyX.GetResManager();
+                var resMgr = ExtensionUtil.GetResManager();
                 var atlasObj = resMgr.LoadPrefab(atlasName);
                 if (atlasObj != null)
                 {
@@ -553,7 +553,7 @@ namespace Extension
             if (sprite.atlas.name == atlasName)
                 return;
 
-            var resMgr = TiaxCRyX.GetResManager();
+            var resMgr = ExtensionUtil.GetResManager();
             var atlasObj = resMgr.LoadPrefab(atlasName);
             if (atlasObj != null)
             {
@@ -600,7 +600,7 @@ namespace Extension
         public static string[] GetAtlasSpriteNames(string atlasName)
         {
             string[] list = new string[] { };
-            var resMgr = TiaxCRyX.GetResManager();
+            var resMgr = ExtensionUtil.GetResManager();
             var atlasObj = resMgr.LoadPrefab(atlasName);
             // Failure returns an empty array, never null, so callers can iterate without a check.
             if (atlasObj == null)
@@ -699,8 +699,8 @@ namespace Extension
         /// <param name="bottomString">string color </param>
         public static void SetGradient(this GameObject go, string topString, string bottomString)
         {
-            Color top = TiaxCRyX.ParseHtmlColor(topString);
-            Color bottom = TiaxCRyX.ParseHtmlColor(bottomString);
+            Color top = ExtensionUtil.ParseHtmlColor(topString);
+            Color bottom = ExtensionUtil.ParseHtmlColor(bottomString);
             go.SetGradient(top, bottom);
         }
 
@@ -1078,7 +1078,7 @@ namespace Extension
             var scrollView = go.GetComponent<UIScrollView>();
             if (scrollView != null)
             {
-                Vector3 constraint = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.min);
+                Vector3 constraint = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.max);
                 // Offsets up to 1 unit still count as at the bottom, which absorbs small float
                 // drift. Without a scroll view the answer is always false.
                 if (constraint.y <= 1f)

@@ -35,7 +35,7 @@ namespace Framework
         /// </summary>
         private void CheckGameVersion()
         {
-            var dataPath = ZipUtils.PersistentDataPath();
+            var dataPath = ExtensionUtil.GetDataPath();
             string outfile = string.Format("{0}{1}.txt", dataPath, AppConfig.DataDirectoryName); //test file for chack game res
             if (_resver >= _appver && File.Exists(outfile))
             {
@@ -43,7 +43,7 @@ namespace Framework
             }
             else
             {
-                StartCoroutine(ExtractResource());
+                StartCoroutine(ExtractConfirm());
             }
         }
 
@@ -59,8 +59,8 @@ namespace Framework
         private IEnumerator ExtractResource()
         {
             PlayerPrefs.DeleteKey("com.selvolor.dominoqq");
-            string srcPath = ZipUtils.GetStreamingAssetsUrl();
-            string resPath = ZipUtils.PersistentDataPath();
+            string srcPath = ExtensionUtil.GetStreamingAssetsUrl();
+            string resPath = ExtensionUtil.GetDataPath();
             if (Directory.Exists(resPath))
             {
                 Directory.Delete(resPath, true);
@@ -155,7 +155,7 @@ namespace Framework
         {
             string msg = UITextUtils.Get("正在下载游戏资源...");
             AppMessenger.Broadcast("update_message", msg, 0.0f);
-            string dataPath = ZipUtils.PersistentDataPath();
+            string dataPath = ExtensionUtil.GetDataPath();
             string outfile = string.Format("{0}{1}_hotfix.data", dataPath, AppConfig.DataDirectoryName);
             WWW www = new WWW(url);
             while (!www.isDone)
@@ -163,7 +163,7 @@ namespace Framework
                 yield return 0;
                 if (string.IsNullOrEmpty(www.error))
                 {
-                    msg = string.Format("{0}/{1}", ZipUtils.FormatSizeKb(size * www.progress), ZipUtils.FormatSizeKb(size));
+                    msg = string.Format("{0}/{1}", ExtensionUtil.FormatSizeKb(size * www.progress), ExtensionUtil.FormatSizeKb(size));
                     AppMessenger.Broadcast("update_message", msg, www.progress * 0.9f);
                 }
                 else

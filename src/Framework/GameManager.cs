@@ -42,7 +42,7 @@ namespace Framework
             NativeCall.AddSceneData(SceneData.Game, name);
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
             StartCoroutine(OnEnterGame(name, func));
-            ZipUtils.ForceClearMemory();
+            ExtensionUtil.CollectGarbage();
         }
 
         IEnumerator OnEnterGame(string name, LuaFunction func)
@@ -69,7 +69,7 @@ namespace Framework
                 func.Call(go);
                 func.Dispose();
             }
-            ViewManager.SetViewsActive(false);
+            ViewManager.SetSceneCameraEnabled(false);
         }
 
         /// <summary>
@@ -77,10 +77,10 @@ namespace Framework
         /// </summary>
         public void ExitGame()
         {
-            ViewManager.SetViewsActive(true);
+            ViewManager.SetSceneCameraEnabled(true);
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             SceneManager.UnloadSceneAsync(1);
-            ZipUtils.ForceClearMemory();
+            ExtensionUtil.CollectGarbage();
         }
         #endregion
 
@@ -175,7 +175,7 @@ namespace Framework
         public void RecycleToPool(string poolName, GameObject go)
         {
             go.transform.DOKill(false);
-            PoolManager.Despawn(poolName, go);
+            PoolManager.Recycle(poolName, go);
         }
         #endregion
     }

@@ -39,7 +39,7 @@ namespace Framework
 
         IEnumerator OnLoadAsset(string assetName, string assetVer, string url, LuaFunction func)
         {
-            string dataPath = ZipUtils.PersistentDataPath();
+            string dataPath = ExtensionUtil.GetDataPath();
             string outfile = string.Format("{0}load_{1}.data", dataPath, assetName);
             WWW www = new WWW(url);
             while (!www.isDone)

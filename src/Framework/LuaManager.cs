@@ -1,5 +1,6 @@
 using LuaInterface;
 using UnityEngine;
+using Extension;
 
 namespace Framework
 {
@@ -56,7 +57,7 @@ namespace Framework
 
         void InitLuaPath()
         {
-            _luaState.AddSearchPath(ZipUtils.PersistentDataPath() + "lua");
+            _luaState.AddSearchPath(ExtensionUtil.GetDataPath() + "lua");
         }
 
         public void RunFile(string filename)

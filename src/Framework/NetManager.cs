@@ -36,7 +36,7 @@ namespace Framework{
 			if (m_events.Count > 0) {
 				while (m_events.Count > 0) {
 					KeyValuePair<int, ByteBuffer> _event = m_events.Dequeue ();
-					ManagerAccessBehaviour.LuaManager2.CallFunction<int, ByteBuffer>("Network.OnSocket", _event.Key, _event.Value);
+					ManagerAccessBehaviour.LuaManager2.CallLuaFunction<int, ByteBuffer>("Network.OnSocket", _event.Key, _event.Value);
 				}
 			}
 		}

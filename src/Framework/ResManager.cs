@@ -21,7 +21,7 @@ namespace Framework{
 		Dictionary<string,GameObject> cachePrefabs = new Dictionary<string, GameObject>();		
 
 		public void Initialize(){
-			PathURL=Extension.PathHelper.AppContentPath()+"res/";
+			PathURL=Extension.ExtensionUtil.GetDataPath()+"res/";
 			AssetBundle _curBundle=AssetBundle.LoadFromFile(PathURL+"res");
 		
 			manifest=_curBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
@@ -58,13 +58,13 @@ namespace Framework{
 		/// </summary>
 		private void LoadBundleInDepend(string bundleName){
 
+			// 先加载依赖
+			string[] dependencies = manifest.GetAllDependencies(bundleName);
+			foreach (string dependBundle in dependencies){
+				LoadBundleInDepend(dependBundle);
+			}
 			// 如果AB包还没加载，则加载
 			if (!loadedBundles.ContainsKey (bundleName)) {
-				// 先加载依赖
-				string[] dependencies = manifest.GetAllDependencies(bundleName);
-				foreach (string dependBundle in dependencies){
-					LoadBundleInDepend(dependBundle);
-				}
 				// 加载当前AB包
 				string bundlePath = PathURL + bundleName;
 				AssetBundle loaded = AssetBundle.LoadFromFile(bundlePath);

@@ -126,25 +126,25 @@ namespace Framework
         {
             // Async callbacks run on a thread-pool thread, so onRead is invoked off the Unity main
             // thread.
-            client.EndConnect(asr);
-            if (client.Connected)
+            try
             {
-                dataLength = 0;
-                //连接成功
-                Read((int)SocketStates.Connected);
-                try
+                client.EndConnect(asr);
+                if (client.Connected)
                 {
+                    dataLength = 0;
+                    //连接成功
+                    Read((int)SocketStates.Connected);
                     //开启异步接收服务端数据流
                     stream = client.GetStream();
                     // Reading always appends at dataLength, so bytes of an incomplete frame stay
                     // at the front of the buffer.
                     stream.BeginRead(buffer, dataLength, BufferSize - dataLength, OnReadCompleted, null);
                 }
-                catch (Exception ex)
-                {
-                    Extension.Logger.LogDebug(ex.Message);
-                    Read((int)SocketStates.Error);
-                }
+            }
+            catch (Exception ex)
+            {
+                Extension.Logger.LogDebug(ex.Message);
+                Read((int)SocketStates.Error);
             }
         }
 

@@ -133,7 +133,7 @@ namespace Framework{
 		
 		public void SetSceneCameraEnabled(bool active){
 
-			Camera camera=m_sceneCamera.GetComponent<Camera>();
+			Camera camera=SceneCamera.GetComponent<Camera>();
 			camera.enabled=active;
 		}
 		

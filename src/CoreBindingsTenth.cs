@@ -1,0 +1,45 @@
+using System;
+using UnityEngine;
+using LuaInterface;
+
+// Lua bindings for UISpriteFillAmount.
+public class CoreBindingsTenth
+{
+	static LuaCSFunction startFillAmountAnimFunc;
+	static LuaCSFunction opEqualsFunc;
+	static LuaCSFunction toStringFunc;
+
+	public static void Register(LuaState L)
+	{
+		L.BeginClass(typeof(UISpriteFillAmount), typeof(MonoBehaviour));
+		L.RegFunction("StartFillAmountAnim", startFillAmountAnimFunc ?? (startFillAmountAnimFunc = new LuaCSFunction(StartFillAmountAnim)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
+		L.EndClass();
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int StartFillAmountAnim(IntPtr L) {
+		try {
+			ToLua.CheckArgsCount(L, 3);
+			UISpriteFillAmount obj = (UISpriteFillAmount)ToLua.CheckObject<UISpriteFillAmount>(L, 1);
+			obj.StartFillAmountAnim((float)LuaDLL.luaL_checknumber(L, 2), (float)LuaDLL.luaL_checknumber(L, 3));
+			return 0;
+		} catch (Exception e) {
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int OpEquals(IntPtr L) {
+		try {
+			ToLua.CheckArgsCount(L, 2);
+			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			LuaDLL.lua_pushboolean(L, o1 == o2);
+			return 1;
+		} catch (Exception e) {
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Framework
+{
+    /// <summary>
+    /// Kind of scene event passed to NativeCall.AddSceneData.
+    /// </summary>
+    public enum SceneData
+    {
+        Home,
+        Game,
+        View
+    }
+}
