@@ -33,7 +33,6 @@ namespace UnityEngine
         }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isMobilePlatform { get { return false; } }
-        public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
 
         public static SystemLanguage systemLanguage
@@ -76,7 +75,6 @@ namespace UnityEngine
     public class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogException(Exception exception)
@@ -95,14 +93,11 @@ namespace UnityEngine
 
     public class Time
     {
-        internal static double now, unscaled;
+        internal static double now;
         static readonly Stopwatch clock = Stopwatch.StartNew();
 
-        public static float unscaledDeltaTime { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60); } }
-        public static float deltaTime { get { return unscaledDeltaTime * timeScale; } }
+        public static float deltaTime { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60); } }
         public static float time { get { return (float)now; } }
-        public static float unscaledTime { get { return (float)unscaled; } }
-        public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
@@ -111,13 +106,11 @@ namespace UnityEngine
         {
             frameCount++;
             now += deltaTime;
-            unscaled += unscaledDeltaTime;
         }
         internal static void Clear()
         {
-            now = unscaled = 0;
+            now = 0;
             frameCount = 0;
-            timeScale = 1f;
             fixedDeltaTime = 0.02f;
             clock.Restart();
         }
@@ -160,9 +153,5 @@ namespace UnityEngine
             }
         }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: the host API that example/ and the tests drive (run frames,
-// press a key, pause, post work from other threads, reset), and the frame loop behind the messages,
-// coroutines, Invoke and Destroy.
+// press a key, pause, post work from other threads, reset), and the frame loop behind the messages
+// (OnWillRenderObject once a frame for objects with a Renderer), coroutines, Invoke and Destroy.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -73,6 +73,9 @@ namespace UnityEngine
                 if (!r.done && !(r.wait is WaitForEndOfFrame) && Ready(r)) Step(r);
 
             Each("LateUpdate");
+            foreach (var b in behaviours.ToArray())
+                if (b.live && b.started && !b.destroyed && MonoBehaviour.Find(b.GetType(), "OnWillRenderObject") != null && b.GetComponent<Renderer>() != null)
+                    b.Send("OnWillRenderObject");
             Each("OnGUI");
 
             foreach (var r in routines.ToArray())
@@ -162,7 +165,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in objects.ToArray()) if (g.transform.p == null) Guard(g.DestroyNow);
+            for (int pass = 0; pass < 5 && objects.Count > 0; pass++)
+                foreach (var g in objects.OrderBy(o => o.transform.p == null ? 0 : 1).ToArray()) Guard(g.DestroyNow);
             objects.Clear(); behaviours.Clear(); invokes.Clear(); routines.Clear(); doomed.Clear();
             while (posted.TryDequeue(out _)) { }
             lock (keysPressed) keysPressed.Clear();

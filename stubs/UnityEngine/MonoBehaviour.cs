@@ -70,7 +70,6 @@ namespace UnityEngine
             return Host.Start(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { Host.StopRoutines(this); }
 
         public void Invoke(string methodName, float time)
         {
@@ -79,7 +78,6 @@ namespace UnityEngine
             else Host.invokes.Add(new Host.Call { owner = this, name = methodName, method = m, due = Time.time + time, frame = Time.frameCount });
         }
         public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
-        public void CancelInvoke() { Host.CancelInvokes(this, null); }
     }
 
     public class YieldInstruction { }

@@ -125,7 +125,6 @@ namespace UnityEngine
         public Component GetComponent(string type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 
         internal override void DestroyNow()
@@ -146,6 +145,5 @@ namespace UnityEngine
             get { return on; }
             set { if (on == value) return; on = value; (this as MonoBehaviour)?.Sync(go != null && go.activeInHierarchy); }
         }
-        public bool isActiveAndEnabled { get { return on && go != null && go.activeInHierarchy; } }
     }
 }
