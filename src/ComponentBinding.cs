@@ -11,21 +11,9 @@ public class ComponentBinding
 	public static void RegisterComponent(LuaState L)
 	{
 		L.BeginClass(typeof(ManagerComponent), typeof(ManagerAccessBehaviour));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}
 
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int OpEquals(IntPtr L) {
-		try {
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			LuaDLL.lua_pushboolean(L, o1 == o2);
-			return 1;
-		} catch (Exception e) {
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
 }

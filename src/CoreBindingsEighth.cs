@@ -17,7 +17,7 @@ public class CoreBindingsEighth
 		L.BeginClass(typeof(UICustomAnimator), typeof(MonoBehaviour));
 		L.RegFunction("Play", playFunc ?? (playFunc = new LuaCSFunction(Play)));
 		L.RegFunction("Reset", resetFunc ?? (resetFunc = new LuaCSFunction(Reset)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("effect", effectGetter ?? (effectGetter = new LuaCSFunction(get_effect)), effectSetter ?? (effectSetter = new LuaCSFunction(set_effect)));
 		L.EndClass();
@@ -47,18 +47,6 @@ public class CoreBindingsEighth
 		}
 	}
 
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int OpEquals(IntPtr L) {
-		try {
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			LuaDLL.lua_pushboolean(L, o1 == o2);
-			return 1;
-		} catch (Exception e) {
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	static int get_effect(IntPtr L) {

@@ -17,7 +17,7 @@ public class CoreBindingsEleventh
 	{
 		L.BeginClass(typeof(UILineDrawer), typeof(MonoBehaviour));
 		L.RegFunction("Draw", drawFunc ?? (drawFunc = new LuaCSFunction(Draw)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("onFinished", onFinishedGetter ?? (onFinishedGetter = new LuaCSFunction(get_onFinished)), onFinishedSetter ?? (onFinishedSetter = new LuaCSFunction(set_onFinished)));
 		L.RegVar("lineMatList", lineMatListGetter ?? (lineMatListGetter = new LuaCSFunction(get_lineMatList)), lineMatListSetter ?? (lineMatListSetter = new LuaCSFunction(set_lineMatList)));
@@ -35,18 +35,6 @@ public class CoreBindingsEleventh
 		}
 	}
 
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int OpEquals(IntPtr L) {
-		try {
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			LuaDLL.lua_pushboolean(L, o1 == o2);
-			return 1;
-		} catch (Exception e) {
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	static int get_onFinished(IntPtr L) {

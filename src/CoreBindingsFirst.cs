@@ -129,7 +129,7 @@ public class CoreBindingsFirst
 		L.RegFunction("SetSdkUserId", setSdkUserIdFunc ?? (setSdkUserIdFunc = new LuaCSFunction(SetSdkUserId)));
 		L.RegFunction("AddSceneData", addSceneDataFunc ?? (addSceneDataFunc = new LuaCSFunction(AddSceneData)));
 		L.RegFunction("ReportEvent", reportEventFunc ?? (reportEventFunc = new LuaCSFunction(ReportEvent)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}
@@ -813,16 +813,4 @@ public class CoreBindingsFirst
 		}
 	}
 
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int OpEquals(IntPtr L) {
-		try {
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			LuaDLL.lua_pushboolean(L, o1 == o2);
-			return 1;
-		} catch (Exception e) {
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
 }

@@ -25,7 +25,7 @@ public class CoreBindingsFourth
 		L.BeginClass(typeof(UIBalloonMove), typeof(MonoBehaviour));
 		L.RegFunction("PlayUpdate", playUpdateFunc ?? (playUpdateFunc = new LuaCSFunction(PlayUpdate)));
 		L.RegFunction("StopUpdate", stopUpdateFunc ?? (stopUpdateFunc = new LuaCSFunction(StopUpdate)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("initPos", initPosGetter ?? (initPosGetter = new LuaCSFunction(get_initPos)), initPosSetter ?? (initPosSetter = new LuaCSFunction(set_initPos)));
 		L.RegVar("second", secondGetter ?? (secondGetter = new LuaCSFunction(get_second)), secondSetter ?? (secondSetter = new LuaCSFunction(set_second)));
@@ -65,18 +65,6 @@ public class CoreBindingsFourth
 		}
 	}
 
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int OpEquals(IntPtr L) {
-		try {
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			LuaDLL.lua_pushboolean(L, o1 == o2);
-			return 1;
-		} catch (Exception e) {
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	static int get_initPos(IntPtr L) {

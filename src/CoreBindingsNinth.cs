@@ -39,7 +39,7 @@ public class CoreBindingsNinth
 		L.BeginClass(typeof(UIFlowUV), typeof(MonoBehaviour));
 		L.RegFunction("Play", playFunc ?? (playFunc = new LuaCSFunction(Play)));
 		L.RegFunction("Stop", stopFunc ?? (stopFunc = new LuaCSFunction(Stop)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("flowUVMaterial", flowUVMaterialGetter ?? (flowUVMaterialGetter = new LuaCSFunction(get_flowUVMaterial)), flowUVMaterialSetter ?? (flowUVMaterialSetter = new LuaCSFunction(set_flowUVMaterial)));
 		L.RegVar("flowUVTexture", flowUVTextureGetter ?? (flowUVTextureGetter = new LuaCSFunction(get_flowUVTexture)), flowUVTextureSetter ?? (flowUVTextureSetter = new LuaCSFunction(set_flowUVTexture)));
@@ -80,18 +80,6 @@ public class CoreBindingsNinth
 		}
 	}
 
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int OpEquals(IntPtr L) {
-		try {
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			LuaDLL.lua_pushboolean(L, o1 == o2);
-			return 1;
-		} catch (Exception e) {
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	static int get_flowUVMaterial(IntPtr L) {

@@ -15,7 +15,7 @@ public class CoreBindingsTwelfth
 		L.BeginClass(typeof(UIDebugView), typeof(MonoBehaviour));
 		L.RegFunction("Create", createFunc ?? (createFunc = new LuaCSFunction(Create)));
 		L.RegFunction("GetFileList", getFileListFunc ?? (getFileListFunc = new LuaCSFunction(GetFileList)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}
@@ -42,16 +42,4 @@ public class CoreBindingsTwelfth
 		}
 	}
 
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int OpEquals(IntPtr L) {
-		try {
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			LuaDLL.lua_pushboolean(L, o1 == o2);
-			return 1;
-		} catch (Exception e) {
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
 }

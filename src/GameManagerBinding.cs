@@ -26,7 +26,7 @@ public class GameManagerBinding
 		L.RegFunction("CreatePool", createPoolFunc ?? (createPoolFunc = new LuaCSFunction(CreatePool)));
 		L.RegFunction("SpawnFromPool", spawnFromPoolFunc ?? (spawnFromPoolFunc = new LuaCSFunction(SpawnFromPool)));
 		L.RegFunction("RecycleToPool", recycleToPoolFunc ?? (recycleToPoolFunc = new LuaCSFunction(RecycleToPool)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}
@@ -129,16 +129,4 @@ public class GameManagerBinding
 		}
 	}
 
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int OpEquals(IntPtr L) {
-		try {
-			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			LuaDLL.lua_pushboolean(L, o1 == o2);
-			return 1;
-		} catch (Exception e) {
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
 }
