@@ -36,7 +36,7 @@ namespace Framework{
 				nameEx += ".ass";
 			}	
 			string path = PathURL + nameEx;	
-			return System.IO.File.Exists (path);
+			return System.IO.File.Exists (path) || System.IO.Directory.Exists (path);
 		}
 
 

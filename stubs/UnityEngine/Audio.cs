@@ -26,7 +26,7 @@ namespace UnityEngine
 
         public void Play() { if (clip != null) { Played.Add(clip); isPlaying = true; } }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { Played.Add(clip); }
+        public void PlayOneShot(AudioClip clip) { Played.Add(clip); isPlaying = true; }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { Played.Add(clip); }
     }
 }

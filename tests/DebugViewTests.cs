@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Framework;
+using UnityEngine;
+using Xunit;
+
+public class DebugViewTests : BridgeTest
+{
+    string SavedLog => DataPath + "debug.txt";
+
+    void Press(string label) { GUI.Press(label); Host.Frame(); }
+
+    [Fact]
+    public void LogViewKeepsTheLastLinesAndSavesThemWhileShown()
+    {
+        StartGame();
+        Say("UIDebugView.Create()");
+        Host.Frame();
+        Say("say('line one')");
+        Press("SaveLog");
+        Assert.Equal("line one\n", File.ReadAllText(SavedLog));
+        Say("for i = 1, 200 do say(string.rep('x', 90) .. i) end");
+        Press("SaveLog");
+        string log = File.ReadAllText(SavedLog);
+        Assert.InRange(log.Length, 14901, 15000);
+        Assert.EndsWith(new string('x', 90) + "200\n", log);
+
+        Press("");
+        File.Delete(SavedLog);
+        Press("SaveLog");
+        Assert.False(File.Exists(SavedLog));
+        Say("Extension.XDebug.LogError('boom')");
+        Host.Frame();
+        Assert.EndsWith("boom\n", File.ReadAllText(SavedLog));
+        Press("DebugLog");
+        Press("DebugLog");
+        File.Delete(SavedLog);
+        Press("SaveLog");
+        Assert.False(File.Exists(SavedLog));
+        Press("CloseDebug");
+        Say("Extension.XDebug.LogError('again')");
+        Host.RunFrames(2);
+        Assert.False(File.Exists(SavedLog));
+    }
+
+    [Fact]
+    public void HostSwitchOnTheLoginViewSetsTheUrlsAndTellsLua()
+    {
+        StartGame();
+        string api = AppConfig.ApiUrl, report = AppConfig.ReportUrl;
+        try
+        {
+            AppConfig.ApiUrl = "http://127.0.0.1/api.php";
+            Say("Http = { UpdateHttp = function() say('http', Framework.AppConfig.ApiUrl, Framework.AppConfig.ReportUrl) end } UIDebugView.Create()");
+            Host.Frame();
+            Press("Online");
+            Assert.Equal("http://127.0.0.1/api.php", AppConfig.ApiUrl);
+            NewObject("LoginView", null);
+            Press("Online");
+            Press("Local");
+            Assert.Equal(new[] { "http|http://api.corp.example/id_ucenter/web/api.php|http://api.corp.example/id_ucenter/web/report.php",
+                "http|http://127.0.0.1/api.php|http://127.0.0.1/report.php" }, Logs.Where(l => l.StartsWith("http|")));
+        }
+        finally { AppConfig.ApiUrl = api; AppConfig.ReportUrl = report; }
+    }
+
+    [Fact]
+    public void HotfixWithNoServerListUpdatesNothingAndCanRunAgain()
+    {
+        StartGame();
+        Say("UIDebugView.Create()");
+        Host.Frame();
+        Press("Hotfix");
+        Next("Download list count: 0");
+        Assert.Contains("Server file http://hotfix.corp.example/hotfix/com.example.cardgame/data_v1.txt", Logs);
+        Assert.Contains("Local file c:/GameFramework/game.txt", Logs);
+        Press("Hotfix");
+        Host.RunFrames(60);
+        Assert.Single(Logs, l => l.StartsWith("Server file"));
+        Wait(() => Logs.Count(l => l.StartsWith("Server file")) == 2);
+
+        Assert.Equal(new Dictionary<string, string> { { "/a.lua", "1" }, { "version", "3" } }, UIDebugView.GetFileList(" /a.lua | 1 \nbad\n\nversion|3|x\n/a.lua|2"));
+    }
+}
