@@ -81,6 +81,8 @@ public class UISwapOrderRollScrollView : MonoBehaviour
 
     public void ResetChildPositions()
     {
+        targetNumber = 0;
+        nowPos = stopTargetPos = initialPos;
         transform.localPosition = initialPos;
 
         for (int i = 0; i < childCount; i++)

@@ -1,5 +1,5 @@
 // Stand-in for NGUI (UIInput, UIProgressBar, UISlider): values with NGUI's clamping and stepping, and
-// their EventDelegate lists; nothing is drawn and no keyboard is shown.
+// their EventDelegate lists; a drag moves a slider; nothing is drawn and no keyboard is shown.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -91,4 +91,15 @@ public class UISlider : UIProgressBar
     public float maxValue = 1f;
 
     protected override float Limit(float v) { return Mathf.Min(base.Limit(v), maxValue); }
+
+    // A drag (UICamera.Drag) moves the thumb from where it started by delta.x over the width of the
+    // slider's widget; the value follows the thumb.
+    float mThumb;
+    void OnDragStart() { mThumb = value; }
+    void OnDrag(Vector2 delta)
+    {
+        UIWidget w = GetComponent<UIWidget>();
+        mThumb += delta.x / (w != null ? w.width : 100);
+        value = mThumb;
+    }
 }
