@@ -1,5 +1,6 @@
 // Stand-in for ToLua (LuaInterface.ToLua): reading and pushing values for the wraps. Check functions throw
 // managed exceptions (the wraps' catch reports them to Lua). Vector2/Vector3 travel as tables {x=, y=, z=},
+// a Color argument as a table {r=, g=, b=, a=} (ToLua's Lua-side Color) or a userdata,
 // enums as numbers, 64-bit integers through tolua_pushint64, C# arrays as userdata indexed from 0 with Length,
 // other objects as userdata; null and destroyed Unity objects push as nil.
 using System;
@@ -23,6 +24,11 @@ namespace LuaInterface
         public static object CheckObject(IntPtr L, int n, Type t)
         {
             if (lua_type(L, n) <= TNIL) return null;
+            if (t == typeof(Color) && lua_type(L, n) == TTABLE)
+            {
+                if (n < 0) n = lua_gettop(L) + n + 1;
+                return new Color(Field(L, n, "r"), Field(L, n, "g"), Field(L, n, "b"), Field(L, n, "a"));
+            }
             object o = ToObject(L, n);
             if (o != null && t.IsInstanceOfType(o)) return o;
             throw ArgError(L, n, t.FullName);

@@ -68,6 +68,7 @@ namespace UnityEngine
             OpenedURLs.Clear();
             logMessageReceived = null;
             Screen.orientation = ScreenOrientation.LandscapeLeft;
+            Screen.safeArea = new Rect(0, 0, Screen.width, Screen.height);
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
         }
     }
@@ -127,7 +128,8 @@ namespace UnityEngine
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
+        // The whole screen; a test may set the safe area of a screen with a notch for its run.
+        public static Rect safeArea { get; set; } = new Rect(0, 0, width, height);
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
