@@ -688,7 +688,7 @@ public class ExtensionBindingsFifth
 		try {
 			int count = LuaDLL.lua_gettop(L);
 			GameObject arg0 = CheckGameObject(L, 1);
-			if (count == 2 && ToLua.ToObject(L, 2) is Color) {
+			if (count == 2 && !(ToLua.ToVarObject(L, 2) is string)) {
 				GameObjectExtensions.SetColor(arg0, (Color)ToLua.CheckObject(L, 2, typeof(Color)));
 				return 0;
 			} else if (count == 2) {
@@ -706,7 +706,7 @@ public class ExtensionBindingsFifth
 		try {
 			int count = LuaDLL.lua_gettop(L);
 			GameObject arg0 = CheckGameObject(L, 1);
-			if (count == 2 && ToLua.ToObject(L, 2) is Color) {
+			if (count == 2 && !(ToLua.ToVarObject(L, 2) is string)) {
 				GameObjectExtensions.SetEffectColor(arg0, (Color)ToLua.CheckObject(L, 2, typeof(Color)));
 				return 0;
 			} else if (count == 2) {
@@ -900,7 +900,7 @@ public class ExtensionBindingsFifth
 		try {
 			int count = LuaDLL.lua_gettop(L);
 			GameObject arg0 = CheckGameObject(L, 1);
-			if (count == 3 && ToLua.ToObject(L, 2) is Color) {
+			if (count == 3 && !(ToLua.ToVarObject(L, 2) is string)) {
 				GameObjectExtensions.SetGradient(arg0, (Color)ToLua.CheckObject(L, 2, typeof(Color)), (Color)ToLua.CheckObject(L, 3, typeof(Color)));
 				return 0;
 			} else if (count == 3) {

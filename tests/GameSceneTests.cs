@@ -8,14 +8,14 @@ public class GameSceneTests : GameTest
     public void EnterGameLoadsTheSceneAndTheGameViewAndExitGameUndoesIt()
     {
         StartGame();
-        ResourceTests.Put("domino.ass", "Domino.prefab", "Domino:\n  Board: UISprite\n");
+        ResourceTests.Put("table.ass", "Table.prefab", "Table:\n  Board: UISprite\n");
         var camera = GameObject.FindWithTag("CameraScene").GetComponent<Camera>();
         Lua(@"local L = Extension.XDebug.Log
-Domino = { Awake = function(go) L('awake ' .. go.name) end, OnDestroy = function() L('destroy') end }
-Extension.ExtensionUtil.GetGameManager():EnterGame('Domino', function(go) L('entered ' .. go.name .. ' ' .. go.transform.parent.name) end)");
+Table = { Awake = function(go) L('awake ' .. go.name) end, OnDestroy = function() L('destroy') end }
+Extension.ExtensionUtil.GetGameManager():EnterGame('Table', function(go) L('entered ' .. go.name .. ' ' .. go.transform.parent.name) end)");
         Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-        Wait(() => Logs.Contains("entered Domino Main Camera"));
-        Assert.True(Logs.IndexOf("awake Domino") < Logs.IndexOf("entered Domino Main Camera"));
+        Wait(() => Logs.Contains("entered Table Main Camera"));
+        Assert.True(Logs.IndexOf("awake Table") < Logs.IndexOf("entered Table Main Camera"));
         Assert.Equal(2, SceneManager.sceneCount);
         Assert.False(camera.enabled);
 

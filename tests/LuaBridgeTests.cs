@@ -1,11 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -25,53 +21,6 @@ public abstract class BridgeTest : GameTest
         string got = null;
         Wait(() => (got = Logs.Skip(from).FirstOrDefault(l => l.StartsWith(prefix))) != null);
         return got;
-    }
-
-    protected sealed class Server : IDisposable
-    {
-        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        public readonly List<string> Got = new List<string>();
-        public readonly string Url;
-
-        public Server(int status, string body)
-        {
-            listener.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-            new Thread(() =>
-            {
-                try { for (;;) using (var c = listener.AcceptTcpClient()) try { Answer(c.GetStream(), status, body); } catch (IOException) { } }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
-        }
-
-        void Answer(NetworkStream s, int status, string body)
-        {
-            var r = new StreamReader(s, Encoding.ASCII);
-            string first = r.ReadLine(), line;
-            int len = 0;
-            while (!string.IsNullOrEmpty(line = r.ReadLine()))
-            {
-                if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) len = int.Parse(line.Substring(15));
-                if (line.StartsWith("Expect:", StringComparison.OrdinalIgnoreCase)) Write(s, "HTTP/1.1 100 Continue\r\n\r\n");
-            }
-            var buf = new char[len];
-            for (int n = 0; n < len;) n += r.Read(buf, n, len - n);
-            lock (Got) Got.Add(first + "\n" + new string(buf));
-            Write(s, "HTTP/1.1 " + status + " X\r\nContent-Length: " + Encoding.UTF8.GetByteCount(body) + "\r\nConnection: close\r\n\r\n" + body);
-        }
-
-        static void Write(Stream s, string text) { var b = Encoding.UTF8.GetBytes(text); s.Write(b, 0, b.Length); }
-
-        public void Dispose() => listener.Stop();
-
-        public static string Refused()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return "http://127.0.0.1:" + port + "/";
-        }
     }
 }
 
@@ -120,13 +69,13 @@ say(table.concat(r, ' '))"));
     public void GetWithCallbackGivesBytesOrFalse()
     {
         StartGame();
-        using (var ok = new Server(200, "hello"))
-        using (var missing = new Server(404, "no"))
+        using (var ok = new TestHttpServer(200, "hello"))
+        using (var missing = new TestHttpServer(404, "no"))
         {
             Say($@"local function cb(tag) return function(ok, b) say(tag, ok, b and #b, b and b[0]) end end
 Extension.SecureChannel.GetWithCallback('{ok.Url}data', cb('ok'))
 Extension.SecureChannel.GetWithCallback('{missing.Url}data', cb('404'))
-Extension.SecureChannel.GetWithCallback('{Server.Refused()}', cb('refused'))");
+Extension.SecureChannel.GetWithCallback('{TestHttpServer.Refused()}', cb('refused'))");
             Assert.Equal("ok|true|5|104", Next("ok|"));
             Assert.Equal("404|false|nil|nil", Next("404|"));
             Assert.Equal("refused|false|nil|nil", Next("refused|"));

@@ -112,8 +112,8 @@ say('shot', NativeCall.CaptureScreenshot())");
         string url = AppConfig.ReportUrl;
         try
         {
-            using (var ok = new Server(200, "ok"))
-            using (var down = new Server(500, ""))
+            using (var ok = new TestHttpServer(200, "ok"))
+            using (var down = new TestHttpServer(500, ""))
             {
                 AppConfig.ReportUrl = ok.Url + "report";
                 Say("Extension.SecureChannel.EventKey = 'k1' NativeCall.ReportEvent('{\"e\":\"a b\"}')");

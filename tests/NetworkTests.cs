@@ -122,10 +122,7 @@ public class NetworkTests : GameTest
     {
         StartGame();
         Lua(Network);
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
+        int port = new Uri(TestHttpServer.Refused()).Port;
         Lua($"Extension.ExtensionUtil.GetNetManager():Connect('{string.Format(host, port)}', {port})");
         Expect("state 18");
     }

@@ -1,11 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using Extension;
 using UnityEngine;
 using Xunit;
@@ -14,44 +10,14 @@ public class TextureTests : GameTest
 {
     static void L(string code) { Lua("local U, F, Log = Extension.ExtensionUtil, UnityEngine.GameObject.Find, Extension.XDebug.Log\n" + code); }
 
-    sealed class Server : IDisposable
+    volatile bool open = true;
+
+    // "<w>.png" and "slow<w>.png" are PNGs w pixels wide; "slow" ones are held while open is false.
+    TestHttpServer Server()
     {
-        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        readonly List<string> log = new List<string>();
-        public readonly ManualResetEventSlim Gate = new ManualResetEventSlim(true);
-        public readonly string Url;
-
-        public Server()
-        {
-            listener.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-            new Thread(() => { try { while (true) { var c = listener.AcceptTcpClient(); ThreadPool.QueueUserWorkItem(_ => Serve(c)); } } catch (Exception) { } }) { IsBackground = true }.Start();
-        }
-
-        // "<w>.png" is a PNG w pixels wide ("slow<w>.png" waits for the gate); anything else is 404.
-        void Serve(TcpClient c)
-        {
-            string path;
-            using (c)
-            {
-                var s = c.GetStream();
-                var r = new StreamReader(s);
-                path = r.ReadLine().Split(' ')[1].Substring(1);
-                while (r.ReadLine().Length > 0) { }
-                lock (log) log.Add(path);
-                if (path.StartsWith("slow")) Gate.Wait(5000);
-                int w;
-                var body = int.TryParse(path.Replace("slow", "").Replace(".png", ""), out w) ? Png(w) : new byte[0];
-                var head = Encoding.ASCII.GetBytes((body.Length > 0 ? "HTTP/1.0 200 OK" : "HTTP/1.0 404 Not Found") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
-                s.Write(head, 0, head.Length);
-                s.Write(body, 0, body.Length);
-            }
-            lock (log) log.Add("sent " + path);
-        }
-
-        public int Count(string path) { lock (log) return log.FindAll(p => p == path).Count; }
-
-        public void Dispose() { Gate.Set(); listener.Stop(); }
+        var s = new TestHttpServer { Hold = p => open || !p.StartsWith("slow") };
+        for (int w = 3; w < 10; w++) s.Files[w + ".png"] = s.Files["slow" + w + ".png"] = Png(w);
+        return s;
     }
 
     static byte[] Png(int w) { return new byte[] { 0x89, 0x50, 0x4E, 0x47, 13, 10, 26, 10, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, (byte)w, 0, 0, 0, 1, 8, 6, 0, 0, 0 }; }
@@ -68,7 +34,7 @@ public class TextureTests : GameTest
     public void TextureLoaderDownloadsCachesAndClearsFromLua()
     {
         StartGame();
-        using (var srv = new Server())
+        using (var srv = Server())
         {
             var a = NewObject("A", null, typeof(UITextureLoader));
             var b = NewObject("B", null, typeof(UITextureLoader));
@@ -91,18 +57,18 @@ public class TextureTests : GameTest
     public void TextureLoaderReportsFailuresDropsStaleAnswersAndSkipsInactiveObjects()
     {
         StartGame();
-        using (var srv = new Server())
+        using (var srv = Server())
         {
             var go = NewObject("A", null, typeof(UITextureLoader));
             L("function Done(url, ok) Log(url .. ' ' .. tostring(ok)) end");
             Action<string> load = u => L($"U.SetTextureImage(F('A'), '{u}', Done)");
             load("");
             Assert.Contains(" false", Logs);
-            srv.Gate.Reset();
+            open = false;
             load(srv.Url + "slow3.png");
             load(srv.Url + "5.png");
             Wait(() => Logs.Contains(srv.Url + "5.png true"));
-            srv.Gate.Set();
+            open = true;
             int n = 0;
             Wait(() => srv.Count("sent slow3.png") == 1 && ++n > 50);
             Assert.Equal(5, Tex(go).mainTexture.width);
@@ -144,13 +110,13 @@ public class TextureTests : GameTest
     {
         StartGame();
         Pool();
-        using (var srv = new Server())
+        using (var srv = Server())
         {
             var go = NewObject("Photo", null, typeof(UIUserPhoto));
-            srv.Gate.Reset();
+            open = false;
             L($"U.SetUserPhoto(F('Photo'), 1, '{srv.Url}slow7.png', function(u, ok) Log('photo ' .. tostring(ok)) end)");
             Assert.Equal("m", Tex(go).mainTexture.name);
-            srv.Gate.Set();
+            open = true;
             Wait(() => Logs.Contains("photo true"));
             Assert.Equal(7, Tex(go).mainTexture.width);
         }
@@ -161,25 +127,25 @@ public class TextureTests : GameTest
     {
         StartGame();
         Pool();
-        using (var srv = new Server())
+        using (var srv = Server())
         {
             var a = NewObject("A", null, typeof(UIUserPhoto));
             var b = NewObject("B", null, typeof(UIUserPhoto));
-            srv.Gate.Reset();
+            open = false;
             ExtensionUtil.SetUserPhoto(a, 2, srv.Url + "slow8.png");
             Assert.StartsWith("f", Tex(a).mainTexture.name);
-            srv.Gate.Set();
+            open = true;
             Wait(() => Tex(a).mainTexture.width == 8);
             var first = Tex(a).mainTexture;
             ExtensionUtil.SetUserPhoto(b, 1, srv.Url + "slow8.png");
             Assert.Same(first, Tex(b).mainTexture);
-            srv.Gate.Reset();
+            open = false;
             ExtensionUtil.LoadUserPhoto(a, srv.Url + "slow8.png", null);
             Host.Frame();
             Assert.True(first == null);
             ExtensionUtil.CopyUserPhotoEasing(b, a, srv.Url + "slow9.png", null);
             Assert.Same(Tex(a).mainTexture, Tex(b).mainTexture);
-            srv.Gate.Set();
+            open = true;
             Wait(() => Tex(a).mainTexture != null && Tex(b).mainTexture.width == 9);
             Assert.Equal(2, srv.Count("slow8.png"));
         }
