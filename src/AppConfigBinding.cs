@@ -11,6 +11,8 @@ public class AppConfigBinding
 	static LuaCSFunction apiUrlSetter;
 	static LuaCSFunction reportUrlGetter;
 	static LuaCSFunction reportUrlSetter;
+	static LuaCSFunction hotfixUrlGetter;
+	static LuaCSFunction hotfixUrlSetter;
 	static LuaCSFunction debugModeGetter;
 
 	public static void RegisterAppConfig(LuaState L)
@@ -20,6 +22,7 @@ public class AppConfigBinding
 		L.RegVar("IsEnabledByDefault", isEnabledByDefaultGetter ?? (isEnabledByDefaultGetter = new LuaCSFunction(get_IsEnabledByDefault)), null);
 		L.RegVar("ApiUrl", apiUrlGetter ?? (apiUrlGetter = new LuaCSFunction(get_ApiUrl)), apiUrlSetter ?? (apiUrlSetter = new LuaCSFunction(set_ApiUrl)));
 		L.RegVar("ReportUrl", reportUrlGetter ?? (reportUrlGetter = new LuaCSFunction(get_ReportUrl)), reportUrlSetter ?? (reportUrlSetter = new LuaCSFunction(set_ReportUrl)));
+		L.RegVar("HotfixUrl", hotfixUrlGetter ?? (hotfixUrlGetter = new LuaCSFunction(get_HotfixUrl)), hotfixUrlSetter ?? (hotfixUrlSetter = new LuaCSFunction(set_HotfixUrl)));
 		L.RegVar("DebugMode", debugModeGetter ?? (debugModeGetter = new LuaCSFunction(get_DebugMode)), null);
 		L.EndStaticLibs();
 	}
@@ -78,6 +81,26 @@ public class AppConfigBinding
 	static int set_ReportUrl(IntPtr L) {
 		try {
 			AppConfig.ReportUrl = ToLua.CheckString(L, 2);
+			return 0;
+		} catch (Exception e) {
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int get_HotfixUrl(IntPtr L) {
+		try {
+			LuaDLL.lua_pushstring(L, AppConfig.HotfixUrl);
+			return 1;
+		} catch (Exception e) {
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int set_HotfixUrl(IntPtr L) {
+		try {
+			AppConfig.HotfixUrl = ToLua.CheckString(L, 2);
 			return 0;
 		} catch (Exception e) {
 			return LuaDLL.toluaL_exception(L, e);

@@ -324,7 +324,7 @@ public class UIDebugView : MonoBehaviour
 
     #region --Hotfix--
 
-    const string HOTFIX_URL = "http://hotfix.corp.example/hotfix/com.example.cardgame";
+    static string HOTFIX_URL { get { return AppConfig.HotfixUrl; } }
 
     string hotfixTip = string.Empty;
     bool isHotfix = false;

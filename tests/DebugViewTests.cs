@@ -66,19 +66,48 @@ public class DebugViewTests : BridgeTest
     }
 
     [Fact]
+    public void HotfixDownloadsTheChangedFilesRecordsThemAndQuits()
+    {
+        StartGame();
+        string url = AppConfig.HotfixUrl;
+        using (var server = new TestHttpServer())
+            try
+            {
+                AppConfig.HotfixUrl = server.Url + "hotfix";
+                File.WriteAllText(DataPath + "game.txt", "/lua/Same.lua|1\n");
+                server.Files["hotfix/data_v1.txt"] = System.Text.Encoding.UTF8.GetBytes("/lua/Same.lua|1\n/lua/Hot.lua|2\n");
+                server.Files["hotfix/lua/Hot.lua"] = System.Text.Encoding.UTF8.GetBytes("hot = 1");
+                Say("UIDebugView.Create()");
+                Host.Frame();
+                Press("Hotfix");
+                Wait(() => Host.QuitRequested);
+                Assert.Equal("hot = 1", File.ReadAllText(DataPath + "lua/Hot.lua"));
+                Assert.Equal(0, server.Count("hotfix/lua/Same.lua"));
+                Assert.Equal("/lua/Same.lua|1\n/lua/Hot.lua|2\n", File.ReadAllText(DataPath + "game.txt"));
+            }
+            finally { AppConfig.HotfixUrl = url; }
+    }
+
+    [Fact]
     public void HotfixWithNoServerListUpdatesNothingAndCanRunAgain()
     {
         StartGame();
-        Say("UIDebugView.Create()");
-        Host.Frame();
-        Press("Hotfix");
-        Next("Download list count: 0");
-        Assert.Contains("Server file http://hotfix.corp.example/hotfix/com.example.cardgame/data_v1.txt", Logs);
-        Assert.Contains("Local file c:/GameFramework/game.txt", Logs);
-        Press("Hotfix");
-        Host.RunFrames(60);
-        Assert.Single(Logs, l => l.StartsWith("Server file"));
-        Wait(() => Logs.Count(l => l.StartsWith("Server file")) == 2);
+        string url = AppConfig.HotfixUrl;
+        try
+        {
+            AppConfig.HotfixUrl = TestHttpServer.Refused() + "hotfix";
+            Say("UIDebugView.Create()");
+            Host.Frame();
+            Press("Hotfix");
+            Next("Download list count: 0");
+            Assert.Contains("Server file " + AppConfig.HotfixUrl + "/data_v1.txt", Logs);
+            Assert.Contains("Local file c:/GameFramework/game.txt", Logs);
+            Press("Hotfix");
+            Host.RunFrames(60);
+            Assert.Single(Logs, l => l.StartsWith("Server file"));
+            Wait(() => Logs.Count(l => l.StartsWith("Server file")) == 2);
+        }
+        finally { AppConfig.HotfixUrl = url; }
 
         Assert.Equal(new Dictionary<string, string> { { "/a.lua", "1" }, { "version", "3" } }, UIDebugView.GetFileList(" /a.lua | 1 \nbad\n\nversion|3|x\n/a.lua|2"));
     }

@@ -17,6 +17,7 @@ namespace Framework
         /// </summary>
         public static string ApiUrl { get; set; } = "http://127.0.0.1/api.php";
         public static string ReportUrl { get; set; } = "http://127.0.0.1/report.php";
+        public static string HotfixUrl { get; set; } = "http://127.0.0.1/hotfix/com.example.cardgame";
 
         /// <summary>
         /// Lets UIDebugView download a hot fix.
