@@ -1,7 +1,7 @@
-// The host's part of the game: it sets up what the game's scene would hold, runs frames at 60 a second,
-// prints what the loading view shows (the engine prints each log line), and answers the first-run dialog from standard
-// input (y: Confirm, n: Cancel). It ends when the application quits, or once standard input has ended
-// and the loading view has closed or shown a failure.
+// The host's part of the game: it sets up what the game's scene would hold (the cameras under a UI Root, as NGUI
+// keeps them), runs frames at 60 a second, prints what the loading view shows (the engine prints each log line), and
+// answers the first-run dialog from standard input (y: Confirm, n: Cancel). It ends when the application quits, or
+// once standard input has ended and the loading view has closed or shown a failure.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -28,9 +28,10 @@ static class Player
         var lines = new BlockingCollection<string>();
         new Thread(() => { string line; while ((line = Console.ReadLine()) != null) lines.Add(line); lines.CompleteAdding(); }) { IsBackground = true }.Start();
 
-        NewObject("Main Camera", null, typeof(Camera), typeof(UICamera)).tag = "MainCamera";
-        NewObject("CameraScene", null, typeof(Camera), typeof(UICamera)).tag = "CameraScene";
-        NewObject("CameraTips", null, typeof(Camera), typeof(UICamera)).tag = "CameraTips";
+        var root = NewObject("UI Root", null, typeof(UIRoot)).transform;
+        NewObject("Main Camera", root, typeof(Camera), typeof(UICamera)).tag = "MainCamera";
+        NewObject("CameraScene", root, typeof(Camera), typeof(UICamera)).tag = "CameraScene";
+        NewObject("CameraTips", root, typeof(Camera), typeof(UICamera)).tag = "CameraTips";
         NewObject("GameMain", null, typeof(GameMain));
         var loading = NewObject("LoadingView", null);
         var text = NewObject("LoadingText", loading.transform, typeof(UILabel)).GetComponent<UILabel>();

@@ -6,16 +6,14 @@ using Xunit;
 
 public class DragTests : GameTest
 {
-    GameObject root;
-
     static Type T(string name) => typeof(GameMain).Assembly.GetType(name);
     static void Run(string code) => Lua("local G, L, E = UnityEngine.GameObject.Find, Extension.XDebug.Log, Extension.ExtensionUtil\n" + code);
     string Got(string prefix) => string.Join(",", Logs.Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length)));
 
     GameObject Add(string name, Transform parent, params Type[] components)
     {
-        if (root == null) { StartGame(); root = NewObject("Root", null, typeof(UIRoot)); }
-        return NewObject(name, parent ?? root.transform, components);
+        if (Root == null) StartGame();
+        return NewObject(name, parent ?? Root.transform, components);
     }
 
     GameObject[] Grid()
@@ -31,11 +29,14 @@ public class DragTests : GameTest
     static float X(GameObject go) => go.transform.localPosition.x;
 
     [Fact]
-    public void BaseDragMovesTheObjectByTheDragInUIUnits()
+    public void BaseDragInAViewMovesTheObjectByTheDragInUIUnits()
     {
-        var card = Add("Card", null, T("UIBaseDrag"));
-        root.GetComponent<UIRoot>().manualHeight = 1440;
-        Host.Frame();
+        StartGame();
+        ResourceTests.Put("cardview.ass", "CardView.prefab", "CardView:\n  Card: UIBaseDrag\n");
+        Root.GetComponent<UIRoot>().manualHeight = 1440;
+        Run("E.GetViewManager():CreateView('CardView', function(go) L('opened ' .. go.transform.parent.name) end)");
+        Wait(() => Logs.Contains("opened CameraScene"));
+        var card = GameObject.Find("Card");
         UICamera.Drag(card, new Vector2(50, -20));
         Assert.Equal(new Vector3(100, -40, 0), card.transform.localPosition);
     }

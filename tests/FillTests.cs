@@ -12,11 +12,12 @@ public class FillTests : GameTest
     GameObject Prefab(Type component, Action<GameObject> setup = null)
     {
         StartGame();
-        var root = NewObject("Root", null, typeof(UIRoot));
-        root.SetActive(false);
-        var go = NewObject("Bar", root.transform, typeof(UISprite), component);
+        var go = NewObject("Bar", Root.transform);
+        go.SetActive(false);
+        go.AddComponent<UISprite>();
+        go.AddComponent(component);
         if (setup != null) setup(go);
-        root.SetActive(true);
+        go.SetActive(true);
         return go;
     }
 

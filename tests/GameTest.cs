@@ -1,6 +1,6 @@
 // Shared set-up of the tests: each test gets a fresh engine, its own working folder (the game's data path
 // "c:/GameFramework/" lies below it) and its own PlayerPrefs; StartGame sets up the scene as example/Player
-// does and starts the game through GameMain.
+// does (the cameras under a UI Root) and starts the game through GameMain.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,7 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     protected readonly List<string> Logs = new List<string>();
-    protected GameObject LoadingView;
+    protected GameObject LoadingView, Root;
 
     protected GameTest()
     {
@@ -55,9 +55,10 @@ public abstract class GameTest : IDisposable
     /// <summary>Sets up the scene as example/Player does, starts the game and, on a first run, answers the dialog.</summary>
     protected void StartGame(bool confirm = true)
     {
-        NewObject("Main Camera", null, typeof(Camera), typeof(UICamera)).tag = "MainCamera";
-        NewObject("CameraScene", null, typeof(Camera), typeof(UICamera)).tag = "CameraScene";
-        NewObject("CameraTips", null, typeof(Camera), typeof(UICamera)).tag = "CameraTips";
+        Root = NewObject("UI Root", null, typeof(UIRoot));
+        NewObject("Main Camera", Root.transform, typeof(Camera), typeof(UICamera)).tag = "MainCamera";
+        NewObject("CameraScene", Root.transform, typeof(Camera), typeof(UICamera)).tag = "CameraScene";
+        NewObject("CameraTips", Root.transform, typeof(Camera), typeof(UICamera)).tag = "CameraTips";
         NewObject("GameMain", null, typeof(GameMain));
         LoadingView = NewObject("LoadingView", null);
         NewObject("LoadingText", LoadingView.transform, typeof(UILabel));

@@ -39,6 +39,19 @@ public class ScrollViewTests : GameTest
     static void Drag(GameObject go, float x, float y, int steps = 30) => UICamera.Drag(go.transform.GetChild(1).gameObject, new Vector2(x, y), steps);
 
     [Fact]
+    public void ScrollIsBottomOnlyOnceALongListIsScrolledDown()
+    {
+        StartGame();
+        var go = NewObject("List", null, typeof(UIScrollView));
+        go.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+        for (int i = 0; i < 6; i++) NewObject("Item" + i, go.transform, typeof(UIWidget)).transform.localPosition = new Vector3(0, -100 * i);
+        Lua(@"local E, go = Extension.GameObjectExtensions, UnityEngine.GameObject.Find('List')
+local function Say(at) Extension.XDebug.Log(at .. ' ' .. tostring(E.ScrollIsBottom(go))) end
+E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.ResetScrollToBottom(go) Say('bottom')");
+        Assert.Equal(new[] { "top false", "middle false", "bottom true" }, Logs.Where(l => l.EndsWith(" true") || l.EndsWith(" false")));
+    }
+
+    [Fact]
     public void SwapScrollViewRecyclesItemsOnDragUpToMaxIndex()
     {
         StartGame();

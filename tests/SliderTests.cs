@@ -14,14 +14,15 @@ public class SliderTests : GameTest
     GameObject Prefab(string name, Type component, Action<GameObject> setup)
     {
         StartGame();
-        var root = NewObject("Root", null, typeof(UIRoot));
-        root.SetActive(false);
-        var go = NewObject(name, root.transform, typeof(UISprite), component);
+        var go = NewObject(name, Root.transform);
+        go.SetActive(false);
+        go.AddComponent<UISprite>();
+        go.AddComponent(component);
         go.GetComponent<UISprite>().width = 200;
         value = NewObject("Value", go.transform, typeof(UILabel));
         max = NewObject("Max", go.transform, typeof(Animator));
         setup(go);
-        root.SetActive(true);
+        go.SetActive(true);
         return go;
     }
 
@@ -146,7 +147,7 @@ R:SetRange(9007199254740993LL, 29007199254740993LL, 1000000000000000LL, function
         var go = SliderRange(5);
         var chips = Enumerable.Range(0, 5).Select(i => go.transform.Find("Chip" + i).gameObject).ToArray();
         Run(@"R = G('Range'):GetComponent('UISliderRange')
-local c = {} for i = 0, 4 do c[i + 1] = G('Root/Range/Chip'..i).transform end
+local c = {} for i = 0, 4 do c[i + 1] = G('UI Root/Range/Chip'..i).transform end
 R.transChips = c R.frameName = 'chip' R.bPlayingMaxAnima = false
 R:SetRange(1000, 3000, 100, function() end)");
         Assert.All(chips, c => Assert.Equal(100000, Z(c)));

@@ -1078,7 +1078,7 @@ namespace Extension
             var scrollView = go.GetComponent<UIScrollView>();
             if (scrollView != null)
             {
-                Vector3 constraint = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.max);
+                Vector3 constraint = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.min);
                 // Offsets up to 1 unit still count as at the bottom, which absorbs small float
                 // drift. Without a scroll view the answer is always false.
                 if (constraint.y <= 1f)
