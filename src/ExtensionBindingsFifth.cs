@@ -1439,7 +1439,7 @@ public class ExtensionBindingsFifth
 	static int SetClipRegion(IntPtr L) {
 		try {
 			ToLua.CheckArgsCount(L, 2);
-			GameObjectExtensions.SetClipRegion(CheckGameObject(L, 1), (Vector4)ToLua.CheckObject(L, 2, typeof(Vector4)));
+			GameObjectExtensions.SetClipRegion(CheckGameObject(L, 1), ToLua.ToVector4(L, 2));
 			return 0;
 		} catch (Exception e) {
 			return LuaDLL.toluaL_exception(L, e);

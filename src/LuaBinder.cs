@@ -44,6 +44,7 @@ public static class LuaBinder
 		CoreBindingsTenth.Register(L);
 		CoreBindingsEleventh.Register(L);
 		CoreBindingsTwelfth.Register(L);
+		CoreBindingsThirteenth.Register(L);
 		// Modules opened here are nested under the root, so scripts reach these types as
 		// LuaInterface.X.
 		L.BeginModule("LuaInterface");

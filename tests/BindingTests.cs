@@ -15,7 +15,7 @@ public class BindingTests : BridgeTest
     public void RootModule()
     {
         StartGame();
-        Say(Reach("_G", "NativeCall UIBalloonMove UISliderValue UISliderRange MotionArgs UICustomAnimator UIFlowUV UISpriteFillAmount UILineDrawer UIDebugView")
+        Say(Reach("_G", "NativeCall UIBalloonMove UISliderValue UISliderRange MotionArgs UICustomAnimator UIFlowUV UISpriteFillAmount UILineDrawer UIDebugView UILbNumAnim")
             + Reach("Framework", "SocketCipher CryptoHelper") + @"
 local m = MotionArgs.New() m.duration = 2.5 say('get', m.duration)
 NativeAgent = { Ping = function(s) say('ping', s) end }

@@ -52,6 +52,15 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     }
 
     [Fact]
+    public void ClipRegionFromALuaTableMovesThePanelsClip()
+    {
+        StartGame();
+        var panel = NewObject("Panel", null, typeof(UIPanel)).GetComponent<UIPanel>();
+        Lua("Extension.GameObjectExtensions.SetClipRegion(UnityEngine.GameObject.Find('Panel'), {x = 10, y = -20, z = 400, w = 300})");
+        Assert.Equal(new Vector4(10, -20, 400, 300), panel.baseClipRegion);
+    }
+
+    [Fact]
     public void SwapScrollViewRecyclesItemsOnDragUpToMaxIndex()
     {
         StartGame();

@@ -173,18 +173,20 @@ R:SetRange(1000, 3000, 100, function() end)");
     });
 
     [Fact]
-    public void NumberLabelCountsUpToItsTargetOverTheDuration()
+    public void NumberLabelCountsFromLuaUpToItsTargetOverTheDuration()
     {
         var n = Number(UILbNumAnim.NumberType.ByComma).GetComponent<UILbNumAnim>();
         var label = n.GetComponent<UILabel>();
         Assert.Equal("0", label.text);
-        n.targetNumber = 1234567;
-        n.duration = 0.5f;
+        Run("local n = G('Number'):GetComponent('UILbNumAnim') n.targetNumber = 1234567 n.duration = 0.5 L('target ' .. tostring(n.targetNumber))");
+        Assert.Contains("target 1234567", Logs);
         Host.RunFrames(15);
         Assert.InRange(n.nowNumber, 400000, 900000);
         Assert.Equal(n.nowNumber.ToString("N0"), label.text);
         Host.RunFrames(16);
         Assert.Equal("1,234,567", label.text);
+        Run("G('Number'):GetComponent('UILbNumAnim'):Reset()");
+        Assert.Equal("0", label.text);
     }
 
     [Theory]

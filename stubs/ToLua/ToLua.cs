@@ -1,5 +1,5 @@
 // Stand-in for ToLua (LuaInterface.ToLua): reading and pushing values for the wraps. Check functions throw
-// managed exceptions (the wraps' catch reports them to Lua). Vector2/Vector3 travel as tables {x=, y=, z=},
+// managed exceptions (the wraps' catch reports them to Lua). Vector2/Vector3/Vector4 travel as tables {x=, y=, z=, w=},
 // a Color argument as a table {r=, g=, b=, a=} (ToLua's Lua-side Color) or a userdata,
 // enums as numbers, 64-bit integers through tolua_pushint64, C# arrays as userdata indexed from 0 with Length,
 // other objects as userdata; null and destroyed Unity objects push as nil.
@@ -102,6 +102,13 @@ namespace LuaInterface
             if (lua_type(L, n) != TTABLE) return Vector3.zero;
             if (n < 0) n = lua_gettop(L) + n + 1;
             return new Vector3(Field(L, n, "x"), Field(L, n, "y"), Field(L, n, "z"));
+        }
+
+        public static Vector4 ToVector4(IntPtr L, int n)
+        {
+            if (lua_type(L, n) != TTABLE) return new Vector4();
+            if (n < 0) n = lua_gettop(L) + n + 1;
+            return new Vector4(Field(L, n, "x"), Field(L, n, "y"), Field(L, n, "z"), Field(L, n, "w"));
         }
 
         public static Vector2 ToVector2(IntPtr L, int n)
