@@ -95,27 +95,16 @@ public class TextureTests : GameTest
         }
     }
 
-    UITexturePool Pool()
-    {
-        Directory.CreateDirectory(DataPath + "res/texturepool.ass");
-        File.WriteAllText(DataPath + "res/texturepool.ass/TexturePool.prefab", "TexturePool: UITexturePool\n");
-        var pool = ExtensionUtil.GetResManager().LoadPrefab("TexturePool").GetComponent<UITexturePool>();
-        pool.MalePhoto = new Texture[] { new Texture2D(1, 1) { name = "m" } };
-        pool.FemalePhoto = new Texture[] { new Texture2D(1, 1) { name = "f1" }, new Texture2D(1, 1) { name = "f2" } };
-        return pool;
-    }
-
     [Fact]
-    public void UserPhotoShowsADefaultFaceFromThePoolUntilThePhotoArrives()
+    public void UserPhotoShowsADefaultFaceFromThePackedPoolUntilThePhotoArrives()
     {
         StartGame();
-        Pool();
         using (var srv = Server())
         {
             var go = NewObject("Photo", null, typeof(UIUserPhoto));
             open = false;
             L($"U.SetUserPhoto(F('Photo'), 1, '{srv.Url}slow7.png', function(u, ok) Log('photo ' .. tostring(ok)) end)");
-            Assert.Equal("m", Tex(go).mainTexture.name);
+            Assert.Equal("Male", Tex(go).mainTexture.name);
             open = true;
             Wait(() => Logs.Contains("photo true"));
             Assert.Equal(7, Tex(go).mainTexture.width);
@@ -126,14 +115,13 @@ public class TextureTests : GameTest
     public void UserPhotoPicksByGenderReloadsAndEasesFromAnotherPhoto()
     {
         StartGame();
-        Pool();
         using (var srv = Server())
         {
             var a = NewObject("A", null, typeof(UIUserPhoto));
             var b = NewObject("B", null, typeof(UIUserPhoto));
             open = false;
             ExtensionUtil.SetUserPhoto(a, 2, srv.Url + "slow8.png");
-            Assert.StartsWith("f", Tex(a).mainTexture.name);
+            Assert.Equal("Female", Tex(a).mainTexture.name);
             open = true;
             Wait(() => Tex(a).mainTexture.width == 8);
             var first = Tex(a).mainTexture;

@@ -129,13 +129,36 @@ public class WidgetTests : GameTest
     }
 
     [Fact]
-    public void CustomPrefabMakesItsTargetOnceForLua()
+    public void AtlasCallsSwitchABundledViewsSpritesToTheAtlasOfAnotherBundle()
     {
         StartGame();
-        Directory.CreateDirectory(DataPath + "res/reward.ass");
-        File.WriteAllText(DataPath + "res/reward.ass/Reward.prefab", "Reward: UIWidget\n  Icon: UISprite\n");
-        var holder = NewObject("Slot", null, typeof(UICustomPrefab));
-        holder.GetComponent<UICustomPrefab>().prefab = ExtensionUtil.GetResManager().LoadPrefab("Reward");
+        ResourceTests.Put("cardview.ass", "Cards.prefab", "Cards: UIAtlas(spriteList=ace|king)\n");
+        ResourceTests.Put("cardview.ass", "CardView.prefab", "CardView:\n  Icon: UISprite(atlas=Cards,spriteName=ace)\n  Back: UISprite(atlas=Cards)\n");
+        ResourceTests.Put("symbols.ass", "Symbols.prefab", "Symbols: UIAtlas(spriteList=heart|spade)\n");
+        L("U.GetViewManager():CreateView('CardView', function(go) Log('opened') end)");
+        Wait(() => Logs.Contains("opened"));
+        UISprite icon = GameObject.Find("Icon").GetComponent<UISprite>(), back = GameObject.Find("Back").GetComponent<UISprite>();
+        Assert.Equal("Cards ace", icon.atlas.name + " " + icon.spriteName);
+        L(@"local E, names = Extension.GameObjectExtensions, Extension.GameObjectExtensions.GetAtlasSpriteNames('Symbols')
+Log('names ' .. names.Length .. ' ' .. names[0] .. ' ' .. names[1])
+E.SetSpriteName(F('Icon'), 'Symbols', 'spade')
+Log('try ' .. tostring(E.TrySetSprite(F('Icon'), 'ace')) .. ' ' .. tostring(E.TrySetSprite(F('Icon'), 'heart', false)))
+E.SetAtlas(F('Back'), 'Symbols')");
+        Assert.Contains("names 2 heart spade", Logs);
+        Assert.Contains("try false true", Logs);
+        Assert.Equal("Symbols heart", icon.atlas.name + " " + icon.spriteName);
+        Assert.Same(icon.atlas, back.atlas);
+    }
+
+    [Fact]
+    public void CustomPrefabOfABundledViewMakesItsTargetOnceForLua()
+    {
+        StartGame();
+        ResourceTests.Put("slotview.ass", "Reward.prefab", "Reward: UIWidget\n  Icon: UISprite\n");
+        ResourceTests.Put("slotview.ass", "SlotView.prefab", "SlotView:\n  Slot: UICustomPrefab(prefab=Reward)\n");
+        L("U.GetViewManager():CreateView('SlotView', function(go) Log('opened') end)");
+        Wait(() => Logs.Contains("opened"));
+        var holder = GameObject.Find("Slot");
         holder.transform.localScale = new Vector3(2, 2, 2);
         L(@"local go = F('Slot')
             local t = U.InstantiatePrefab(go, false)
