@@ -5,7 +5,6 @@ using Xunit;
 
 public class AnimationTests : GameTest
 {
-    static void L(string code) { Lua("local U, F, Log = Extension.ExtensionUtil, UnityEngine.GameObject.Find, Extension.XDebug.Log\n" + code); }
 
     static GameObject Off(string name, params Type[] components)
     {

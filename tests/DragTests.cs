@@ -8,7 +8,6 @@ public class DragTests : GameTest
 {
     static Type T(string name) => typeof(GameMain).Assembly.GetType(name);
     static void Run(string code) => Lua("local G, L, E = UnityEngine.GameObject.Find, Extension.XDebug.Log, Extension.ExtensionUtil\n" + code);
-    string Got(string prefix) => string.Join(",", Logs.Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length)));
 
     GameObject Add(string name, Transform parent, params Type[] components)
     {

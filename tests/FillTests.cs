@@ -7,7 +7,6 @@ using Xunit;
 public class FillTests : GameTest
 {
     static void Run(string code) => Lua("local G, L, E = UnityEngine.GameObject.Find, Extension.XDebug.Log, Extension.ExtensionUtil\n" + code);
-    string Got(string prefix) => string.Join(",", Logs.Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length)));
 
     GameObject Prefab(Type component, Action<GameObject> setup = null)
     {

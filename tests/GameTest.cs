@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Extension;
@@ -88,10 +89,16 @@ public abstract class GameTest : IDisposable
 
     protected static string DataPath => ExtensionUtil.GetDataPath();
 
+    /// <summary>The logged lines that start with prefix, without it, joined by commas.</summary>
+    protected string Got(string prefix) => string.Join(",", Logs.Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length)));
+
     /// <summary>Runs a Lua chunk the way the game runs its scripts: a file on the Lua search path, through LuaManager.</summary>
     protected static void Lua(string code)
     {
         File.WriteAllText(DataPath + "lua/TestChunk.lua", code);
         ExtensionUtil.GetLuaManager().RunFile("TestChunk");
     }
+
+    /// <summary>Lua with U (ExtensionUtil), F (GameObject.Find) and Log (XDebug.Log) at hand.</summary>
+    protected static void L(string code) { Lua("local U, F, Log = Extension.ExtensionUtil, UnityEngine.GameObject.Find, Extension.XDebug.Log\n" + code); }
 }

@@ -8,7 +8,6 @@ public class SliderTests : GameTest
     GameObject value, max;
 
     static void Run(string code) => Lua("local G, L = UnityEngine.GameObject.Find, Extension.XDebug.Log\n" + code);
-    string Got(string prefix) => string.Join(",", Logs.Where(l => l.StartsWith(prefix)).Select(l => l.Substring(prefix.Length)));
     static float Z(GameObject go) => go.transform.localPosition.z;
 
     GameObject Prefab(string name, Type component, Action<GameObject> setup)

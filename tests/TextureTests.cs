@@ -8,7 +8,6 @@ using Xunit;
 
 public class TextureTests : GameTest
 {
-    static void L(string code) { Lua("local U, F, Log = Extension.ExtensionUtil, UnityEngine.GameObject.Find, Extension.XDebug.Log\n" + code); }
 
     volatile bool open = true;
 

@@ -1,12 +1,9 @@
-using System.IO;
-using Extension;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
 public class WidgetTests : GameTest
 {
-    static void L(string code) { Lua("local U, F, Log = Extension.ExtensionUtil, UnityEngine.GameObject.Find, Extension.XDebug.Log\n" + code); }
 
     static UIBallCollision Board(params float[] ballX)
     {
