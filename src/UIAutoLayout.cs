@@ -107,8 +107,8 @@ public class UIAutoLayout : MonoBehaviour
         float left_last_x, left_lasct_width, left_this_width;
         Vector3 pos;
         // Going left from the fixed widget, each one's right edge sits spacing away from its
-        // neighbour's left edge; fixedIndex must be a valid index into the active list.
-        for (int i = fixedIndex - 1; i >= 0; i--)
+        // neighbour's left edge; a fixedIndex past the active list fixes its last widget.
+        for (int i = Mathf.Min(fixedIndex, widgetsList.Count - 1) - 1; i >= 0; i--)
         {
             left_last_x = widgetsList[i + 1].transform.localPosition.x;
             left_lasct_width = (widgetsList[i + 1].pivotOffset.x * widgetsList[i + 1].width);
@@ -136,7 +136,7 @@ public class UIAutoLayout : MonoBehaviour
         Vector3 pos;
 
         
-        for (int i = fixedIndex - 1; i >= 0; i--)
+        for (int i = Mathf.Min(fixedIndex, widgetsList.Count - 1) - 1; i >= 0; i--)
         {
             left_last_x = widgetsList[i + 1].transform.localPosition.y;
             left_lasct_width = (1f - widgetsList[i + 1].pivotOffset.y) * widgetsList[i + 1].height;

@@ -79,6 +79,7 @@ public class UIBallCollision : MonoBehaviour
         collisionCount = 0;
         // Throws for any key not in ForceConfig.
         forceData = ForceConfig[darw];
+        if (callback != null) callback.Dispose();
         callback = luaFunc;
     }
 
@@ -119,6 +120,15 @@ public class UIBallCollision : MonoBehaviour
                 balls[i].GetComponent<Rigidbody2D>().velocity = balls[index].GetComponent<Rigidbody2D>().velocity;
                 hitBall = null;
             }
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (callback != null)
+        {
+            callback.Dispose();
+            callback = null;
         }
     }
 

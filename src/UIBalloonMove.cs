@@ -58,6 +58,7 @@ public class UIBalloonMove : MonoBehaviour
 
     public void PlayUpdate(LuaFunction func = null)
     {
+        if (animOnComplete != null) animOnComplete.Dispose();
         this.animOnComplete = func;
         isPlay = true;
         m_time = 0;

@@ -39,17 +39,19 @@ public class UIFlowUV : MonoBehaviour {
     private float uvStart = 0f;
     private float uvEnd = 1.0f;
     private float nowTime = -1;
+    private bool isStopped;
 
     private string spriteName = string.Empty;
 
     private UISprite uiSprite;
     private UITexture uiTexture;
+    private Material newFlowUVMaterial;
 
     void Awake()
     {
         // The material is copied per component, so changing the shared asset's properties does not
         // affect other widgets.
-        Material newFlowUVMaterial = new Material(flowUVMaterial);
+        newFlowUVMaterial = new Material(flowUVMaterial);
 
         uiSprite =gameObject.GetComponent<UISprite>();
         if(uiSprite != null){
@@ -132,8 +134,8 @@ public class UIFlowUV : MonoBehaviour {
 
         float deltaTime = (Time.time - nowTime);
         // With no interval and looping on, the sweep repeats forever. The modulo restarts the
-        // curve every uvDuration.
-        if (deltaTime < uvDuration || (playInteval <= 0 && isLoop))//上次光纹播放未结束，则继续更改UV
+        // curve every uvDuration. After Stop only the end branch runs.
+        if (!isStopped && (deltaTime < uvDuration || (playInteval <= 0 && isLoop)))//上次光纹播放未结束，则继续更改UV
         {
             float curveValue = animationCurve.Evaluate((deltaTime / uvDuration) % 1);
             uvOffset = uvStart + curveValue * (uvEnd - uvStart);
@@ -148,7 +150,7 @@ public class UIFlowUV : MonoBehaviour {
             if (flowUVCallback != null) {
               flowUVCallback();
             }
-            if (isLoop)
+            if (isLoop && !isStopped)
             {
                 // Play runs again after playInteval seconds. Play cancels any pending Play, so
                 // repeated end frames do not stack calls.
@@ -175,6 +177,7 @@ public class UIFlowUV : MonoBehaviour {
             uvEnd = 1 - Mathf.Tan(Mathf.Deg2Rad * angle);
         }
         nowTime = Time.time;
+        isStopped = false;
 
         CancelInvoke("Play");
     }
@@ -184,10 +187,10 @@ public class UIFlowUV : MonoBehaviour {
     /// </summary>
     public void Stop()
     {
-        // A zero duration makes every later render take the end branch once, which ends the sweep
-        // and fires the callback.
+        // The next render takes the end branch once, which ends the sweep and fires the callback;
+        // no Play is scheduled until Play is called again.
         nowTime = 0;
-        uvDuration = 0;
+        isStopped = true;
         CancelInvoke("Play");
     }
 
@@ -201,6 +204,7 @@ public class UIFlowUV : MonoBehaviour {
         {
             uiTexture.onRender -= UpdateMaterial;
         }
+        Destroy(newFlowUVMaterial);
     }
 
     public delegate void FlowUVCallback();

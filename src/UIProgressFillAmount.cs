@@ -34,10 +34,11 @@ public class UIProgressFillAmount : MonoBehaviour
         //判定是否需要从0开始
         if (isBegin)
         {
-            // Without isBegin the animation starts from the last value reached, which the final
-            // frame stores in fromValue.
+            // Without isBegin the animation starts from the last value reached: the bar's value
+            // while one is running, else fromValue, which the final frame and Stop store.
             fromValue = 0;
         }
+        else if (fromValue != this.toValue) fromValue = progress.value;
         this.toValue = Mathf.Clamp(toValue,0,1);//纠正值得范围0--1
     }
 
@@ -52,6 +53,7 @@ public class UIProgressFillAmount : MonoBehaviour
         toValue = 0;
         maxDuration = 0;
         duration = 0;
+        if (func != null) func.Dispose();
         func = null;
     }
 

@@ -4,6 +4,7 @@ public class UIRendererWidget : UIWidget
 {
     private Renderer uiRenderer;
     private UIPanel mPanel;
+    private Material materialCopy;
 
 
     public Material rendererMaterial;
@@ -20,7 +21,8 @@ public class UIRendererWidget : UIWidget
 
         // Works on a copy so the clip values and render queue set here never change the shared
         // material asset.
-        uiRenderer.sharedMaterial = new Material(rendererMaterial);
+        if (materialCopy != null) Destroy(materialCopy);
+        uiRenderer.sharedMaterial = materialCopy = new Material(rendererMaterial);
 
 
         mPanel = GetComponentInParent<UIPanel>();
@@ -75,6 +77,7 @@ public class UIRendererWidget : UIWidget
     void OnDestroy()
     {
         RemoveFromPanel();
+        if (materialCopy != null) Destroy(materialCopy);
         uiRenderer = null;
     }
 

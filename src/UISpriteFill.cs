@@ -38,6 +38,7 @@ public class UISpriteFill : MonoBehaviour {
 			maxValue = duration;
 			curValue = duration;
 			UpdateView();
+			sprite.alpha = 1;
 		}
 		else
 		{

@@ -34,9 +34,8 @@ public class UISpriteFillAmount : MonoBehaviour
 	{
 		if (value < 1)
 		{
-			rate += Time.deltaTime;
-			// rate accumulates and is added to value each frame, so the fill speeds up rather than
-			// moving linearly.
+			rate = Time.deltaTime;
+			// rate is this frame's time, so the fill moves linearly, a full bar per duration.
 			value = rate / duration + value;
 			uiSprite.fillAmount = value;
 		}

@@ -27,6 +27,8 @@ public class UISpriteFillProgress : UISpriteFill
 
 	protected override void Update()
 	{
+		// Idle (stopped or run out): no stage is entered.
+		if (curValue == 0) return;
 		base.Update();
 		if(curValue >= 0)
 		{

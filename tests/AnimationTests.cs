@@ -158,6 +158,16 @@ public class AnimationTests : GameTest
         Assert.Equal(0, mat.GetFloat("_IsOpenFlowUV"));
         Host.RunFrames(60);
         Assert.Single(Logs, "shone");
+        L("local f = F('Shine'):GetComponent('UIFlowUV') f.isLoop = true f.playInteval = 0 f:Play()");
+        Host.RunFrames(60);
+        Assert.Equal(1, mat.GetFloat("_IsOpenFlowUV"));
+        L("F('Shine'):GetComponent('UIFlowUV'):Stop()");
+        Host.Frame();
+        Assert.Equal(0, mat.GetFloat("_IsOpenFlowUV"));
+        Assert.Equal(2, Logs.FindAll(l => l == "shone").Count);
+        L("local f = F('Shine'):GetComponent('UIFlowUV') f.isLoop = false f:Play()");
+        Host.RunFrames(15);
+        Assert.Equal(1, mat.GetFloat("_IsOpenFlowUV"));
     }
 
     [Fact]
@@ -188,6 +198,7 @@ public class AnimationTests : GameTest
         Host.Frame();
         Assert.Equal(2, ends);
         for (int i = 0; i < 60; i++, Host.Frame()) Assert.Equal(0, mat.GetFloat("_IsOpenFlowUV"));
+        Assert.Equal(2, ends);
         var glow = Off("Glow", typeof(UITexture), typeof(UIFlowUV));
         glow.GetComponent<UIFlowUV>().flowUVMaterial = new Material((Shader)null);
         glow.SetActive(true);
@@ -221,6 +232,12 @@ public class AnimationTests : GameTest
             U.DoAutoLayoutAdaption(go)
             Log('last ' .. U.GetAutoLayoutLastItemPos(go).y)");
         Assert.Contains("last -75", Logs);
+        l.fixedIndex = 2;
+        L(@"local go = F('Column')
+            go.transform:Find('B').gameObject:SetActive(false)
+            U.DoAutoLayoutAdaption(go)
+            Log('then ' .. U.GetAutoLayoutLastItemPos(go).y)");
+        Assert.Contains("then -30", Logs);
     }
 
     [Fact]

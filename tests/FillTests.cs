@@ -42,7 +42,7 @@ public class FillTests : GameTest
     }
 
     [Fact]
-    public void CountdownBarStoppedRunsOutAndRestartsVisibleOnlyWithADuration()
+    public void CountdownBarStoppedStaysHiddenAndRestartsVisibleOnlyWithADuration()
     {
         var sprite = Countdown().GetComponent<UISprite>();
         Run("E.StartSpriteFillProgress(G('Bar'), 1, function(s) L('a '..s) end)");
@@ -50,9 +50,8 @@ public class FillTests : GameTest
         Run("E.StopSpriteFill(G('Bar'))");
         Assert.Equal(0, sprite.fillAmount);
         Assert.Equal(0, sprite.alpha);
-        Host.RunFrames(5);
-        Assert.Equal("1,2,3,4", Got("a "));
-        Assert.Equal(0, sprite.alpha);
+        for (int i = 0; i < 5; i++, Host.Frame()) Assert.Equal(0, sprite.alpha);
+        Assert.Equal("1,2", Got("a "));
         Run("E.StartSpriteFillProgressWithCallback(G('Bar'), 0, function(s) L('b '..s) end)");
         Host.RunFrames(5);
         Assert.Equal("", Got("b "));
@@ -79,6 +78,9 @@ public class FillTests : GameTest
         Run("E.StopSpriteFill(G('Bar'))");
         Assert.Equal(1, sprite.fillAmount);
         Assert.Equal(0, sprite.alpha);
+        Run("E.PlaySpriteFill(G('Bar'), 0.5)");
+        Host.RunFrames(15);
+        Assert.Equal(1, sprite.alpha);
     }
 
     [Fact]
@@ -137,15 +139,17 @@ public class FillTests : GameTest
     }
 
     [Fact]
-    public void FillAmountAnimationSpeedsUpToFullFromItsBinding()
+    public void FillAmountAnimationFillsEvenlyToFullFromItsBinding()
     {
         var sprite = Prefab(typeof(UISpriteFillAmount)).GetComponent<UISprite>();
         Run("F = G('Bar'):GetComponent('UISpriteFillAmount') F:StartFillAmountAnim(0.2, 1)");
         Host.Frame();
         Assert.Equal(0.2f + 1 / 60f, sprite.fillAmount, 4);
         Host.Frame();
-        Assert.Equal(0.2f + 3 / 60f, sprite.fillAmount, 4);
-        Host.RunFrames(8);
+        Assert.Equal(0.2f + 2 / 60f, sprite.fillAmount, 4);
+        Host.RunFrames(28);
+        Assert.Equal(0.7f, sprite.fillAmount, 3);
+        Host.RunFrames(20);
         Assert.Equal(1, sprite.fillAmount);
         Run("F:StartFillAmountAnim(1.5, 1)");
         Host.Frame();
