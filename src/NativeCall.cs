@@ -58,8 +58,8 @@ public class NativeCall : MonoBehaviour
     public void NativeCallLua(String str)
     {
         // A message with no '#' only works when a callback is registered under that name;
-        // otherwise args[1] is out of range.
-        String[] args = str.Split('#');
+        // otherwise args[1] is out of range. Args may hold '#' themselves.
+        String[] args = str.Split(new char[] { '#' }, 2);
         String name = args[0];
         if (!CallFunction(name))
         {
@@ -432,16 +432,16 @@ public class NativeCall : MonoBehaviour
     /// </summary>
     private static T Call<T>(String methodName, params object[] args)
     {
-        AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity");
-        return obj.Call<T>(methodName, args);
+        using (AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity"))
+            return obj.Call<T>(methodName, args);
     }
 
     private static void Call(String methodName, params object[] args)
     {
-        AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity");
-        obj.Call(methodName, args);
+        using (AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity"))
+            obj.Call(methodName, args);
     }
 
     /// <summary>
@@ -450,16 +450,16 @@ public class NativeCall : MonoBehaviour
     /// </summary>
     private static T CallMgr<T>(String mgrGeter, String mgrMethod, params object[] args)
     {
-        AndroidJavaObject manage = Call<AndroidJavaObject>("_getManagement");
-        AndroidJavaObject mgr = manage.Call<AndroidJavaObject>(mgrGeter);
-        return mgr.Call<T>(mgrMethod, args);
+        using (AndroidJavaObject manage = Call<AndroidJavaObject>("_getManagement"))
+        using (AndroidJavaObject mgr = manage.Call<AndroidJavaObject>(mgrGeter))
+            return mgr.Call<T>(mgrMethod, args);
     }
 
     private static void CallMgr(String mgrGeter, String mgrMethod, params object[] args)
     {
-        AndroidJavaObject manage = Call<AndroidJavaObject>("_getManagement");
-        AndroidJavaObject mgr = manage.Call<AndroidJavaObject>(mgrGeter);
-        mgr.Call(mgrMethod, args);
+        using (AndroidJavaObject manage = Call<AndroidJavaObject>("_getManagement"))
+        using (AndroidJavaObject mgr = manage.Call<AndroidJavaObject>(mgrGeter))
+            mgr.Call(mgrMethod, args);
     }
     #endregion
 
@@ -825,9 +825,7 @@ public class NativeCall : MonoBehaviour
     {
         Dictionary<string, string> eventValues = new Dictionary<string, string>();
         eventValues.Add("af_currency", currency);
-        // ToString uses the current culture, so the decimal separator can be a comma on some
-        // devices.
-        eventValues.Add("af_revenue", purchase.ToString());
+        eventValues.Add("af_revenue", purchase.ToString(System.Globalization.CultureInfo.InvariantCulture));
         eventValues.Add("af_quantity", "1");
         AppsFlyerSDK.AppsFlyer.sendEvent("af_purchase", eventValues);
     }
@@ -881,6 +879,7 @@ public class NativeCall : MonoBehaviour
         {
             Logger.LogDebug("Event report failure:" + www.error + ",  " + data);
         }
+        www.Dispose();
         yield break;
     }
     #endregion

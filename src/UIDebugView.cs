@@ -278,7 +278,10 @@ public class UIDebugView : MonoBehaviour
     {
         hostUrl = new Uri(AppConfig.ApiUrl).Host;
         if (hostUrl.Contains("corp.example"))
+        {
             host = Host.Local;
+            hostUrl = AppConfig.OnlineHost;
+        }
         else
             host = Host.Online;
     }
@@ -354,6 +357,8 @@ public class UIDebugView : MonoBehaviour
         if (www.error != null)
         {
             Logger.LogError(www.error);
+            isHotfix = false;
+            yield break;
         }
         else if (www.isDone)
         {
@@ -367,7 +372,7 @@ public class UIDebugView : MonoBehaviour
 
                 isHotfix = false;
 
-                yield return null;
+                yield break;
             }
         }
 

@@ -96,20 +96,31 @@ public class UIUniWebView : UniWebView
 	{
 		StringBuilder builder = LuaInterface.StringBuilderCache.Acquire();
 		builder.Append("{");
-		// Builds a flat JSON-like object of string values from the path and arguments; values are
-		// inserted without escaping.
-		builder.AppendFormat("\"func\":\"{0}\"", message.path);
+		// Builds a flat JSON object of string values from the path and arguments.
+		builder.AppendFormat("\"func\":\"{0}\"", Escape(message.path));
 		Dictionary<string, string> dict = message.args;
 		if (dict != null)
 		{
 			foreach (var kv in dict)
 			{
-				builder.AppendFormat(",\"{0}\":\"{1}\"", kv.Key, kv.Value);
+				builder.AppendFormat(",\"{0}\":\"{1}\"", Escape(kv.Key), Escape(kv.Value));
 			}
 		}
 		builder.Append("}");
 		var msg = LuaInterface.StringBuilderCache.GetStringAndRelease(builder);
 
 		NativeCall.CallLua("OnWebMessage", msg);
+	}
+
+	// Quotes, backslashes and control characters become \u escapes, so a value stays one JSON string.
+	private static string Escape(string text)
+	{
+		StringBuilder builder = new StringBuilder();
+		foreach (char c in text)
+		{
+			if (c == '"' || c == '\\' || c < ' ') builder.AppendFormat("\\u{0:x4}", (int)c);
+			else builder.Append(c);
+		}
+		return builder.ToString();
 	}
 }

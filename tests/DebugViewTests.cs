@@ -61,6 +61,14 @@ public class DebugViewTests : BridgeTest
             Press("Local");
             Assert.Equal(new[] { "http|http://api.corp.example/id_ucenter/web/api.php|http://api.corp.example/id_ucenter/web/report.php",
                 "http|http://127.0.0.1/api.php|http://127.0.0.1/report.php" }, Logs.Where(l => l.StartsWith("http|")));
+            AppConfig.ApiUrl = "http://api.corp.example/id_ucenter/web/api.php";
+            UnityEngine.Object.Destroy(GameObject.Find("_debug"));
+            Host.Frame();
+            Say("UIDebugView.Create()");
+            Host.Frame();
+            Press("Local");
+            Assert.Equal("http://127.0.0.1/api.php", AppConfig.ApiUrl);
+            Assert.Equal("http://127.0.0.1/report.php", AppConfig.ReportUrl);
         }
         finally { AppConfig.ApiUrl = api; AppConfig.ReportUrl = report; }
     }
@@ -99,13 +107,9 @@ public class DebugViewTests : BridgeTest
             Say("UIDebugView.Create()");
             Host.Frame();
             Press("Hotfix");
-            Next("Download list count: 0");
+            Wait(() => { Press("Hotfix"); return Logs.Count(l => l.StartsWith("Server file")) == 2; });
             Assert.Contains("Server file " + AppConfig.HotfixUrl + "/data_v1.txt", Logs);
-            Assert.Contains("Local file c:/GameFramework/game.txt", Logs);
-            Press("Hotfix");
-            Host.RunFrames(60);
-            Assert.Single(Logs, l => l.StartsWith("Server file"));
-            Wait(() => Logs.Count(l => l.StartsWith("Server file")) == 2);
+            Assert.DoesNotContain(Logs, l => l.StartsWith("Local file") || l.StartsWith("Download list count"));
         }
         finally { AppConfig.HotfixUrl = url; }
 

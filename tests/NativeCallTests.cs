@@ -134,7 +134,7 @@ say('shot', NativeCall.CaptureScreenshot())");
     {
         StartGame();
         AppsFlyerObjectScript.strAttribute = "organic";
-        InCulture("", () => Say(@"NativeCall.LogAFEvent('level', '', '') NativeCall.LogAFEvent('buy', 'item', 'sword') NativeCall.LogAFPurchase(1.5, 'USD')
+        InCulture("de-DE", () => Say(@"NativeCall.LogAFEvent('level', '', '') NativeCall.LogAFEvent('buy', 'item', 'sword') NativeCall.LogAFPurchase(1.5, 'USD')
 NativeCall.LogEvent('open', 'k', '') NativeCall.LogEvent('tap', 2) NativeCall.SetSdkUserId('u9') say('attr', NativeCall.GetAttribute())"));
         Assert.Equal(new[] { "level:level=1", "buy:item=sword", "af_purchase:af_currency=USD,af_revenue=1.5,af_quantity=1", "open:k=1" },
             AppsFlyer.Events.Select(e => e.Key + ":" + string.Join(",", e.Value.Select(kv => kv.Key + "=" + kv.Value))));

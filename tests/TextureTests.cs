@@ -91,6 +91,9 @@ public class TextureTests : GameTest
             File.WriteAllBytes(DataPath + "res/coin.ass/coin.png", Png(6));
             ExtensionUtil.SetTextureFromCacheOrLoad(b, srv.Url + "icons/coin.png");
             Assert.Equal(6, Tex(b).mainTexture.width);
+            srv.Files["icons/face"] = Png(8);
+            ExtensionUtil.SetTextureFromCacheOrLoad(b, srv.Url + "icons/face");
+            Wait(() => Tex(b).mainTexture.width == 8);
         }
     }
 

@@ -186,6 +186,11 @@ E.SetAtlas(F('Back'), 'Symbols')");
         Assert.False(v.IsShown);
         v.DeliverClose();
         Assert.Single(Logs, "closed");
+        L(@"NativeAgent = { OnWebMessage = function(m) Log('title ' .. require('cjson').decode(m).title) end }
+            U.OpenWebUrl('http://127.0.0.1/notice', nil)");
+        Assert.True(v.IsShown);
+        v.DeliverMessage("game://share?title=%22a%22%7D%5C&id=3");
+        Assert.Contains("title \"a\"}\\", Logs);
     }
 
     [Fact]

@@ -161,9 +161,10 @@ namespace Extension
         {
             try
             {
-                FileStream fileStream = new FileStream(file, FileMode.Open);
-                byte[] md5data = MD5.Create().ComputeHash(fileStream);
-                fileStream.Close();
+                byte[] md5data;
+                using (FileStream fileStream = new FileStream(file, FileMode.Open, FileAccess.Read))
+                using (MD5 md5 = MD5.Create())
+                    md5data = md5.ComputeHash(fileStream);
 
                 StringBuilder sbMd5 = new StringBuilder();
                 for (int i = 0; i < md5data.Length; i++)
@@ -385,7 +386,7 @@ namespace Extension
                 OpenUrl(url);
                 return;
             }
-            var go = UIUniWebView.Create(func.CallOnce);
+            var go = UIUniWebView.Create(func != null ? func.CallOnce : (UIUniWebView.CloseViewDelegate)null);
             go.OpenWebView(url, 0, 0);
         }
 
@@ -403,12 +404,13 @@ namespace Extension
 
         /// <summary>
         /// Takes the text between the last '/' and the last '.'. For example, "ui/icons/coin.png"
-        /// gives "coin". The input must contain a '.' after its last '/'.
+        /// gives "coin"; with no '.' after the last '/', the text runs to the end.
         /// </summary>
         static public string GetFileNameWithoutExtension(string spriteName)
         {
             int i = spriteName.LastIndexOf("/") + 1;
             int j = spriteName.LastIndexOf(".");
+            if (j < i) j = spriteName.Length;
             string str1 = spriteName.Substring(i, (j - i));
             return str1;
         }
@@ -746,6 +748,7 @@ namespace Extension
         {
             var i = url.LastIndexOf("/") + 1;
             var j = url.LastIndexOf(".");
+            if (j < i) j = url.Length;
             var str1 = url.Substring(i, (j - i));
             var rs = ExtensionUtil.GetResManager();
             if (rs.BundleExists(str1))

@@ -20,6 +20,11 @@ namespace Framework
         public static string HotfixUrl { get; set; } = "http://127.0.0.1/hotfix/com.example.cardgame";
 
         /// <summary>
+        /// The online host UIDebugView's host switch goes to when the game starts on the internal one.
+        /// </summary>
+        public static string OnlineHost { get; } = "127.0.0.1";
+
+        /// <summary>
         /// Lets UIDebugView download a hot fix.
         /// </summary>
         public static bool DebugMode { get; } = true;
