@@ -121,19 +121,17 @@ public class UIEndlessSwapSmoothScroll : MonoBehaviour
 
     public void Stop()
     {
-        // Row count the strip has moved. stoppedRow is placed stoppedCircle laps further along, so
-        // with y=-1230, 5 children and 2 laps it is -13-10 = -23.
+        // Row count the strip has moved. stoppedRow is placed stoppedCircle laps further along in
+        // the direction of the speed, so with y=-1230, 5 children and 2 laps it is -13-10 = -23.
         float remainder = nowPos.y / rowSpacing;
+        int direction = runSpeed < 0 ? -1 : 1;
         
-        stoppedRow = Mathf.FloorToInt(remainder) - stoppedCircle * childCount;
+        stoppedRow = Mathf.FloorToInt(remainder) + direction * stoppedCircle * childCount;
 
-        // Targets are set only for a negative speed. Otherwise they keep their last values.
-        if (runSpeed < 0)
-        {
-            stoppingTargetPos.y = nowPos.y - stoppingCircle * childCount * rowSpacing;
-            stoppedTargetPos.y = stoppedRow * rowSpacing;
-        }
+        stoppingTargetPos.y = nowPos.y + direction * stoppingCircle * childCount * rowSpacing;
+        stoppedTargetPos.y = stoppedRow * rowSpacing;
 
+        startSpeed = 1f;
         moveState = UIEndlessSwapSmoothScroll.MoveState.Stop;
     }
 

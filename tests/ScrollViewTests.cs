@@ -360,6 +360,34 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     }
 
     [Fact]
+    public void EndlessSwapSmoothScrollStopsAheadAtAPositiveSpeedAndStartsSlowAfterAnEarlyStop()
+    {
+        StartGame();
+        var go = Strip<UIEndlessSwapSmoothScroll>(5);
+        Lua(U + "U.SetSmoothScrollStoppedCallback(go, function() Extension.XDebug.Log('stopped') end) U.PlaySmoothScroll(go, 1000)");
+        Host.RunFrames(40);
+        float row = (Mathf.Floor(go.transform.localPosition.y / 100) + 10) * 100;
+        Lua(U + "U.StopSmoothScroll(go)");
+        var ys = new System.Collections.Generic.List<float>();
+        Assert.True(Host.RunUntil(() =>
+        {
+            if (Logs.Contains("stopped")) return true;
+            ys.Add(go.transform.localPosition.y);
+            return false;
+        }, 200));
+        Assert.Equal(ys.OrderBy(y => y), ys);
+        Assert.InRange(ys.Last(), row - 20, row);
+
+        Lua(U + "U.SetSmoothScrollStoppedCallback(go, function() Extension.XDebug.Log('stopped') end) U.PlaySmoothScroll(go, -1500)");
+        Host.RunFrames(3);
+        Lua(U + "U.StopSmoothScroll(go)");
+        Assert.True(Host.RunUntil(() => Logs.Count(l => l == "stopped") == 2, 200));
+        Lua(U + "U.PlaySmoothScroll(go, -1500)");
+        Host.Frame();
+        Assert.Equal(-1.98, go.transform.localPosition.y, 2);
+    }
+
+    [Fact]
     public void EndlessSwapOffsetScrollBlendsItemsBetweenTheirSlots()
     {
         StartGame();
