@@ -253,7 +253,7 @@ public class UISwapScrollView : MonoBehaviour
     {
         if (mHorizontal)
         {
-            int rank = Mathf.Abs(i % maxRanks);
+            int rank = (i % maxRanks + maxRanks) % maxRanks;
             // Floor division for negative indices so -1 lands in column -1, not 0.
             int column = i >= 0 ? i / maxRanks : (i - maxRanks + 1) / maxRanks;
 
@@ -262,7 +262,7 @@ public class UISwapScrollView : MonoBehaviour
         else
         {
             int column = i >= 0 ? i / maxRanks : (i - maxRanks + 1) / maxRanks;
-            int rank = Mathf.Abs(i % maxRanks);
+            int rank = (i % maxRanks + maxRanks) % maxRanks;
             t.localPosition = new Vector3(firstItemPos.x + rank * columnSpacing, firstItemPos.y - column * rowSpacing, 0);
         }
         // The name must be set before the callback since other code reads the index from it.

@@ -164,6 +164,23 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     }
 
     [Fact]
+    public void SwapScrollViewPutsNegativeIndicesIntoTheirRanks()
+    {
+        StartGame();
+        var go = List<UISwapScrollView>(UIScrollView.Movement.Vertical, 9, c => c.maxRanks = 3);
+        Host.Frame();
+        Drag(go, 0, -100);
+        Host.RunFrames(100);
+        Assert.Contains(Items(go), t => t.name == "-2");
+        foreach (var t in Items(go))
+        {
+            int i = int.Parse(t.name);
+            Assert.Equal(((i % 3 + 3) % 3) * 100, t.localPosition.x, 2);
+            Assert.Equal(-Math.Floor(i / 3.0) * 100, t.localPosition.y, 2);
+        }
+    }
+
+    [Fact]
     public void SwapMoveScrollViewMovesAnItemToTheCentre()
     {
         StartGame();
