@@ -261,8 +261,8 @@ public class UIExpandSwapScroll : MonoBehaviour
     }
 
     /// <summary>
-    /// Tweened version of positioning used by deletion. It ignores expand offsets, and inactive
-    /// items only get renamed.
+    /// Tweened version of positioning used by deletion. Vertical layouts add the expand offset as
+    /// SetItemPosition does, and inactive items only get renamed.
     /// </summary>
     private void MoveItemPosition(Transform t, int i, int indexOffset)
     {
@@ -288,7 +288,8 @@ public class UIExpandSwapScroll : MonoBehaviour
             int row = i / maxRanks;
             int column = i % maxRanks;
 
-            t.DOLocalMove(new Vector3(firstItemPos.x + column * columnSpacing, firstItemPos.y - row * rowSpacing, 0), MOVE_TIME).
+            int offset = offsets.ContainsKey(i) ? offsets[i] : 0;
+            t.DOLocalMove(new Vector3(firstItemPos.x + column * columnSpacing, firstItemPos.y - row * rowSpacing - offset, 0), MOVE_TIME).
                 SetDelay(indexOffset * DELAY_TIME);
         }
     }
@@ -301,6 +302,16 @@ public class UIExpandSwapScroll : MonoBehaviour
         // Items after the deleted one slide back one slot, each delayed by its distance from the
         // deleted index so they move in a cascade.
         int id = int.Parse(deleteItem.name);
+
+        // The expansion and offset tables close up over the deleted index as the items do.
+        int shift = expands[id] ? expandSpace : 0;
+        for (int i = id; i < maxIndex; ++i)
+        {
+            expands[i] = expands[i + 1];
+            offsets[i] = offsets[i + 1] - shift;
+        }
+        expands.Remove(maxIndex);
+        offsets.Remove(maxIndex);
 
         int cnt = 0;
         for (int i = 0; i < childCount; ++i)
@@ -366,8 +377,8 @@ public class UIExpandSwapScroll : MonoBehaviour
             offsets.Clear();
         }    
 
-        // Missing entries are filled for 0..maxIndex. A new offset copies its predecessor, so
-        // offsets stay cumulative.
+        // Missing entries are filled for 0..maxIndex. A new offset is its predecessor's plus that
+        // one's expansion, so offsets stay cumulative.
         for (int i = 0; i <= maxIndex; i++)
         {
             if (!expands.ContainsKey(i))
@@ -376,7 +387,7 @@ public class UIExpandSwapScroll : MonoBehaviour
             }
             if (!offsets.ContainsKey(i))
             {
-                offsets[i] = i > 0 ? offsets[i - 1] : 0;
+                offsets[i] = i > 0 ? offsets[i - 1] + (expands[i - 1] ? expandSpace : 0) : 0;
             }
         }
     }

@@ -451,6 +451,24 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     }
 
     [Fact]
+    public void ExpandSwapScrollKeepsExpansionsWithTheirItemsWhenOneIsDeleted()
+    {
+        StartGame();
+        var go = List<UIExpandSwapScroll>(UIScrollView.Movement.Vertical, 6, c => c.expandSpace = 50);
+        Lua(U + "U.SetExpandScrollMaxIndex(go, 9, true)");
+        Host.Frame();
+        Lua(U + "U.ExpandScrollItem(go, 1, true) U.ExpandScrollItem(go, 3, true)");
+        go.GetComponent<UIExpandSwapScroll>().DelteItem(go.transform.Find("2"));
+        Host.RunFrames(60);
+        Func<float[]> ys = () => Items(go).OrderBy(t => int.Parse(t.name)).Select(t => t.localPosition.y).ToArray();
+        Assert.Equal(new[] { 0f, -100, -250, -400, -500, -600 }, ys());
+        Lua(U + "U.ResetExpandScrollPositions(go)");
+        Assert.Equal(new[] { 0f, -100, -250, -400, -500, -600 }, ys());
+        Lua(U + "U.ExpandScrollItem(go, 8, true) U.SetExpandScrollMaxIndex(go, 9, false) U.ResetExpandScrollToBottom(go)");
+        Assert.Equal(new[] { -500f, -600, -700, -800, -900, -1050 }, ys());
+    }
+
+    [Fact]
     public void RollingSwapScrollRollsOneRowPerDelay()
     {
         StartGame();
