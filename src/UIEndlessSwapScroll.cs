@@ -90,6 +90,7 @@ public class UIEndlessSwapScroll : MonoBehaviour
     {
         // Each child's name holds its realIndex as text. Resetting the name here keeps int.Parse
         // in later calls in step with the new position.
+        nowPos = initialPos;
         transform.localPosition = initialPos;
         for (int i = 0; i < childCount; i++)
         {
@@ -122,12 +123,8 @@ public class UIEndlessSwapScroll : MonoBehaviour
         // 2000.
         int stopRow = Mathf.Abs(int.Parse(mChildren[0].name) / childCount) + 2;
         float stopDistance = stopRow * childCount * rowSpacing;
-        // Only a negative speed sets a target. With a positive speed the target stays at the start
-        // y, so the Stop state passes at once into Stopping1.
-        if (runSpeed < 0)
-        {
-            stopTargetPos.y = -stopDistance;
-        }
+        // The target lies in the direction of the speed.
+        stopTargetPos.y = runSpeed < 0 ? -stopDistance : stopDistance;
 
         moveState = UIEndlessSwapScroll.MoveState.Stop;
     }
@@ -141,14 +138,13 @@ public class UIEndlessSwapScroll : MonoBehaviour
 
         if (moveState == UIEndlessSwapScroll.MoveState.Moving)
         {
-            // Steps by fixedDeltaTime inside LateUpdate, so the speed per frame does not follow
-            // the real frame time.
-            nowPos.y += Time.fixedDeltaTime * runSpeed;
+            // Steps by the frame time, so the speed is in units per second at any frame rate.
+            nowPos.y += Time.deltaTime * runSpeed;
             transform.localPosition = nowPos;
         }
         else if (moveState == UIEndlessSwapScroll.MoveState.Stop)
         {
-            nowPos.y += Time.fixedDeltaTime * runSpeed;
+            nowPos.y += Time.deltaTime * runSpeed;
 
             if (Mathf.Abs(nowPos.y) >= Mathf.Abs(stopTargetPos.y))
             {
@@ -162,7 +158,7 @@ public class UIEndlessSwapScroll : MonoBehaviour
         }
         else if (moveState == UIEndlessSwapScroll.MoveState.Stopping1)
         {
-            nowPos.y += Time.fixedDeltaTime * runSpeed * 0.8f;
+            nowPos.y += Time.deltaTime * runSpeed * 0.8f;
             // Overshoots past the target by stopping1Offset, or by one rowSpacing when the offset
             // is 0, then Stopping2 runs back.
             if (Mathf.Abs(nowPos.y) >= Mathf.Abs(stopTargetPos.y) + (stopping1Offset == 0 ? rowSpacing : stopping1Offset))
@@ -176,7 +172,7 @@ public class UIEndlessSwapScroll : MonoBehaviour
         {
             // Reverses at 40% speed until it is back inside the target, then snaps to the start
             // layout.
-            nowPos.y -= Time.fixedDeltaTime * runSpeed * 0.4f;
+            nowPos.y -= Time.deltaTime * runSpeed * 0.4f;
 
             if (Mathf.Abs(nowPos.y) < Mathf.Abs(stopTargetPos.y))
             {

@@ -94,6 +94,7 @@ public class UIEndlessSwapSmoothScroll : MonoBehaviour
 
     public void ResetChildPositions()
     {
+        nowPos = initialPos;
         transform.localPosition = initialPos;
         for (int i = 0; i < childCount; i++)
         {

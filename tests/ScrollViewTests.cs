@@ -283,6 +283,7 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     public void EndlessSwapScrollRunsAndStopsOnWholeLaps()
     {
         StartGame();
+        Application.targetFrameRate = 50;
         var go = Strip<UIEndlessSwapScroll>(5);
         Lua(U + "U.SetScrollUpdateItemCallback(go, function(item, w, s, r) Extension.XDebug.Log(s .. ' ' .. w .. ' ' .. r) end)");
         Host.Frame();
@@ -310,6 +311,22 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
         Host.RunFrames(30);
         Assert.Equal(new[] { "2", "3", "4", "1", "0" }, items.Select(t => t.name));
         Assert.Equal(new[] { -200f, -300, -400, -100, 0 }, items.Select(t => t.position.y));
+    }
+
+    [Fact]
+    public void EndlessSwapScrollStopsOnAWholeLapAtAPositiveSpeed()
+    {
+        StartGame();
+        var go = Strip<UIEndlessSwapScroll>(5);
+        Host.Frame();
+        Lua(U + "U.PlayEndlessScroll(go, 1500)");
+        Host.RunFrames(20);
+        var w = go.GetComponent<UIEndlessSwapScroll>();
+        Lua(U + "U.StopEndlessScroll(go)");
+        float highest = 0;
+        Assert.True(Host.RunUntil(() => { highest = Mathf.Max(highest, go.transform.localPosition.y); return w.moveState == UIEndlessSwapScroll.MoveState.Idle; }, 300));
+        Assert.InRange(highest, 1600, 1620);
+        Assert.Equal(0, go.transform.localPosition.y);
     }
 
     [Fact]
@@ -408,6 +425,7 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     public void EndlessSwapOffsetScrollBlendsItemsBetweenTheirSlots()
     {
         StartGame();
+        Application.targetFrameRate = 50;
         var go = Strip<UIEndlessSwapOffsetScroll>(5, c =>
         {
             foreach (var t in Items(c.gameObject))
