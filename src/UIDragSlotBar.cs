@@ -5,6 +5,7 @@ using UnityEngine;
 class UIDragSlotBar : UIBaseDrag
 {
     private Vector3 startPos, nowPos;
+    private bool isDragging;
 
     private UISprite sptite;
     private int spriteIndex = 1;
@@ -29,6 +30,7 @@ class UIDragSlotBar : UIBaseDrag
 
     protected override void OnDragStart()
     {
+        isDragging = true;
         startPos = transform.localPosition;
         nowPos = startPos;
     }
@@ -55,6 +57,12 @@ class UIDragSlotBar : UIBaseDrag
 
     protected override void OnDragEnd()
     {
+        if (!isDragging)
+        {
+            return;
+        }
+        isDragging = false;
+
         if (spriteIndex >= 10)
         {
             _callback(true);

@@ -71,6 +71,7 @@ public class UIRollingSwapScroll : MonoBehaviour
     public void ResetChildPositions()
     {
         bIsAuto = false;
+        CancelInvoke("DoScrollMove");
         index = 0;
         for (int i = 0; i < childCount; ++i)
         {
