@@ -136,6 +136,19 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     }
 
     [Fact]
+    public void SwapScrollViewTakesItsChildrenAfreshOnResetAwake()
+    {
+        StartGame();
+        var go = List<UISwapScrollView>(UIScrollView.Movement.Vertical, 6);
+        Lua(U + "U.SetSwapScrollMaxIndex(go, 19)");
+        Host.Frame();
+        NewObject("Item6", go.transform, typeof(UIWidget), typeof(UIDragScrollView));
+        Lua(U + "U.ResetSwapScrollAwake(go) U.ResetSwapScrollPositions(go)");
+        Assert.Equal("0,1,2,3,4,5,6", string.Join(",", Items(go).Select(t => t.name)));
+        Assert.Equal(-550, At(go, "6").y, 2);
+    }
+
+    [Fact]
     public void SwapScrollViewWrapsColumnsOfRanksBothWaysWithoutBounds()
     {
         StartGame();
