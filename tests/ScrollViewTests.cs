@@ -136,6 +136,19 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     }
 
     [Fact]
+    public void SwapScrollViewTakesItsChildrenAfreshOnResetAwake()
+    {
+        StartGame();
+        var go = List<UISwapScrollView>(UIScrollView.Movement.Vertical, 6);
+        Lua(U + "U.SetSwapScrollMaxIndex(go, 19)");
+        Host.Frame();
+        NewObject("Item6", go.transform, typeof(UIWidget), typeof(UIDragScrollView));
+        Lua(U + "U.ResetSwapScrollAwake(go) U.ResetSwapScrollPositions(go)");
+        Assert.Equal("0,1,2,3,4,5,6", string.Join(",", Items(go).Select(t => t.name)));
+        Assert.Equal(-550, At(go, "6").y, 2);
+    }
+
+    [Fact]
     public void SwapScrollViewWrapsColumnsOfRanksBothWaysWithoutBounds()
     {
         StartGame();
@@ -161,6 +174,23 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
         check(1);
         Lua(U + "Extension.XDebug.Log('dir ' .. U.GetSwapScrollListBottomDirection(go))");
         Assert.Contains("dir 0", Logs);
+    }
+
+    [Fact]
+    public void SwapScrollViewPutsNegativeIndicesIntoTheirRanks()
+    {
+        StartGame();
+        var go = List<UISwapScrollView>(UIScrollView.Movement.Vertical, 9, c => c.maxRanks = 3);
+        Host.Frame();
+        Drag(go, 0, -100);
+        Host.RunFrames(100);
+        Assert.Contains(Items(go), t => t.name == "-2");
+        foreach (var t in Items(go))
+        {
+            int i = int.Parse(t.name);
+            Assert.Equal(((i % 3 + 3) % 3) * 100, t.localPosition.x, 2);
+            Assert.Equal(-Math.Floor(i / 3.0) * 100, t.localPosition.y, 2);
+        }
     }
 
     [Fact]
@@ -266,6 +296,7 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     public void EndlessSwapScrollRunsAndStopsOnWholeLaps()
     {
         StartGame();
+        Application.targetFrameRate = 50;
         var go = Strip<UIEndlessSwapScroll>(5);
         Lua(U + "U.SetScrollUpdateItemCallback(go, function(item, w, s, r) Extension.XDebug.Log(s .. ' ' .. w .. ' ' .. r) end)");
         Host.Frame();
@@ -293,6 +324,22 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
         Host.RunFrames(30);
         Assert.Equal(new[] { "2", "3", "4", "1", "0" }, items.Select(t => t.name));
         Assert.Equal(new[] { -200f, -300, -400, -100, 0 }, items.Select(t => t.position.y));
+    }
+
+    [Fact]
+    public void EndlessSwapScrollStopsOnAWholeLapAtAPositiveSpeed()
+    {
+        StartGame();
+        var go = Strip<UIEndlessSwapScroll>(5);
+        Host.Frame();
+        Lua(U + "U.PlayEndlessScroll(go, 1500)");
+        Host.RunFrames(20);
+        var w = go.GetComponent<UIEndlessSwapScroll>();
+        Lua(U + "U.StopEndlessScroll(go)");
+        float highest = 0;
+        Assert.True(Host.RunUntil(() => { highest = Mathf.Max(highest, go.transform.localPosition.y); return w.moveState == UIEndlessSwapScroll.MoveState.Idle; }, 300));
+        Assert.InRange(highest, 1600, 1620);
+        Assert.Equal(0, go.transform.localPosition.y);
     }
 
     [Fact]
@@ -360,9 +407,38 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
     }
 
     [Fact]
+    public void EndlessSwapSmoothScrollStopsAheadAtAPositiveSpeedAndStartsSlowAfterAnEarlyStop()
+    {
+        StartGame();
+        var go = Strip<UIEndlessSwapSmoothScroll>(5);
+        Lua(U + "U.SetSmoothScrollStoppedCallback(go, function() Extension.XDebug.Log('stopped') end) U.PlaySmoothScroll(go, 1000)");
+        Host.RunFrames(40);
+        float row = (Mathf.Floor(go.transform.localPosition.y / 100) + 10) * 100;
+        Lua(U + "U.StopSmoothScroll(go)");
+        var ys = new System.Collections.Generic.List<float>();
+        Assert.True(Host.RunUntil(() =>
+        {
+            if (Logs.Contains("stopped")) return true;
+            ys.Add(go.transform.localPosition.y);
+            return false;
+        }, 200));
+        Assert.Equal(ys.OrderBy(y => y), ys);
+        Assert.InRange(ys.Last(), row - 20, row);
+
+        Lua(U + "U.SetSmoothScrollStoppedCallback(go, function() Extension.XDebug.Log('stopped') end) U.PlaySmoothScroll(go, -1500)");
+        Host.RunFrames(3);
+        Lua(U + "U.StopSmoothScroll(go)");
+        Assert.True(Host.RunUntil(() => Logs.Count(l => l == "stopped") == 2, 200));
+        Lua(U + "U.PlaySmoothScroll(go, -1500)");
+        Host.Frame();
+        Assert.Equal(-1.98, go.transform.localPosition.y, 2);
+    }
+
+    [Fact]
     public void EndlessSwapOffsetScrollBlendsItemsBetweenTheirSlots()
     {
         StartGame();
+        Application.targetFrameRate = 50;
         var go = Strip<UIEndlessSwapOffsetScroll>(5, c =>
         {
             foreach (var t in Items(c.gameObject))
@@ -403,6 +479,24 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
         Assert.Equal(0, At(go, "21").y, 2);
         Lua(U + "U.ResetExpandScrollPositions(go)");
         Assert.Equal(new[] { 50f, -50, -150, -250, -350, -450 }, Items(go).OrderBy(t => int.Parse(t.name)).Select(t => t.position.y));
+    }
+
+    [Fact]
+    public void ExpandSwapScrollKeepsExpansionsWithTheirItemsWhenOneIsDeleted()
+    {
+        StartGame();
+        var go = List<UIExpandSwapScroll>(UIScrollView.Movement.Vertical, 6, c => c.expandSpace = 50);
+        Lua(U + "U.SetExpandScrollMaxIndex(go, 9, true)");
+        Host.Frame();
+        Lua(U + "U.ExpandScrollItem(go, 1, true) U.ExpandScrollItem(go, 3, true)");
+        go.GetComponent<UIExpandSwapScroll>().DelteItem(go.transform.Find("2"));
+        Host.RunFrames(60);
+        Func<float[]> ys = () => Items(go).OrderBy(t => int.Parse(t.name)).Select(t => t.localPosition.y).ToArray();
+        Assert.Equal(new[] { 0f, -100, -250, -400, -500, -600 }, ys());
+        Lua(U + "U.ResetExpandScrollPositions(go)");
+        Assert.Equal(new[] { 0f, -100, -250, -400, -500, -600 }, ys());
+        Lua(U + "U.ExpandScrollItem(go, 8, true) U.SetExpandScrollMaxIndex(go, 9, false) U.ResetExpandScrollToBottom(go)");
+        Assert.Equal(new[] { -500f, -600, -700, -800, -900, -1050 }, ys());
     }
 
     [Fact]
