@@ -53,7 +53,7 @@ public class NetworkTests : GameTest
 
         void Write(byte[] b) { s.Write(b, 0, b.Length); s.Flush(); }
 
-        public void Send(byte[] b) => Write(ws ? new byte[] { 0x82, (byte)b.Length }.Concat(b).ToArray() : b);
+        public void Send(byte[] b) => Write(ws ? (b.Length < 126 ? new byte[] { 0x82, (byte)b.Length } : new byte[] { 0x82, 126, (byte)(b.Length >> 8), (byte)b.Length }).Concat(b).ToArray() : b);
 
         public void Close()
         {
@@ -74,7 +74,7 @@ public class NetworkTests : GameTest
     {
         var t = Encoding.UTF8.GetBytes(text);
         int n = t.Length + 8;
-        return new byte[] { 0, (byte)n, 66, 87, 0, 0, 0, (byte)t.Length }.Concat(t).ToArray();
+        return new byte[] { (byte)(n >> 8), (byte)n, 66, 87, 0, 0, (byte)(t.Length >> 8), (byte)t.Length }.Concat(t).ToArray();
     }
 
     const string Network = "Network = {} function Network.OnSocket(state, buf) if state == 20 then Extension.XDebug.Log('20 ' .. buf:ReadUShort() .. ' ' .. buf:ReadByte() .. buf:ReadByte() .. ' ' .. buf:ReadString()) else Extension.XDebug.Log('state ' .. state) end end";
@@ -95,6 +95,13 @@ public class NetworkTests : GameTest
             Expect("state 17");
             Lua("local b = Framework.ByteBuffer.New() b:WriteUShort(10) b:WriteByte(66) b:WriteByte(87) b:WriteString('hi') Extension.ExtensionUtil.GetNetManager():Send(b)");
             Assert.Equal(new byte[] { 0, 10, 66, 87, 0, 0, 0, 2, 104, 105 }, server.Receive(10));
+            var zero = Frame("zero");
+            server.Send(zero.Take(2).ToArray());
+            Thread.Sleep(20);
+            server.Send(zero.Skip(2).ToArray());
+            var big = new string('x', 20000);
+            server.Send(Frame(big));
+            Expect("20 12 6687 zero", "20 20008 6687 " + big);
             var one = Frame("one");
             server.Send(one.Take(6).ToArray());
             Thread.Sleep(20);
@@ -113,6 +120,45 @@ public class NetworkTests : GameTest
             Lua("Extension.ExtensionUtil.GetNetManager():Close()");
             Assert.True(server.Ended());
         }
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ASocketClosedAndOpenedAgainIsNotClosedByTheOldOnesEnd(bool ws)
+    {
+        StartGame();
+        Lua(Network);
+        using (var old = new Server(ws))
+        using (var server = new Server(ws))
+        {
+            Lua($"Extension.ExtensionUtil.GetNetManager():Connect('{old.Host}', {old.Port})");
+            old.Accept();
+            Expect("state 17");
+            Logs.Clear();
+            Lua($"local n = Extension.ExtensionUtil.GetNetManager() n:Close() n:Connect('{server.Host}', {server.Port})");
+            server.Accept();
+            Expect("state 17");
+            Assert.True(old.Ended());
+            Logs.Clear();
+            old.Close();
+            Thread.Sleep(100);
+            UnityEngine.Host.RunFrames(5);
+            Lua("local b = Framework.ByteBuffer.New() b:WriteUShort(4) b:WriteByte(66) b:WriteByte(87) Extension.ExtensionUtil.GetNetManager():Send(b)");
+            Assert.Equal(new byte[] { 0, 4, 66, 87 }, server.Receive(4));
+            server.Send(Frame("on"));
+            Expect("20 10 6687 on");
+            Assert.DoesNotContain(Logs, l => l.StartsWith("state"));
+        }
+    }
+
+    [Fact]
+    public void APortOutOfRangeReports18()
+    {
+        StartGame();
+        Lua(Network);
+        Lua("Extension.ExtensionUtil.GetNetManager():Connect('127.0.0.1', 70000)");
+        Expect("state 18");
     }
 
     [Theory]

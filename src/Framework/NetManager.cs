@@ -15,10 +15,12 @@ namespace Framework{
 				this.port = port;
 				if(this.host.StartsWith("ws://") || this.host.StartsWith("wss://")){
 					if(!(m_socket is WebSocketClient)){
+						Close ();
 						m_socket = new WebSocketClient (OnSocket);
 					}
 				}else{
 					if(!(m_socket is TcpSocket)){
+						Close ();
 						m_socket = new TcpSocket (OnSocket);
 					}
 				}
@@ -35,7 +37,10 @@ namespace Framework{
 		void Update (){
 			if (m_events.Count > 0) {
 				while (m_events.Count > 0) {
-					KeyValuePair<int, ByteBuffer> _event = m_events.Dequeue ();
+					KeyValuePair<int, ByteBuffer> _event;
+					lock (m_locker) {
+						_event = m_events.Dequeue ();
+					}
 					ManagerAccessBehaviour.LuaManager2.CallLuaFunction<int, ByteBuffer>("Network.OnSocket", _event.Key, _event.Value);
 				}
 			}
@@ -43,7 +48,9 @@ namespace Framework{
 		
 		void OnApplicationPause (bool pause){
 			if(!pause){
-				m_events.Clear();
+				lock (m_locker) {
+					m_events.Clear();
+				}
 			}
 		}
 		

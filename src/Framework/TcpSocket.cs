@@ -12,7 +12,7 @@ namespace Framework
     public class TcpSocket : ISocket
     {
 
-        const int BufferSize = 16384;
+        const int BufferSize = 65536;
 
         /// 与服务端交互使用的网络流对象
         private NetworkStream stream;
@@ -67,12 +67,13 @@ namespace Framework
             client.NoDelay = true;
             try
             {
-                client.BeginConnect(ip, port, OnConnected, null);
+                client.BeginConnect(ip, port, OnConnected, client);
             }
             catch (Exception ex)
             {
                 Extension.Logger.LogDebug(ex.Message);
                 Close();
+                Read((int)SocketStates.Error);
             }
         }
 
@@ -128,6 +129,8 @@ namespace Framework
             // thread.
             try
             {
+                // A client closed and replaced by a newer Connect is left alone.
+                if (client != null && asr.AsyncState != client) return;
                 client.EndConnect(asr);
                 if (client.Connected)
                 {
@@ -138,7 +141,7 @@ namespace Framework
                     stream = client.GetStream();
                     // Reading always appends at dataLength, so bytes of an incomplete frame stay
                     // at the front of the buffer.
-                    stream.BeginRead(buffer, dataLength, BufferSize - dataLength, OnReadCompleted, null);
+                    stream.BeginRead(buffer, dataLength, BufferSize - dataLength, OnReadCompleted, client);
                 }
             }
             catch (Exception ex)
@@ -157,6 +160,7 @@ namespace Framework
             Int32 bytesRead = 0;
             try
             {
+                if (client != null && asr.AsyncState != client) return;
                 if (client != null)
                 {
                     lock (client.GetStream())
@@ -179,7 +183,7 @@ namespace Framework
                 //读取服务器数据
                 lock (client.GetStream())
                 {
-                    client.GetStream().BeginRead(buffer, dataLength, BufferSize - dataLength, OnReadCompleted, null);
+                    client.GetStream().BeginRead(buffer, dataLength, BufferSize - dataLength, OnReadCompleted, client);
                 }
             }
             catch (Exception ex)
@@ -212,6 +216,12 @@ namespace Framework
         /// </summary>
         private void ParsePackage(Byte[] bytes, Int32 length)
         {
+            if (dataLength + length < 4)
+            {
+                //不足包头，等待下一次解析
+                dataLength += length;
+                return;
+            }
             using (MemoryStream ms = new MemoryStream(bytes))
             {
                 BinaryReader reader = new BinaryReader(ms);

@@ -13,7 +13,7 @@ namespace Framework
     /// </summary>
     public class WebSocketClient : ISocket
     {
-        const int BufferSize = 16384;
+        const int BufferSize = 65536;
 
         /// 与服务端交互使用的网络流对象
         private WebSocket webSocket;
@@ -70,6 +70,7 @@ namespace Framework
 
         private void WebSocket_OnOpen(WebSocket ws)
         {
+            if (webSocket != null && ws != webSocket) return;
             dataLength = 0;
             Read((int)SocketStates.Connected);
         }
@@ -81,12 +82,12 @@ namespace Framework
 
         private void WebSocket_OnBinary(WebSocket ws, byte[] data)
         {
-            if (data == null)
+            if (data == null || webSocket != null && ws != webSocket)
             {
                 return;
             }
-            // Rejects data that cannot fit behind the buffered bytes. Example: with 16000 bytes
-            // buffered, a 500-byte message exceeds the 384 free bytes, so the buffer is discarded
+            // Rejects data that cannot fit behind the buffered bytes. Example: with 65000 bytes
+            // buffered, a 1000-byte message exceeds the 536 free bytes, so the buffer is discarded
             // and Error is reported.
             if (data.Length > BufferSize - dataLength)
             {
@@ -104,6 +105,9 @@ namespace Framework
         private void WebSocket_OnClosed(WebSocket ws, ushort code, string message)
         {
             Extension.Logger.LogDebug("WebSocket OnClose:" + message);
+            // A socket closed and replaced by a newer Connect is not reported, nor does it clear
+            // the field; the same applies after errors.
+            if (webSocket != null && ws != webSocket) return;
             Read((int)SocketStates.Closed);
             // Clearing the field lets a later Connect open a new socket; the same applies after
             // errors.
@@ -116,6 +120,7 @@ namespace Framework
             {
                 Extension.Logger.LogDebug("WebSocket OnError:" + ex.Message);
             }
+            if (webSocket != null && ws != webSocket) return;
             Read((int)SocketStates.Error);
             webSocket = null;
         }
@@ -123,6 +128,7 @@ namespace Framework
         private void WebSocket_OnErrorDesc(WebSocket ws, string reason)
         {
             Extension.Logger.LogDebug("WebSocket OnErrorDesc:" + reason);
+            if (webSocket != null && ws != webSocket) return;
             Read((int)SocketStates.Error);
             webSocket = null;
         }
@@ -175,6 +181,12 @@ namespace Framework
         /// </summary>
         private void ParsePackage(Byte[] bytes, Int32 length)
         {
+            if (dataLength + length < 4)
+            {
+                //不足包头，等待下一次解析
+                dataLength += length;
+                return;
+            }
             using (MemoryStream ms = new MemoryStream(bytes))
             {
                 BinaryReader reader = new BinaryReader(ms);
