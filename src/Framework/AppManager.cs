@@ -82,6 +82,7 @@ namespace Framework
                 {
                     File.WriteAllBytes(resfile, www.bytes);
                 }
+                www.Dispose();
             }
             else
             {
@@ -92,8 +93,8 @@ namespace Framework
             StartThread(() =>
             {
                 bool isok = ArchiveUtility.ExtractZip(resfile, resPath);
-                state = isok ? 1 : 2;
                 File.Delete(resfile);
+                state = isok ? 1 : 2;
             });
             float value = 0.0f;
             while (state == 0)
@@ -171,6 +172,7 @@ namespace Framework
                     msg = UITextUtils.Get("Download error!");
                     AppMessenger.Broadcast("update_failed", msg, www.progress);
                     Extension.Logger.LogError("Download error:" + www.error + ", progress:" + www.progress);
+                    www.Dispose();
                     yield break;
                 }
             }
@@ -182,12 +184,13 @@ namespace Framework
                     File.Delete(outfile);
                 }
                 File.WriteAllBytes(outfile, www.bytes);
+                www.Dispose();
                 int state = 0;
                 StartThread(() =>
                 {
                     bool isok = ArchiveUtility.ExtractZip(outfile, dataPath);
-                    state = isok ? 1 : 2;
                     File.Delete(outfile);
+                    state = isok ? 1 : 2;
                 });
                 msg = UITextUtils.Get("正在启动游戏...");
                 float value = 0.9f;
@@ -219,6 +222,7 @@ namespace Framework
             }
             else
             {
+                www.Dispose();
                 AppMessenger.Broadcast("update_failed", UITextUtils.Get("游戏资源下载失败..."), 1.0f);
             }
         }

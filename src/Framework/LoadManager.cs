@@ -53,6 +53,7 @@ namespace Framework
                 {
                     func.Call(2, 0);
                     Extension.Logger.LogError("Download error:" + www.error + ", progress:" + www.progress);
+                    www.Dispose();
                     yield break;
                 }
             }
@@ -64,12 +65,13 @@ namespace Framework
                     File.Delete(outfile);
                 }
                 File.WriteAllBytes(outfile, www.bytes);
+                www.Dispose();
                 int state = 0;
                 Thread _thread = StartThread(() =>
                 {
                     bool isok = ArchiveUtility.ExtractZip(outfile, dataPath);
-                    state = isok ? 1 : 2;
                     File.Delete(outfile);
+                    state = isok ? 1 : 2;
                 });
                 float value = 0.9f;
                 while (state == 0)
@@ -99,6 +101,7 @@ namespace Framework
             }
             else
             {
+                www.Dispose();
                 func.Call(2, 0);
             }
         }

@@ -73,8 +73,14 @@ namespace Framework
             LuaFunction func = _luaState.GetFunction(funcName);
             if (func != null)
             {
-                func.Call();
-                func.Dispose();
+                try
+                {
+                    func.Call();
+                }
+                finally
+                {
+                    func.Dispose();
+                }
             }
         }
 
@@ -86,8 +92,14 @@ namespace Framework
             LuaFunction func = _luaState.GetFunction(funcName);
             if (func != null)
             {
-                func.Call(args);
-                func.Dispose();
+                try
+                {
+                    func.Call(args);
+                }
+                finally
+                {
+                    func.Dispose();
+                }
             }
         }
 
@@ -99,8 +111,14 @@ namespace Framework
             LuaFunction func = _luaState.GetFunction(funcName);
             if (func != null)
             {
-                func.Call(args1, args2);
-                func.Dispose();
+                try
+                {
+                    func.Call(args1, args2);
+                }
+                finally
+                {
+                    func.Dispose();
+                }
             }
         }
         /// <summary>

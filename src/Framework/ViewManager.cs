@@ -72,10 +72,14 @@ namespace Framework{
 
 			yield return new WaitForEndOfFrame();
 			if(prefab==null){
+				if(func!=null){
+					func.Dispose();
+				}
 				yield break;
 			}
 			//加载游戏物体
-			GameObject go=Instantiate(prefab);
+			child=parent.Find(name);
+			GameObject go=child!=null?child.gameObject:Instantiate(prefab);
 			go.name = name;
 			go.transform.parent = parent;
 			go.transform.localScale = Vector3.one;
