@@ -376,6 +376,19 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
         Assert.Equal(new[] { "0 0 0", "0 1 1", "0 2 2", "0 3 3", "0 4 4" }, Logs.Skip(Logs.Count - 6).Take(5));
     }
 
+    // The strip's heights, frame by frame, until Lua logs "stopped".
+    System.Collections.Generic.List<float> HeightsUntilStopped(GameObject go)
+    {
+        var ys = new System.Collections.Generic.List<float>();
+        Assert.True(Host.RunUntil(() =>
+        {
+            if (Logs.Contains("stopped")) return true;
+            ys.Add(go.transform.localPosition.y);
+            return false;
+        }, 200));
+        return ys;
+    }
+
     [Fact]
     public void EndlessSwapSmoothScrollStopsOnTheRowWithoutSpringAndCallsBackOnce()
     {
@@ -386,13 +399,7 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
         float row = (Mathf.Floor(go.transform.localPosition.y / 100) - 10) * 100;
         Lua(U + "U.StopSmoothScroll(go)");
         var w = go.GetComponent<UIEndlessSwapSmoothScroll>();
-        var ys = new System.Collections.Generic.List<float>();
-        Assert.True(Host.RunUntil(() =>
-        {
-            if (Logs.Contains("stopped")) return true;
-            ys.Add(go.transform.localPosition.y);
-            return false;
-        }, 200));
+        var ys = HeightsUntilStopped(go);
         Assert.Equal(ys.OrderByDescending(y => y), ys);
         Assert.InRange(ys.Last(), row, row + 20);
         Assert.Equal(0, go.transform.localPosition.y);
@@ -415,13 +422,7 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
         Host.RunFrames(40);
         float row = (Mathf.Floor(go.transform.localPosition.y / 100) + 10) * 100;
         Lua(U + "U.StopSmoothScroll(go)");
-        var ys = new System.Collections.Generic.List<float>();
-        Assert.True(Host.RunUntil(() =>
-        {
-            if (Logs.Contains("stopped")) return true;
-            ys.Add(go.transform.localPosition.y);
-            return false;
-        }, 200));
+        var ys = HeightsUntilStopped(go);
         Assert.Equal(ys.OrderBy(y => y), ys);
         Assert.InRange(ys.Last(), row - 20, row);
 
