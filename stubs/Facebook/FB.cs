@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): a sign-in service that does not initialise on
-// this machine. FB.Init calls back (next frame) but IsInitialized stays false unless a test sets
-// otherwise with FB.TestSetInitialized / FB.TestSetResult. It is a stand-in, not the SDK.
+// this machine. FB.Init calls back (next frame) but IsInitialized stays false unless a test sets it
+// with FB.TestSetInitialized; dialogs and Graph calls fail unless a test sets their answer with
+// FB.TestSetResult. It is a stand-in, not the SDK.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

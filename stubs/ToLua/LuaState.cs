@@ -154,7 +154,7 @@ return H";
             lua_setfield(L, -2, name);
         }
 
-        // A new class/instance metatable (on top of the stack when top is true), returned as a registry ref.
+        // A new class/instance metatable (the table on top of the stack when fromTop is true), returned as a registry ref.
         int NewMeta(bool fromTop = false)
         {
             if (!fromTop) lua_createtable(L, 0, 8);
