@@ -208,11 +208,11 @@ public class AnimationTests : GameTest
         Assert.Equal(1, mat.GetFloat("_IsOpenFlowUV"));
     }
 
-    static UIWidget W(Transform parent, string name, int w, int h, UIWidget.Pivot p = UIWidget.Pivot.Center)
+    static UIWidget Widget(Transform parent, string name, int w, int h, UIWidget.Pivot p = UIWidget.Pivot.Center)
     {
-        var x = NewObject(name, parent, typeof(UIWidget)).GetComponent<UIWidget>();
-        x.width = w; x.height = h; x.pivot = p;
-        return x;
+        var widget = NewObject(name, parent, typeof(UIWidget)).GetComponent<UIWidget>();
+        widget.width = w; widget.height = h; widget.pivot = p;
+        return widget;
     }
 
     [Fact]
@@ -222,9 +222,9 @@ public class AnimationTests : GameTest
         var col = Off("Column", typeof(UIAutoLayout));
         var l = col.GetComponent<UIAutoLayout>();
         l.spacing = 10;
-        l.adaptionWidgets = new List<UIWidget> { W(col.transform, "A", 50, 40), W(col.transform, "B", 50, 20) };
+        l.adaptionWidgets = new List<UIWidget> { Widget(col.transform, "A", 50, 40), Widget(col.transform, "B", 50, 20) };
         col.SetActive(true);
-        W(col.transform, "C", 50, 30);
+        Widget(col.transform, "C", 50, 30);
         Host.RunFrames(6);
         Assert.Equal(-40, l.adaptionWidgets[1].transform.localPosition.y);
         L(@"local go = F('Column')
@@ -247,11 +247,11 @@ public class AnimationTests : GameTest
         var l = row.GetComponent<UIAutoLayout>();
         l.isStartAdaption = false; l.spacing = 5; l.fixedIndex = 1;
         l.adaptionType = UIAutoLayout.AdaptionType.LeftToRight;
-        var a = W(row.transform, "A", 20, 10, UIWidget.Pivot.Left);
-        var hidden = W(row.transform, "H", 500, 10); hidden.gameObject.SetActive(false);
-        var far = W(row.transform, "F", 500, 10); far.transform.localPosition = new Vector3(0, 0, 10000);
-        var b = W(row.transform, "B", 40, 10, UIWidget.Pivot.Right);
-        var c = W(row.transform, "C", 30, 10);
+        var a = Widget(row.transform, "A", 20, 10, UIWidget.Pivot.Left);
+        var hidden = Widget(row.transform, "H", 500, 10); hidden.gameObject.SetActive(false);
+        var far = Widget(row.transform, "F", 500, 10); far.transform.localPosition = new Vector3(0, 0, 10000);
+        var b = Widget(row.transform, "B", 40, 10, UIWidget.Pivot.Right);
+        var c = Widget(row.transform, "C", 30, 10);
         b.transform.localPosition = new Vector3(100, 7, 0);
         l.adaptionWidgets = new List<UIWidget> { a, hidden, far, b, c };
         l.DoAdaption();
@@ -280,7 +280,7 @@ public class AnimationTests : GameTest
         Assert.Equal(new[] { "Please set adaptionWidgets in Tip", "Please set UILabel and Background in Tip" }, Logs);
         l.label = NewObject("Text", go.transform, typeof(UILabel)).GetComponent<UILabel>();
         l.label.overflowMethod = UILabel.Overflow.ResizeFreely; l.label.fontSize = 20; l.label.text = "Hello";
-        l.background = W(go.transform, "Bg", 10, 10);
+        l.background = Widget(go.transform, "Bg", 10, 10);
         l.sizeOffset = new Vector2(20.5f, 10);
         l.DoAdaption();
         Assert.Equal(new[] { 70, 30 }, new[] { l.background.width, l.background.height });
