@@ -6,7 +6,7 @@ using Xunit;
 
 public class DragTests : GameTest
 {
-    static Type T(string name) => typeof(GameMain).Assembly.GetType(name);
+    static Type GameType(string name) => typeof(GameMain).Assembly.GetType(name);
     static void Run(string code) => Lua("local G, L, E = UnityEngine.GameObject.Find, Extension.XDebug.Log, Extension.ExtensionUtil\n" + code);
 
     GameObject Add(string name, Transform parent, params Type[] components)
@@ -17,8 +17,8 @@ public class DragTests : GameTest
 
     GameObject[] Grid()
     {
-        var grid = Add("Grid", null, T("UIDragSwapItem"));
-        var items = Enumerable.Range(0, 3).Select(i => Add("Item" + i, grid.transform, typeof(UISprite), T("UIDragItem"))).ToArray();
+        var grid = Add("Grid", null, GameType("UIDragSwapItem"));
+        var items = Enumerable.Range(0, 3).Select(i => Add("Item" + i, grid.transform, typeof(UISprite), GameType("UIDragItem"))).ToArray();
         for (int i = 0; i < 3; i++) { items[i].transform.localPosition = new Vector3(150 * i, 0, 0); items[i].GetComponent<BoxCollider>().size = new Vector3(100, 100, 0); }
         Run("E.SetDragSwapItemCallback(G('Grid'), function(k, a, b) L('swap '..k..' '..a..' '..b) end)");
         Host.Frame();
@@ -62,7 +62,7 @@ E.CreateDragPoker(G('Card'), function(s) L('poker '..tostring(s)) if s then Exte
         Assert.Equal("true,false", Got("poker "));
         Assert.Equal("", Got("old"));
         Assert.Equal(0, X(card));
-        Assert.Single(card.GetComponents<MonoBehaviour>(), c => c.GetType() == T("UIDragPoker"));
+        Assert.Single(card.GetComponents<MonoBehaviour>(), c => c.GetType() == GameType("UIDragPoker"));
 
         Run("Extension.GameObjectExtensions.SetBoxColliderEnabled(G('Card'), true) E.DestroyDragPoker(G('Card'), false)");
         UICamera.Drag(card, new Vector2(100, 0));
@@ -70,7 +70,7 @@ E.CreateDragPoker(G('Card'), function(s) L('poker '..tostring(s)) if s then Exte
         Assert.Equal(0, X(card));
         Assert.False(card.GetComponent<BoxCollider>().enabled);
         Run("E.DestroyDragPoker(G('Card'), true)");
-        Assert.Null(card.GetComponent(T("UIDragPoker")));
+        Assert.Null(card.GetComponent(GameType("UIDragPoker")));
     }
 
     [Fact]
