@@ -80,8 +80,8 @@ namespace UnityEngine
             if (data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G'
                 && data[12] == 'I' && data[13] == 'H' && data[14] == 'D' && data[15] == 'R')
             {
-                w = Be(data, 16, 4);
-                h = Be(data, 20, 4);
+                w = BigEndian(data, 16, 4);
+                h = BigEndian(data, 20, 4);
             }
             else if (data != null && data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
             {
@@ -90,11 +90,11 @@ namespace UnityEngine
                     int marker = data[i + 1];
                     if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
                     {
-                        h = Be(data, i + 5, 2);
-                        w = Be(data, i + 7, 2);
+                        h = BigEndian(data, i + 5, 2);
+                        w = BigEndian(data, i + 7, 2);
                         break;
                     }
-                    i += 2 + Be(data, i + 2, 2);
+                    i += 2 + BigEndian(data, i + 2, 2);
                 }
             }
             bool ok = w > 0 && h > 0;
@@ -104,7 +104,7 @@ namespace UnityEngine
             return ok;
         }
 
-        static int Be(byte[] d, int at, int n)
+        static int BigEndian(byte[] d, int at, int n)
         {
             int v = 0;
             for (int i = 0; i < n; i++) v = v << 8 | d[at + i];
