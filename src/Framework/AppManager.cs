@@ -134,9 +134,9 @@ namespace Framework
             AppMessenger.Broadcast("update_message", msg, 1.0f);
             ResManager.Initialize();
             yield return new WaitForEndOfFrame();
-            LuaManager2.StartLua();
-            LuaManager2.RunFile("Version");
-            LuaManager2.CallLuaFunction("Version.OnVersion"); //call lua
+            LuaManager.StartLua();
+            LuaManager.RunFile("Version");
+            LuaManager.CallLuaFunction("Version.OnVersion"); //call lua
             _appinit = true;
             NativeCall.Create(this.gameObject);
             AppMessenger.Broadcast("update_message", msg, 1.0f);
@@ -210,8 +210,8 @@ namespace Framework
                 if (state == 1)
                 {
                     ResManager.Initialize();
-                    LuaManager2.RunFile("Version");
-                    LuaManager2.CallLuaFunction("Version.OnVersion");
+                    LuaManager.RunFile("Version");
+                    LuaManager.CallLuaFunction("Version.OnVersion");
                 }
                 else
                 {
@@ -235,12 +235,12 @@ namespace Framework
                 if (pause)
                 {
                     NativeCall.AddSceneData(SceneData.Home, "Pause");
-                    LuaManager2.CallLuaFunction("Game.OnGamePause");
+                    LuaManager.CallLuaFunction("Game.OnGamePause");
                 }
                 else
                 {
                     NativeCall.AddSceneData(SceneData.Home, "Resume");
-                    LuaManager2.CallLuaFunction("Game.OnGameResume");
+                    LuaManager.CallLuaFunction("Game.OnGameResume");
                 }
             }
         }
@@ -257,16 +257,16 @@ namespace Framework
         {
             if (Input.GetKeyDown(key))
             {
-                LuaManager2.CallLuaFunction("Game.OnKeyboard", (int)key);
+                LuaManager.CallLuaFunction("Game.OnKeyboard", (int)key);
             }
         }
 
         private void OnDestroy()
         {
-            if (LuaManager2 != null)
+            if (LuaManager != null)
             {
-                LuaManager2.CallLuaFunction("Game.OnDestroy");
-                LuaManager2.DisposeLua();
+                LuaManager.CallLuaFunction("Game.OnDestroy");
+                LuaManager.DisposeLua();
             }
         }
 

@@ -47,7 +47,7 @@ namespace Framework
                 return _viewMgr;
             }
         }
-        protected static GameManager GameManager2
+        protected static GameManager GameManager
         {
             get
             {
@@ -91,7 +91,7 @@ namespace Framework
                 return _poolMgr;
             }
         }
-        protected static LuaManager LuaManager2
+        protected static LuaManager LuaManager
         {
             get
             {
@@ -102,7 +102,7 @@ namespace Framework
                 return _luaMgr;
             }
         }
-        protected static LoadManager LoadManager2
+        protected static LoadManager LoadManager
         {
             get
             {

@@ -41,7 +41,7 @@ namespace Framework{
 					lock (m_locker) {
 						_event = m_events.Dequeue ();
 					}
-					ManagerAccessBehaviour.LuaManager2.CallLuaFunction<int, ByteBuffer>("Network.OnSocket", _event.Key, _event.Value);
+					ManagerAccessBehaviour.LuaManager.CallLuaFunction<int, ByteBuffer>("Network.OnSocket", _event.Key, _event.Value);
 				}
 			}
 		}
