@@ -73,7 +73,7 @@ namespace Framework
             {
                 Extension.Logger.LogDebug(ex.Message);
                 Close();
-                Read((int)SocketStates.Error);
+                Read(SocketStates.Error);
             }
         }
 
@@ -92,7 +92,7 @@ namespace Framework
                 catch (Exception ex)
                 {
                     Extension.Logger.LogDebug(ex.Message);
-                    Read((int)SocketStates.Error);
+                    Read(SocketStates.Error);
                 }
             }
         }
@@ -136,7 +136,7 @@ namespace Framework
                 {
                     dataLength = 0;
                     //连接成功
-                    Read((int)SocketStates.Connected);
+                    Read(SocketStates.Connected);
                     //开启异步接收服务端数据流
                     stream = client.GetStream();
                     // Reading always appends at dataLength, so bytes of an incomplete frame stay
@@ -147,7 +147,7 @@ namespace Framework
             catch (Exception ex)
             {
                 Extension.Logger.LogDebug(ex.Message);
-                Read((int)SocketStates.Error);
+                Read(SocketStates.Error);
             }
         }
 
@@ -173,7 +173,7 @@ namespace Framework
                 {
                     Extension.Logger.LogDebug("read error:bytesRead < 1");
                     //出现错误，提示网络断开，重新加载或者退出游戏
-                    Read((int)SocketStates.Closed);
+                    Read(SocketStates.Closed);
                     return;
                 }
 
@@ -189,7 +189,7 @@ namespace Framework
             catch (Exception ex)
             {
                 Extension.Logger.LogDebug(ex.Message);
-                Read((int)SocketStates.Error);
+                Read(SocketStates.Error);
             }
         }
 
@@ -234,7 +234,7 @@ namespace Framework
                         reader.BaseStream.Position = 0;
                         //解析字节流成功，清空已解析内存
                         Byte[] rBytes = reader.ReadBytes(packLength);
-                        Read((int)SocketStates.PackageReceived, rBytes);
+                        Read(SocketStates.PackageReceived, rBytes);
                         reader.Close();
 
                         //修改缓存总长度

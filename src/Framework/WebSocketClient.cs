@@ -72,7 +72,7 @@ namespace Framework
         {
             if (webSocket != null && ws != webSocket) return;
             dataLength = 0;
-            Read((int)SocketStates.Connected);
+            Read(SocketStates.Connected);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Framework
             {
                 Extension.Logger.LogError("package error length:" + data.Length + ", buffered:" + dataLength);
                 dataLength = 0;
-                Read((int)SocketStates.Error);
+                Read(SocketStates.Error);
                 return;
             }
             Array.Copy(data, 0, buffer, dataLength, data.Length);
@@ -108,7 +108,7 @@ namespace Framework
             // A socket closed and replaced by a newer Connect is not reported, nor does it clear
             // the field; the same applies after errors.
             if (webSocket != null && ws != webSocket) return;
-            Read((int)SocketStates.Closed);
+            Read(SocketStates.Closed);
             // Clearing the field lets a later Connect open a new socket; the same applies after
             // errors.
             webSocket = null;
@@ -121,7 +121,7 @@ namespace Framework
                 Extension.Logger.LogDebug("WebSocket OnError:" + ex.Message);
             }
             if (webSocket != null && ws != webSocket) return;
-            Read((int)SocketStates.Error);
+            Read(SocketStates.Error);
             webSocket = null;
         }
 
@@ -129,7 +129,7 @@ namespace Framework
         {
             Extension.Logger.LogDebug("WebSocket OnErrorDesc:" + reason);
             if (webSocket != null && ws != webSocket) return;
-            Read((int)SocketStates.Error);
+            Read(SocketStates.Error);
             webSocket = null;
         }
 
@@ -148,7 +148,7 @@ namespace Framework
                 Extension.Logger.LogDebug("WebSocket Send Error!");
                 // Unlike TcpSocket, sending while not open reports Error instead of dropping
                 // silently.
-                Read((int)SocketStates.Error);
+                Read(SocketStates.Error);
             }
         }
 
@@ -199,7 +199,7 @@ namespace Framework
                         reader.BaseStream.Position = 0;
                         //解析字节流成功，清空已解析内存
                         Byte[] rBytes = reader.ReadBytes(packLength);
-                        Read((int)SocketStates.PackageReceived, rBytes);
+                        Read(SocketStates.PackageReceived, rBytes);
                         reader.Close();
 
                         //修改缓存总长度
