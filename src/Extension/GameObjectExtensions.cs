@@ -186,7 +186,7 @@ namespace Extension
         {
             // This takes whichever MonoBehaviour GetComponent returns first. On an object with
             // several scripts, use the overload that takes a name.
-            var script = go.GetComponent<MonoBehaviour>() as MonoBehaviour;
+            var script = go.GetComponent<MonoBehaviour>();
             if (script != null)
             {
                 script.enabled = enable;
@@ -207,7 +207,7 @@ namespace Extension
         /// </summary>
         public static void SetBoxColliderEnabled(this GameObject go, bool enable)
         {
-            var boxCollider = go.GetComponent<BoxCollider>() as BoxCollider;
+            var boxCollider = go.GetComponent<BoxCollider>();
             if (boxCollider != null)
             {
                 boxCollider.enabled = enable;
@@ -219,7 +219,7 @@ namespace Extension
         /// </summary>
         public static void AddBoxCollider(this GameObject go, Vector3 size)
         {
-            var boxCollider = go.AddComponent<BoxCollider>() as BoxCollider;
+            var boxCollider = go.AddComponent<BoxCollider>();
             boxCollider.size = size;
         }
 
@@ -228,7 +228,7 @@ namespace Extension
         /// </summary>
         public static void RemoveBoxCollider(this GameObject go)
         {
-            var boxCollider = go.GetComponent<BoxCollider>() as BoxCollider;
+            var boxCollider = go.GetComponent<BoxCollider>();
             if (boxCollider != null)
                 GameObject.Destroy(boxCollider);
         }
@@ -242,7 +242,7 @@ namespace Extension
             // rect re-find its parent and anchors.
             go.transform.parent = parent.transform;
 
-            var anchor = go.GetComponent<UIRect>() as UIRect;
+            var anchor = go.GetComponent<UIRect>();
             if (anchor != null)
             {
                 anchor.ParentHasChanged();
@@ -331,38 +331,38 @@ namespace Extension
 
         public static void SetWidth(this GameObject go, int width)
         {
-            UIWidget widget = go.GetComponent<UIWidget>() as UIWidget;
+            UIWidget widget = go.GetComponent<UIWidget>();
             widget.width = width;
         }
 
         public static void SetHeight(this GameObject go, int height)
         {
-            UIWidget widget = go.GetComponent<UIWidget>() as UIWidget;
+            UIWidget widget = go.GetComponent<UIWidget>();
             widget.height = height;
         }
 
         public static void SetWidgetSize(this GameObject go, int width, int height)
         {
-            UIWidget widget = go.GetComponent<UIWidget>() as UIWidget;
+            UIWidget widget = go.GetComponent<UIWidget>();
             widget.width = width;
             widget.height = height;
         }
 
         public static Vector2 GetLocalSize(this GameObject go)
         {
-            UIWidget widget = go.GetComponent<UIWidget>() as UIWidget;
+            UIWidget widget = go.GetComponent<UIWidget>();
             return widget.localSize;
         }
 
         public static void SetDepth(this GameObject go, int depth)
         {
-            UIWidget widget = go.GetComponent<UIWidget>() as UIWidget;
+            UIWidget widget = go.GetComponent<UIWidget>();
             widget.depth = depth;
         }
 
         public static int GetDepth(this GameObject go)
         {
-            UIWidget widget = go.GetComponent<UIWidget>() as UIWidget;
+            UIWidget widget = go.GetComponent<UIWidget>();
             return widget.depth;
         }
         #endregion
@@ -388,7 +388,7 @@ namespace Extension
         /// </summary>
         public static void SetColor(this GameObject go, Color color)
         {
-            var widget = go.GetComponent<UIWidget>() as UIWidget;
+            var widget = go.GetComponent<UIWidget>();
             if (widget != null)
                 widget.color = color;
         }
@@ -398,7 +398,7 @@ namespace Extension
         /// </summary>
         public static void SetColor(this GameObject go, string color)
         {
-            UIWidget widget = go.GetComponent<UIWidget>() as UIWidget;
+            UIWidget widget = go.GetComponent<UIWidget>();
 
             // A missing leading '#' is added, so "ff0000" becomes "#ff0000". Null or empty becomes
             // "#". Any string that fails to parse sets white rather than keeping the old colour.
@@ -412,7 +412,7 @@ namespace Extension
         /// </summary>
         public static void SetEffectColor(this GameObject go, Color color)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             label.effectColor = color;
         }
 
@@ -430,7 +430,7 @@ namespace Extension
         /// </summary>
         public static void SetWidgetEnabled(this GameObject go, bool enable)
         {
-            var widget = go.GetComponent<UIWidget>() as UIWidget;
+            var widget = go.GetComponent<UIWidget>();
             if (widget != null)
             {
                 widget.enabled = enable;
@@ -445,7 +445,7 @@ namespace Extension
         /// </summary>
         public static void SetSpriteName(this GameObject go, string spriteName)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             sprite.spriteName = spriteName;
             // MakePixelPerfect resizes the widget to the sprite's native size, which overrides any
             // width or height set before.
@@ -457,7 +457,7 @@ namespace Extension
         /// </summary>
         public static string GetSpriteName(this GameObject go)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             return sprite.spriteName;
         }
 
@@ -466,7 +466,7 @@ namespace Extension
         /// </summary>
         public static void SetSpriteName(this GameObject go, string spriteName, bool isPerfect)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             sprite.spriteName = spriteName;
             if (isPerfect)
             {
@@ -479,7 +479,7 @@ namespace Extension
         /// </summary>
         public static void SetSpriteName(this GameObject go, string atlasName, string spriteName, bool isPerfect = false)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             // This overload alone tolerates an object without a UISprite.
             if (sprite == null)
                 return;
@@ -509,7 +509,7 @@ namespace Extension
 
         public static bool TrySetSprite(this GameObject go, string spriteName)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             // The name is checked against the current atlas. On a miss the sprite is left
             // unchanged and false is returned.
             var spriteData = sprite.atlas.GetSprite(spriteName);
@@ -528,7 +528,7 @@ namespace Extension
         /// <returns> true 表示成功 false 表示没有成功</returns>
         public static bool TrySetSprite(this GameObject go, string spriteName, bool isPerfect)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             var spriteData = sprite.atlas.GetSprite(spriteName);
             if (spriteData != null)
             {
@@ -547,7 +547,7 @@ namespace Extension
         /// </summary>
         public static void SetAtlas(this GameObject go, string atlasName)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             // Nothing is loaded when the atlas already has this name. A failed load keeps the
             // current atlas.
             if (sprite.atlas.name == atlasName)
@@ -570,7 +570,7 @@ namespace Extension
         /// </summary>
         public static void SetFlip(this GameObject go, int flip)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             // Scripts pass the integer value of UIBasicSprite.Flip.
             sprite.flip = (UIBasicSprite.Flip)flip;
         }
@@ -580,7 +580,7 @@ namespace Extension
         /// </summary>
         public static void SetSpriteSize(this GameObject go, int w, int h)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             sprite.width = w;
             sprite.height = h;
         }
@@ -590,7 +590,7 @@ namespace Extension
         /// </summary>
         public static void SetSpriteColor(this GameObject go, Color color)
         {
-            var sprite = go.GetComponent<UISprite>() as UISprite;
+            var sprite = go.GetComponent<UISprite>();
             sprite.color = color;
         }
 
@@ -627,7 +627,7 @@ namespace Extension
         /// </summary>
         public static void SetTextureFromFile(this GameObject go, string path)
         {
-            UITexture tex = go.GetComponent<UITexture>() as UITexture;
+            UITexture tex = go.GetComponent<UITexture>();
             if (System.IO.File.Exists(path))
             {
                 byte[] data = System.IO.File.ReadAllBytes(path);
@@ -648,7 +648,7 @@ namespace Extension
         /// </summary>
         public static void MakeTexturePixelPerfect(this GameObject go)
         {
-            var tex = go.GetComponent<UITexture>() as UITexture;
+            var tex = go.GetComponent<UITexture>();
             tex.MakePixelPerfect();
         }
         #endregion
@@ -660,7 +660,7 @@ namespace Extension
         /// </summary>
         public static void SetText(this GameObject go, string text)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             label.text = text;
         }
 
@@ -669,7 +669,7 @@ namespace Extension
         /// </summary>
         public static string GetText(this GameObject go)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             return label.text;
         }
 
@@ -678,7 +678,7 @@ namespace Extension
         /// </summary>
         public static void SetLabelEffectColor(this GameObject go, Color color)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             label.effectColor = color;
         }
 
@@ -687,7 +687,7 @@ namespace Extension
         /// </summary>
         public static void SetGradient(this GameObject go, Color top, Color bottom)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             label.gradientTop = top;
             label.gradientBottom = bottom;
         }
@@ -709,7 +709,7 @@ namespace Extension
         /// </summary>
         public static void SetGradientAndEffect(this GameObject go, Color top, Color bottom, Color effect)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             label.gradientTop = top;
             label.gradientBottom = bottom;
             label.effectColor = effect;
@@ -720,7 +720,7 @@ namespace Extension
         /// </summary>
         public static void SetColorAndEffect(this GameObject go, Color color, Color effect)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             label.color = color;
             label.effectColor = effect;
         }
@@ -730,7 +730,7 @@ namespace Extension
         /// </summary>
         public static void SetFontStyle(this GameObject go, int fontType)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             // Scripts pass the integer value of UnityEngine.FontStyle.
             label.fontStyle = (FontStyle)fontType;
         }
@@ -740,13 +740,13 @@ namespace Extension
         /// </summary>
         public static void SetFontSize(this GameObject go, int size)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             label.fontSize = size;
         }
 
         public static Vector2 GetPrintedSize(this GameObject go)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             return label.printedSize;
         }
 
@@ -755,14 +755,14 @@ namespace Extension
         /// </summary>
         public static void SetOverflowMethod(this GameObject go, int overflow)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
             // Scripts pass the integer value of UILabel.Overflow.
             label.overflowMethod = (UILabel.Overflow)overflow;
         }
 
         public static void SetTruncatedText(this GameObject go, string text)
         {
-            var label = go.GetComponent<UILabel>() as UILabel;
+            var label = go.GetComponent<UILabel>();
 
             if (label != null)
             {
@@ -793,25 +793,25 @@ namespace Extension
 
         public static void SetInputValue(this GameObject go, string text)
         {
-            var input = go.GetComponent<UIInput>() as UIInput;
+            var input = go.GetComponent<UIInput>();
             input.value = text;
         }
 
         public static string GetInputValue(this GameObject go)
         {
-            var input = go.GetComponent<UIInput>() as UIInput;
+            var input = go.GetComponent<UIInput>();
             return input.value;
         }
 
         public static void SetDefaultText(this GameObject go, string content)
         {
-            var input = go.GetComponent<UIInput>() as UIInput;
+            var input = go.GetComponent<UIInput>();
             input.defaultText = content;
         }
 
         public static void SetInputType(this GameObject go, int inputType)
         {
-            var input = go.GetComponent<UIInput>() as UIInput;
+            var input = go.GetComponent<UIInput>();
             if (input != null)
             {
                 // Only a real change is applied. UpdateLabel redraws the shown text so the new
@@ -829,14 +829,14 @@ namespace Extension
 
         public static void AddSubmitCallback(this GameObject go, LuaInterface.LuaFunction func)
         {
-            var input = go.GetComponent<UIInput>() as UIInput;
+            var input = go.GetComponent<UIInput>();
             // Adding the same function twice gives two entries in onSubmit.
             EventDelegate.Add(input.onSubmit, func.Call);
         }
 
         public static void RemoveSubmitCallback(this GameObject go, LuaInterface.LuaFunction func)
         {
-            var input = go.GetComponent<UIInput>() as UIInput;
+            var input = go.GetComponent<UIInput>();
             EventDelegate.Remove(input.onSubmit, func.Call);
             // The LuaFunction is disposed here, so the caller must not use or re-register it
             // afterwards. Removal expects the same LuaFunction instance that was added.
@@ -845,13 +845,13 @@ namespace Extension
 
         public static void AddChangeCallback(this GameObject go, LuaInterface.LuaFunction func)
         {
-            var input = go.GetComponent<UIInput>() as UIInput;
+            var input = go.GetComponent<UIInput>();
             EventDelegate.Add(input.onChange, func.Call);
         }
 
         public static void RemoveChangeCallback(this GameObject go, LuaInterface.LuaFunction func)
         {
-            var input = go.GetComponent<UIInput>() as UIInput;
+            var input = go.GetComponent<UIInput>();
             EventDelegate.Remove(input.onChange, func.Call);
             // As with submit, the function is disposed after removal and must not be used again.
             func.Dispose();
@@ -917,7 +917,7 @@ namespace Extension
         #region UIProgressbar
         public static void SetProgress(this GameObject go, float value)
         {
-            var slider = go.GetComponent<UIProgressBar>() as UIProgressBar;
+            var slider = go.GetComponent<UIProgressBar>();
             slider.value = value;
         }
         #endregion
@@ -1284,7 +1284,7 @@ namespace Extension
         /// </summary>
         public static void AddSliderChangeCallback(this GameObject go, LuaInterface.LuaFunction luaFunction)
         {
-            var slider = go.GetComponent<UISlider>() as UISlider;
+            var slider = go.GetComponent<UISlider>();
             EventDelegate.Add(slider.onChange, luaFunction.Call);
         }
 
@@ -1293,7 +1293,7 @@ namespace Extension
         /// </summary>
         public static void RemoveSliderChangeCallback(this GameObject go, LuaInterface.LuaFunction luaFunction)
         {
-            var slider = go.GetComponent<UISlider>() as UISlider;
+            var slider = go.GetComponent<UISlider>();
             // Unlike the input removers, this does not dispose the LuaFunction.
             EventDelegate.Remove(slider.onChange, luaFunction.Call);
         }
