@@ -55,7 +55,7 @@ namespace Framework
                 yield break;
             }
             yield return new WaitForEndOfFrame();
-            GameObject go = (GameObject)Instantiate(prefab);
+            GameObject go = Instantiate(prefab);
             go.name = name;
             go.transform.parent = canvasContainer;
             go.transform.localScale = Vector3.one;
@@ -95,7 +95,7 @@ namespace Framework
         }
         IEnumerator OnCreateView(string name, LuaFunction func = null)
         {
-            Transform child = (Transform)canvasContainer.Find(name);
+            Transform child = canvasContainer.Find(name);
             if (child != null)
             {
                 if (func != null)
@@ -112,7 +112,7 @@ namespace Framework
             {
                 yield break;
             }
-            GameObject go = (GameObject)Instantiate(prefab);
+            GameObject go = Instantiate(prefab);
             go.name = name;
             go.transform.parent = canvasContainer;
             go.transform.localScale = Vector3.one;
