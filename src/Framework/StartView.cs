@@ -45,10 +45,10 @@ namespace Framework
         /// true, sent on enter_lobby, shows the lobby background and hides the login one; false
         /// does the reverse.
         /// </summary>
-        private void SwitchBackground(bool isLogin)
+        private void SwitchBackground(bool isLobby)
         {
-            loginBackground.SetActive(!isLogin);
-            lobbyBackground.SetActive(isLogin);
+            loginBackground.SetActive(!isLobby);
+            lobbyBackground.SetActive(isLobby);
         }
 
         private void ShowMoreGame(bool isShow)
