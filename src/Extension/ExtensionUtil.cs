@@ -272,11 +272,9 @@ namespace Extension
         {
             if (num < 1000000 && num > -1000000)
             {
-                string text = num.ToString("N0");
-                return text;
+                return num.ToString("N0");
             }
-            string text2 = (num / 1000000).ToString("N0") + "M";
-            return text2;
+            return (num / 1000000).ToString("N0") + "M";
         }
 
         /// <summary>
@@ -411,15 +409,13 @@ namespace Extension
             int i = spriteName.LastIndexOf("/") + 1;
             int j = spriteName.LastIndexOf(".");
             if (j < i) j = spriteName.Length;
-            string str1 = spriteName.Substring(i, (j - i));
-            return str1;
+            return spriteName.Substring(i, (j - i));
         }
 
         static public GameObject LoadGameObject(string name)
         {
             var rs = GetResManager();
-            GameObject go = rs.LoadPrefab(name);
-            return go;
+            return rs.LoadPrefab(name);
         }
 
         /// <summary>
