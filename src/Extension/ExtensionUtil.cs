@@ -365,8 +365,8 @@ namespace Extension
                 OpenUrl(url);
                 return;
             }
-            var go = UIUniWebView.Create(null);
-            go.OpenWebView(url, 0, 0);
+            var webView = UIUniWebView.Create(null);
+            webView.OpenWebView(url, 0, 0);
         }
 
         /// <summary>
@@ -384,8 +384,8 @@ namespace Extension
                 OpenUrl(url);
                 return;
             }
-            var go = UIUniWebView.Create(func != null ? func.CallOnce : (UIUniWebView.CloseViewDelegate)null);
-            go.OpenWebView(url, 0, 0);
+            var webView = UIUniWebView.Create(func != null ? func.CallOnce : (UIUniWebView.CloseViewDelegate)null);
+            webView.OpenWebView(url, 0, 0);
         }
 
         /// <summary>
@@ -698,8 +698,8 @@ namespace Extension
         static public void CopyUserPhotoEasing(GameObject go, GameObject srcGo, string resUrl, LuaFunction func)
         {
             var widget = go.GetComponent<UIUserPhoto>();
-            var widget2 = srcGo.GetComponent<UIUserPhoto>();
-            widget.EasingPhoto(widget2, resUrl, func);
+            var srcWidget = srcGo.GetComponent<UIUserPhoto>();
+            widget.EasingPhoto(srcWidget, resUrl, func);
         }
 
         #endregion
@@ -745,11 +745,11 @@ namespace Extension
             var i = url.LastIndexOf("/") + 1;
             var j = url.LastIndexOf(".");
             if (j < i) j = url.Length;
-            var str1 = url.Substring(i, (j - i));
+            var assetName = url.Substring(i, (j - i));
             var rs = ExtensionUtil.GetResManager();
-            if (rs.BundleExists(str1))
+            if (rs.BundleExists(assetName))
             {
-                Texture2D t2d = rs.LoadAsset<Texture2D>(str1);
+                Texture2D t2d = rs.LoadAsset<Texture2D>(assetName);
                 UITexture uiTexture = go.GetComponent<UITexture>();
                 uiTexture.mainTexture = t2d;
             }
@@ -884,10 +884,10 @@ namespace Extension
             widget.SetMoveType(typeIndex);
         }
 
-        static public void BindDragScrollView(GameObject go, GameObject go2)
+        static public void BindDragScrollView(GameObject go, GameObject scrollViewGo)
         {
             var widget = go.GetComponent<UIDragScrollView>();
-            var scrollWidget = go2.GetComponent<UIScrollView>();
+            var scrollWidget = scrollViewGo.GetComponent<UIScrollView>();
             widget.scrollView = scrollWidget;
         }
         #endregion
@@ -908,9 +908,9 @@ namespace Extension
 
         static public void AddAutoLayoutWidget(GameObject go, GameObject widget)
         {
-            var widget1 = go.GetComponent<UIAutoLayout>();
-            var widget2 = widget.GetComponent<UIWidget>();
-            widget1.adaptionWidgets.Add(widget2);
+            var layout = go.GetComponent<UIAutoLayout>();
+            var uiWidget = widget.GetComponent<UIWidget>();
+            layout.adaptionWidgets.Add(uiWidget);
         }
 
         #endregion
