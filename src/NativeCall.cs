@@ -706,8 +706,7 @@ public class NativeCall : MonoBehaviour
 
     public static String GetIMSI()
     {
-        String imsi = string.Empty;
-        return imsi;
+        return string.Empty;
     }
 
     public static void OpenFacebook(string url)
@@ -747,8 +746,7 @@ public class NativeCall : MonoBehaviour
 
     public static string GetIPAddress(string host)
     {
-        string ip = host + "&&ipv4";
-        return ip;
+        return host + "&&ipv4";
     }
 
     #region FirebaseEvent
