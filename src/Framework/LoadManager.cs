@@ -47,11 +47,11 @@ namespace Framework
                 yield return 0;
                 if (string.IsNullOrEmpty(www.error))
                 {
-                    func.Call(0, www.progress * 0.9);
+                    func.Call((int)LoadStatus.Loading, www.progress * 0.9);
                 }
                 else
                 {
-                    func.Call(2, 0);
+                    func.Call((int)LoadStatus.LoadFail, 0);
                     Extension.Logger.LogError("Download error:" + www.error + ", progress:" + www.progress);
                     www.Dispose();
                     yield break;
@@ -79,7 +79,7 @@ namespace Framework
                     if (value < 1.0f)
                     {
                         value += 0.005f;
-                        func.Call(0, value);
+                        func.Call((int)LoadStatus.Loading, value);
                     }
                     yield return 0;
                 }
@@ -90,11 +90,11 @@ namespace Framework
                 if (state == 1)
                 {
                     PlayerPrefs.SetString(assetName + "_Version", assetVer);
-                    func.Call(1, 1);
+                    func.Call((int)LoadStatus.LoadComplete, 1);
                 }
                 else
                 {
-                    func.Call(2, 0);
+                    func.Call((int)LoadStatus.LoadFail, 0);
                     Extension.Logger.LogError("Decompress file error:" + outfile);
                     yield break;
                 }
@@ -102,7 +102,7 @@ namespace Framework
             else
             {
                 www.Dispose();
-                func.Call(2, 0);
+                func.Call((int)LoadStatus.LoadFail, 0);
             }
         }
 
