@@ -917,8 +917,8 @@ namespace Extension
         #region UIProgressbar
         public static void SetProgress(this GameObject go, float value)
         {
-            var slider = go.GetComponent<UIProgressBar>();
-            slider.value = value;
+            var progressBar = go.GetComponent<UIProgressBar>();
+            progressBar.value = value;
         }
         #endregion
 
@@ -928,10 +928,10 @@ namespace Extension
         /// </summary>
         public static void RepositionGrid(this GameObject go)
         {
-            var item = go.GetComponent<UIGrid>();
-            if (item != null)
+            var grid = go.GetComponent<UIGrid>();
+            if (grid != null)
             {
-                item.Reposition();
+                grid.Reposition();
             }
         }
         #endregion
