@@ -143,13 +143,13 @@ namespace Framework{
 		
 		public void SetEventReceiver(bool active){
 			
-			UICamera ux=SceneCamera.GetComponent<UICamera>();
+			UICamera uiCamera=SceneCamera.GetComponent<UICamera>();
 			
 			if(active){
 				
-				ux.eventReceiverMask = 1 << 5;
+				uiCamera.eventReceiverMask = 1 << 5;
 			}else{
-				ux.eventReceiverMask = 0;
+				uiCamera.eventReceiverMask = 0;
 				StartCoroutine(SetEventMask());
 			}
 		}
@@ -158,9 +158,9 @@ namespace Framework{
 			
 			yield return new WaitForSeconds (2.5f);
 			
-			UICamera ux=SceneCamera.GetComponent<UICamera>();
+			UICamera uiCamera=SceneCamera.GetComponent<UICamera>();
 			
-			ux.eventReceiverMask = 1 << 5;
+			uiCamera.eventReceiverMask = 1 << 5;
 			
 		}
 	}
