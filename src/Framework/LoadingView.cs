@@ -85,11 +85,11 @@ namespace Framework
                     break;
                 case "update_message":
                 case "update_failed":
-                    EventData<string, string, float> ev1 = message.GetMessage<EventData<string, string, float>>();
+                    EventData<string, string, float> updateEvent = message.GetMessage<EventData<string, string, float>>();
 
-                    loadingText.text = ev1.eventData1;
+                    loadingText.text = updateEvent.eventData1;
                     // NGUI progress values run from 0 to 1.
-                    progressBar.value = ev1.eventData2;
+                    progressBar.value = updateEvent.eventData2;
 
                     gameObject.SetActive(true);
                     break;
@@ -112,8 +112,7 @@ namespace Framework
             confirmView.localPosition = tPos;
             // Scales to 1 over 0.15 s with an OutBack overshoot, starting from the prefab's own
             // scale.
-            var dp = confirmView.DOScale(1.0f, 0.15f);
-            dp.SetEase(Ease.OutBack);
+            confirmView.DOScale(1.0f, 0.15f).SetEase(Ease.OutBack);
         }
 
         private void OnCancelClick()
