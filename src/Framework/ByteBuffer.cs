@@ -116,15 +116,13 @@ namespace Framework{
 		}
 		public LuaByteBuffer ReadLuaBuffer(){
 			if(!IsEnd()){
-				byte[] temp=ReadBytes();
-				return new LuaByteBuffer(temp);
+				return new LuaByteBuffer(ReadBytes());
 			}
 			return  new LuaByteBuffer(new byte[]{});
 		}
 		public LuaByteBuffer ReadLuaBuffer(int len){
 			if(!IsEnd()){
-				byte[] temp=ReadBytes(len);
-				return new LuaByteBuffer(temp);
+				return new LuaByteBuffer(ReadBytes(len));
 			}
 			return  new LuaByteBuffer(new byte[]{});
 		}
