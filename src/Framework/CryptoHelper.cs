@@ -120,12 +120,11 @@ namespace Framework
             Array.Copy(keyData, (size1024 ? 29 : 33), pemModulus, 0, (size1024 ? 128 : 256));
             Array.Copy(keyData, (size1024 ? 159 : 291), pemPublicExponent, 0, 3);
 
-            RSAParameters para = new RSAParameters
+            return new RSAParameters
             {
                 Modulus = pemModulus,
                 Exponent = pemPublicExponent
             };
-            return para;
         }
 
     }
