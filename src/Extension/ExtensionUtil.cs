@@ -311,14 +311,14 @@ namespace Extension
                 // The suffix arrays must stay index-aligned. Only the first suffix found, in T, B,
                 // M, K order, is stripped and applied.
                 double[] nums = { 1000000000000, 1000000000, 1000000, 1000 };
-                string[] uints = { "T", "B", "M", "K" };
+                string[] units = { "T", "B", "M", "K" };
                 source = source.ToUpper();
                 source = source.Replace(",", string.Empty);
-                for (int i = 0; i < uints.Length; i++)
+                for (int i = 0; i < units.Length; i++)
                 {
-                    if (source.Contains(uints[i]))
+                    if (source.Contains(units[i]))
                     {
-                        source = source.Replace(uints[i], string.Empty);
+                        source = source.Replace(units[i], string.Empty);
                         // If parsing fails, TryParse leaves destNum at 0, and 0 is returned.
                         if (double.TryParse(source, out destNum))
                             destNum = destNum * nums[i];
