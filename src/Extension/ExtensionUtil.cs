@@ -272,11 +272,9 @@ namespace Extension
         {
             if (num < 1000000 && num > -1000000)
             {
-                string text = num.ToString("N0");
-                return text;
+                return num.ToString("N0");
             }
-            string text2 = (num / 1000000).ToString("N0") + "M";
-            return text2;
+            return (num / 1000000).ToString("N0") + "M";
         }
 
         /// <summary>
@@ -313,14 +311,14 @@ namespace Extension
                 // The suffix arrays must stay index-aligned. Only the first suffix found, in T, B,
                 // M, K order, is stripped and applied.
                 double[] nums = { 1000000000000, 1000000000, 1000000, 1000 };
-                string[] uints = { "T", "B", "M", "K" };
+                string[] units = { "T", "B", "M", "K" };
                 source = source.ToUpper();
                 source = source.Replace(",", string.Empty);
-                for (int i = 0; i < uints.Length; i++)
+                for (int i = 0; i < units.Length; i++)
                 {
-                    if (source.Contains(uints[i]))
+                    if (source.Contains(units[i]))
                     {
-                        source = source.Replace(uints[i], string.Empty);
+                        source = source.Replace(units[i], string.Empty);
                         // If parsing fails, TryParse leaves destNum at 0, and 0 is returned.
                         if (double.TryParse(source, out destNum))
                             destNum = destNum * nums[i];
@@ -367,8 +365,8 @@ namespace Extension
                 OpenUrl(url);
                 return;
             }
-            var go = UIUniWebView.Create(null);
-            go.OpenWebView(url, 0, 0);
+            var webView = UIUniWebView.Create(null);
+            webView.OpenWebView(url, 0, 0);
         }
 
         /// <summary>
@@ -386,8 +384,8 @@ namespace Extension
                 OpenUrl(url);
                 return;
             }
-            var go = UIUniWebView.Create(func != null ? func.CallOnce : (UIUniWebView.CloseViewDelegate)null);
-            go.OpenWebView(url, 0, 0);
+            var webView = UIUniWebView.Create(func != null ? func.CallOnce : (UIUniWebView.CloseViewDelegate)null);
+            webView.OpenWebView(url, 0, 0);
         }
 
         /// <summary>
@@ -411,15 +409,13 @@ namespace Extension
             int i = spriteName.LastIndexOf("/") + 1;
             int j = spriteName.LastIndexOf(".");
             if (j < i) j = spriteName.Length;
-            string str1 = spriteName.Substring(i, (j - i));
-            return str1;
+            return spriteName.Substring(i, (j - i));
         }
 
         static public GameObject LoadGameObject(string name)
         {
             var rs = GetResManager();
-            GameObject go = rs.LoadPrefab(name);
-            return go;
+            return rs.LoadPrefab(name);
         }
 
         /// <summary>
@@ -702,8 +698,8 @@ namespace Extension
         static public void CopyUserPhotoEasing(GameObject go, GameObject srcGo, string resUrl, LuaFunction func)
         {
             var widget = go.GetComponent<UIUserPhoto>();
-            var widget2 = srcGo.GetComponent<UIUserPhoto>();
-            widget.EasingPhoto(widget2, resUrl, func);
+            var srcWidget = srcGo.GetComponent<UIUserPhoto>();
+            widget.EasingPhoto(srcWidget, resUrl, func);
         }
 
         #endregion
@@ -749,11 +745,11 @@ namespace Extension
             var i = url.LastIndexOf("/") + 1;
             var j = url.LastIndexOf(".");
             if (j < i) j = url.Length;
-            var str1 = url.Substring(i, (j - i));
+            var assetName = url.Substring(i, (j - i));
             var rs = ExtensionUtil.GetResManager();
-            if (rs.BundleExists(str1))
+            if (rs.BundleExists(assetName))
             {
-                Texture2D t2d = rs.LoadAsset<Texture2D>(str1);
+                Texture2D t2d = rs.LoadAsset<Texture2D>(assetName);
                 UITexture uiTexture = go.GetComponent<UITexture>();
                 uiTexture.mainTexture = t2d;
             }
@@ -888,10 +884,10 @@ namespace Extension
             widget.SetMoveType(typeIndex);
         }
 
-        static public void BindDragScrollView(GameObject go, GameObject go2)
+        static public void BindDragScrollView(GameObject go, GameObject scrollViewGo)
         {
             var widget = go.GetComponent<UIDragScrollView>();
-            var scrollWidget = go2.GetComponent<UIScrollView>();
+            var scrollWidget = scrollViewGo.GetComponent<UIScrollView>();
             widget.scrollView = scrollWidget;
         }
         #endregion
@@ -912,9 +908,9 @@ namespace Extension
 
         static public void AddAutoLayoutWidget(GameObject go, GameObject widget)
         {
-            var widget1 = go.GetComponent<UIAutoLayout>();
-            var widget2 = widget.GetComponent<UIWidget>();
-            widget1.adaptionWidgets.Add(widget2);
+            var layout = go.GetComponent<UIAutoLayout>();
+            var uiWidget = widget.GetComponent<UIWidget>();
+            layout.adaptionWidgets.Add(uiWidget);
         }
 
         #endregion
