@@ -32,19 +32,19 @@ public static class LuaBinder
         // The null module is the global root; every module opened below is nested inside it until
         // the final EndModule.
         L.BeginModule(null);
-		CoreBindingsFirst.Register(L);
-		CoreBindingsSecond.Register(L);
-		CoreBindingsThird.Register(L);
-		CoreBindingsFourth.Register(L);
-		CoreBindingsFifth.RegisterSliderValue(L);
-		CoreBindingsSixth.RegisterSliderRange(L);
+		NativeCallBinding.Register(L);
+		SocketCipherBinding.Register(L);
+		CryptoHelperBinding.Register(L);
+		UIBalloonMoveBinding.Register(L);
+		UISliderValueBinding.RegisterSliderValue(L);
+		UISliderRangeBinding.RegisterSliderRange(L);
 		MotionArgsLuaBinding.Register(L);
-		CoreBindingsEighth.Register(L);
-		CoreBindingsNinth.Register(L);
-		CoreBindingsTenth.Register(L);
-		CoreBindingsEleventh.Register(L);
-		CoreBindingsTwelfth.Register(L);
-		CoreBindingsThirteenth.Register(L);
+		UICustomAnimatorBinding.Register(L);
+		UIFlowUVBinding.Register(L);
+		UISpriteFillAmountBinding.Register(L);
+		UILineDrawerBinding.Register(L);
+		UIDebugViewBinding.Register(L);
+		UILbNumAnimBinding.Register(L);
 		// Modules opened here are nested under the root, so scripts reach these types as
 		// LuaInterface.X.
 		L.BeginModule("LuaInterface");

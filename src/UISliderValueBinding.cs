@@ -5,7 +5,7 @@ using LuaInterface;
 /// Lua bindings for UISliderValue. These follow the same conventions as the range bindings: the
 /// return value counts the pushed results, and exceptions become Lua errors.
 /// </summary>
-public class CoreBindingsFifth
+public class UISliderValueBinding
 {
 	/// <summary>
 	/// Kept static so each delegate stays referenced for as long as native Lua may call it.

@@ -3,7 +3,7 @@ using Framework;
 using LuaInterface;
 
 // Lua bindings for Framework.SocketCipher, in the Framework table.
-public class CoreBindingsSecond
+public class SocketCipherBinding
 {
 	static LuaCSFunction setTablesFunc;
 	static LuaCSFunction encodePacketFunc;

@@ -3,7 +3,7 @@ using Framework;
 using LuaInterface;
 
 // Lua bindings for Framework.CryptoHelper, in the Framework table.
-public class CoreBindingsThird
+public class CryptoHelperBinding
 {
 	static LuaCSFunction aesEncryptFunc;
 	static LuaCSFunction aesDecryptFunc;

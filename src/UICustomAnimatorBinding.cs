@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for UICustomAnimator.
-public class CoreBindingsEighth
+public class UICustomAnimatorBinding
 {
 	static LuaCSFunction playFunc;
 	static LuaCSFunction resetFunc;

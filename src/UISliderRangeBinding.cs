@@ -5,7 +5,7 @@ using LuaInterface;
 /// Lua bindings for UISliderRange. Every entry point returns the number of values it left on the
 /// Lua stack, and turns C# exceptions into Lua errors so they do not cross into native code.
 /// </summary>
-public class CoreBindingsSixth
+public class UISliderRangeBinding
 {
 	/// <summary>
 	/// The delegates live in static fields so the instances handed to native Lua stay referenced

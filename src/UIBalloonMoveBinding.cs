@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for UIBalloonMove.
-public class CoreBindingsFourth
+public class UIBalloonMoveBinding
 {
 	static LuaCSFunction playUpdateFunc;
 	static LuaCSFunction stopUpdateFunc;

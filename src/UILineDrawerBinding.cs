@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for UILineDrawer.
-public class CoreBindingsEleventh
+public class UILineDrawerBinding
 {
 	static LuaCSFunction drawFunc;
 	static LuaCSFunction opEqualsFunc;

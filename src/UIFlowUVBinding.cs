@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for UIFlowUV.
-public class CoreBindingsNinth
+public class UIFlowUVBinding
 {
 	static LuaCSFunction playFunc;
 	static LuaCSFunction stopFunc;

@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for NativeCall, the bridge to the native features.
-public class CoreBindingsFirst
+public class NativeCallBinding
 {
 	static LuaCSFunction createFunc;
 	static LuaCSFunction callLuaFunc;

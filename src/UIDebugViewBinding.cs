@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for UIDebugView.
-public class CoreBindingsTwelfth
+public class UIDebugViewBinding
 {
 	static LuaCSFunction createFunc;
 	static LuaCSFunction getFileListFunc;

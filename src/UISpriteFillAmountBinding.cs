@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for UISpriteFillAmount.
-public class CoreBindingsTenth
+public class UISpriteFillAmountBinding
 {
 	static LuaCSFunction startFillAmountAnimFunc;
 	static LuaCSFunction opEqualsFunc;

@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for UILbNumAnim.
-public class CoreBindingsThirteenth
+public class UILbNumAnimBinding
 {
 	static LuaCSFunction resetFunc;
 	static LuaCSFunction opEqualsFunc;
