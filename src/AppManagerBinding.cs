@@ -15,7 +15,7 @@ public class AppManagerBinding
 		L.BeginClass(typeof(AppManager), typeof(ManagerComponent));
 		L.RegFunction("NotifyUpdateComplete", notifyUpdateCompleteFunc ?? (notifyUpdateCompleteFunc = new LuaCSFunction(NotifyUpdateComplete)));
 		L.RegFunction("DownloadGameRes", downloadGameResFunc ?? (downloadGameResFunc = new LuaCSFunction(DownloadGameRes)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

@@ -11,7 +11,7 @@ public class ComponentBinding
 	public static void RegisterComponent(LuaState L)
 	{
 		L.BeginClass(typeof(ManagerComponent), typeof(ManagerAccessBehaviour));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

@@ -26,7 +26,7 @@ public class GameManagerBinding
 		L.RegFunction("CreatePool", createPoolFunc ?? (createPoolFunc = new LuaCSFunction(CreatePool)));
 		L.RegFunction("SpawnFromPool", spawnFromPoolFunc ?? (spawnFromPoolFunc = new LuaCSFunction(SpawnFromPool)));
 		L.RegFunction("RecycleToPool", recycleToPoolFunc ?? (recycleToPoolFunc = new LuaCSFunction(RecycleToPool)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

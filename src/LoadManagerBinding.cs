@@ -15,7 +15,7 @@ public class LoadManagerBinding
 		L.BeginClass(typeof(LoadManager), typeof(ManagerComponent));
 		L.RegFunction("IsAssetUpToDate", isAssetUpToDateFunc ?? (isAssetUpToDateFunc = new LuaCSFunction(IsAssetUpToDate)));
 		L.RegFunction("LoadAsset", loadAssetFunc ?? (loadAssetFunc = new LuaCSFunction(LoadAsset)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

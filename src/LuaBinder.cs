@@ -54,17 +54,17 @@ public static class LuaBinder
 		LuaInterface_LuaConstructorWrap.Register(L);
 		L.EndModule();
 		L.BeginModule("UnityEngine");
-		UnityBindingsFirst.Register(L);
-		UnityBindingsSecond.Register(L);
-		UnityBindingsThird.Register(L);
-		UnityBindingsFourth.Register(L);
-		UnityBindingsFifth.Register(L);
-		UnityBindingsSixth.Register(L);
-		UnityBindingsSeventh.Register(L);
-		UnityBindingsEighth.Register(L);
-		UnityBindingsNinth.Register(L);
-		UnityBindingsTenth.Register(L);
-		UnityBindingsEleventh.Register(L);
+		UnityObjectBinding.Register(L);
+		UnityComponentBinding.Register(L);
+		BehaviourBinding.Register(L);
+		MonoBehaviourBinding.Register(L);
+		GameObjectBinding.Register(L);
+		TransformBinding.Register(L);
+		AudioClipBinding.Register(L);
+		ApplicationBinding.Register(L);
+		TimeBinding.Register(L);
+		PlayerPrefsBinding.Register(L);
+		ScreenBinding.Register(L);
 		// Opened while "UnityEngine" is still open, so the delegate factory is reached from Lua as
 		// UnityEngine.Events.UnityAction.
 		L.BeginModule("Events");

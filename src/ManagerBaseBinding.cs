@@ -11,7 +11,7 @@ public class ManagerBaseBinding
 	public static void RegisterManagerBase(LuaState L)
 	{
 		L.BeginClass(typeof(ManagerAccessBehaviour), typeof(UnityEngine.MonoBehaviour));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

@@ -129,7 +129,7 @@ public class NativeCallBinding
 		L.RegFunction("SetSdkUserId", setSdkUserIdFunc ?? (setSdkUserIdFunc = new LuaCSFunction(SetSdkUserId)));
 		L.RegFunction("AddSceneData", addSceneDataFunc ?? (addSceneDataFunc = new LuaCSFunction(AddSceneData)));
 		L.RegFunction("ReportEvent", reportEventFunc ?? (reportEventFunc = new LuaCSFunction(ReportEvent)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

@@ -17,7 +17,7 @@ public class NetManagerBinding
 		L.RegFunction("Connect", connectFunc ?? (connectFunc = new LuaCSFunction(Connect)));
 		L.RegFunction("Send", sendFunc ?? (sendFunc = new LuaCSFunction(Send)));
 		L.RegFunction("Close", closeFunc ?? (closeFunc = new LuaCSFunction(Close)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

@@ -25,7 +25,7 @@ public class UIBalloonMoveBinding
 		L.BeginClass(typeof(UIBalloonMove), typeof(MonoBehaviour));
 		L.RegFunction("PlayUpdate", playUpdateFunc ?? (playUpdateFunc = new LuaCSFunction(PlayUpdate)));
 		L.RegFunction("StopUpdate", stopUpdateFunc ?? (stopUpdateFunc = new LuaCSFunction(StopUpdate)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("initPos", initPosGetter ?? (initPosGetter = new LuaCSFunction(get_initPos)), initPosSetter ?? (initPosSetter = new LuaCSFunction(set_initPos)));
 		L.RegVar("second", secondGetter ?? (secondGetter = new LuaCSFunction(get_second)), secondSetter ?? (secondSetter = new LuaCSFunction(set_second)));

@@ -17,7 +17,7 @@ public class UICustomAnimatorBinding
 		L.BeginClass(typeof(UICustomAnimator), typeof(MonoBehaviour));
 		L.RegFunction("Play", playFunc ?? (playFunc = new LuaCSFunction(Play)));
 		L.RegFunction("Reset", resetFunc ?? (resetFunc = new LuaCSFunction(Reset)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("effect", effectGetter ?? (effectGetter = new LuaCSFunction(get_effect)), effectSetter ?? (effectSetter = new LuaCSFunction(set_effect)));
 		L.EndClass();

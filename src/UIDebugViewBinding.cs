@@ -15,7 +15,7 @@ public class UIDebugViewBinding
 		L.BeginClass(typeof(UIDebugView), typeof(MonoBehaviour));
 		L.RegFunction("Create", createFunc ?? (createFunc = new LuaCSFunction(Create)));
 		L.RegFunction("GetFileList", getFileListFunc ?? (getFileListFunc = new LuaCSFunction(GetFileList)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

@@ -39,7 +39,7 @@ public class UIFlowUVBinding
 		L.BeginClass(typeof(UIFlowUV), typeof(MonoBehaviour));
 		L.RegFunction("Play", playFunc ?? (playFunc = new LuaCSFunction(Play)));
 		L.RegFunction("Stop", stopFunc ?? (stopFunc = new LuaCSFunction(Stop)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("flowUVMaterial", flowUVMaterialGetter ?? (flowUVMaterialGetter = new LuaCSFunction(get_flowUVMaterial)), flowUVMaterialSetter ?? (flowUVMaterialSetter = new LuaCSFunction(set_flowUVMaterial)));
 		L.RegVar("flowUVTexture", flowUVTextureGetter ?? (flowUVTextureGetter = new LuaCSFunction(get_flowUVTexture)), flowUVTextureSetter ?? (flowUVTextureSetter = new LuaCSFunction(set_flowUVTexture)));

@@ -17,7 +17,7 @@ public class UILbNumAnimBinding
 	{
 		L.BeginClass(typeof(UILbNumAnim), typeof(MonoBehaviour));
 		L.RegFunction("Reset", resetFunc ?? (resetFunc = new LuaCSFunction(Reset)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("targetNumber", targetNumberGetter ?? (targetNumberGetter = new LuaCSFunction(get_targetNumber)), targetNumberSetter ?? (targetNumberSetter = new LuaCSFunction(set_targetNumber)));
 		L.RegVar("duration", durationGetter ?? (durationGetter = new LuaCSFunction(get_duration)), durationSetter ?? (durationSetter = new LuaCSFunction(set_duration)));

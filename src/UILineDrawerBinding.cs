@@ -17,7 +17,7 @@ public class UILineDrawerBinding
 	{
 		L.BeginClass(typeof(UILineDrawer), typeof(MonoBehaviour));
 		L.RegFunction("Draw", drawFunc ?? (drawFunc = new LuaCSFunction(Draw)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("onFinished", onFinishedGetter ?? (onFinishedGetter = new LuaCSFunction(get_onFinished)), onFinishedSetter ?? (onFinishedSetter = new LuaCSFunction(set_onFinished)));
 		L.RegVar("lineMatList", lineMatListGetter ?? (lineMatListGetter = new LuaCSFunction(get_lineMatList)), lineMatListSetter ?? (lineMatListSetter = new LuaCSFunction(set_lineMatList)));

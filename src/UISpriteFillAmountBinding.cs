@@ -13,7 +13,7 @@ public class UISpriteFillAmountBinding
 	{
 		L.BeginClass(typeof(UISpriteFillAmount), typeof(MonoBehaviour));
 		L.RegFunction("StartFillAmountAnim", startFillAmountAnimFunc ?? (startFillAmountAnimFunc = new LuaCSFunction(StartFillAmountAnim)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

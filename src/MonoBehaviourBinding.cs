@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsFourth
+public class MonoBehaviourBinding
 {
 	private static LuaCSFunction invokeFunc;
 	private static LuaCSFunction cancelInvokeFunc;
@@ -13,7 +13,7 @@ public class UnityBindingsFourth
 		L.BeginClass(typeof(UnityEngine.MonoBehaviour), typeof(UnityEngine.Behaviour));
 		L.RegFunction("Invoke", invokeFunc ?? (invokeFunc = new LuaCSFunction(Invoke)));
 		L.RegFunction("CancelInvoke", cancelInvokeFunc ?? (cancelInvokeFunc = new LuaCSFunction(CancelInvoke)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsThird
+public class BehaviourBinding
 {
 	private static LuaCSFunction opEqualsFunc;
 	private static LuaCSFunction toStringFunc;
@@ -11,7 +11,7 @@ public class UnityBindingsThird
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(UnityEngine.Behaviour), typeof(UnityEngine.Component));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("enabled", enabledGetter ?? (enabledGetter = new LuaCSFunction(get_enabled)), enabledSetter ?? (enabledSetter = new LuaCSFunction(set_enabled)));
 		L.EndClass();

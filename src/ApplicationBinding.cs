@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsEighth
+public class ApplicationBinding
 {
 	private static LuaCSFunction quitFunc;
 	private static LuaCSFunction openURLFunc;

@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsFirst
+public class UnityObjectBinding
 {
 	private static LuaCSFunction getInstanceIDFunc;
 	private static LuaCSFunction destroyFunc;

@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsSixth
+public class TransformBinding
 {
 	private static LuaCSFunction setParentFunc;
 	private static LuaCSFunction findFunc;
@@ -37,7 +37,7 @@ public class UnityBindingsSixth
 		L.RegFunction("SetSiblingIndex", setSiblingIndexFunc ?? (setSiblingIndexFunc = new LuaCSFunction(SetSiblingIndex)));
 		L.RegFunction("TransformPoint", transformPointFunc ?? (transformPointFunc = new LuaCSFunction(TransformPoint)));
 		L.RegFunction("InverseTransformPoint", inverseTransformPointFunc ?? (inverseTransformPointFunc = new LuaCSFunction(InverseTransformPoint)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("localPosition", localPositionGetter ?? (localPositionGetter = new LuaCSFunction(get_localPosition)), localPositionSetter ?? (localPositionSetter = new LuaCSFunction(set_localPosition)));
 		L.RegVar("position", positionGetter ?? (positionGetter = new LuaCSFunction(get_position)), positionSetter ?? (positionSetter = new LuaCSFunction(set_position)));

@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsEleventh
+public class ScreenBinding
 {
 	private static LuaCSFunction widthGetter;
 	private static LuaCSFunction heightGetter;

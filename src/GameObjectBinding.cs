@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsFifth
+public class GameObjectBinding
 {
 	private static LuaCSFunction newFunc;
 	private static LuaCSFunction setActiveFunc;
@@ -24,7 +24,7 @@ public class UnityBindingsFifth
 		L.RegFunction("GetComponent", getComponentFunc ?? (getComponentFunc = new LuaCSFunction(GetComponent)));
 		L.RegFunction("Find", findFunc ?? (findFunc = new LuaCSFunction(Find)));
 		L.RegFunction("FindWithTag", findWithTagFunc ?? (findWithTagFunc = new LuaCSFunction(FindWithTag)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("transform", transformGetter ?? (transformGetter = new LuaCSFunction(get_transform)), null);
 		L.RegVar("layer", layerGetter ?? (layerGetter = new LuaCSFunction(get_layer)), layerSetter ?? (layerSetter = new LuaCSFunction(set_layer)));

@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsTenth
+public class PlayerPrefsBinding
 {
 	private static LuaCSFunction getIntFunc;
 	private static LuaCSFunction setIntFunc;

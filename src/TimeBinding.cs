@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsNinth
+public class TimeBinding
 {
 	private static LuaCSFunction deltaTimeGetter;
 	private static LuaCSFunction fixedDeltaTimeGetter;

@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsSecond
+public class UnityComponentBinding
 {
 	private static LuaCSFunction opEqualsFunc;
 	private static LuaCSFunction toStringFunc;
@@ -11,7 +11,7 @@ public class UnityBindingsSecond
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(UnityEngine.Component), typeof(UnityEngine.Object));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("transform", transformGetter ?? (transformGetter = new LuaCSFunction(get_transform)), null);
 		L.RegVar("gameObject", gameObjectGetter ?? (gameObjectGetter = new LuaCSFunction(get_gameObject)), null);

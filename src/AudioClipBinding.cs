@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class UnityBindingsSeventh
+public class AudioClipBinding
 {
 	private static LuaCSFunction opEqualsFunc;
 	private static LuaCSFunction toStringFunc;
@@ -10,7 +10,7 @@ public class UnityBindingsSeventh
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(UnityEngine.AudioClip), typeof(UnityEngine.Object));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.RegVar("loadState", loadStateGetter ?? (loadStateGetter = new LuaCSFunction(get_loadState)), null);
 		L.EndClass();
