@@ -94,12 +94,12 @@ public static class LuaBinder
 		ManagerBaseBinding.RegisterManagerBase(L);
 		L.EndModule();
 		L.BeginModule("Extension");
-		ExtensionBindingsFirst.Register(L);
+		LoggerBinding.Register(L);
 		DeviceLuaBinding.RegisterLibrary(L);
 		NetworkLuaBinding.RegisterLib(L);
-		ExtensionBindingsFourth.Register(L);
-		ExtensionBindingsFifth.Register(L);
-		ExtensionBindingsSixth.Register(L);
+		ExtensionUtilBinding.Register(L);
+		GameObjectExtensionsBinding.Register(L);
+		UnitySpriteHelperBinding.Register(L);
 		L.EndModule();
 		// These factories build typed delegates from Lua functions, so scripts can pass callbacks
 		// to native APIs that expect System.Action, Predicate<int> and the like.

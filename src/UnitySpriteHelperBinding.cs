@@ -4,7 +4,7 @@ using Extension;
 using LuaInterface;
 
 // Lua bindings for Extension.UnitySpriteHelper (a static library).
-public class ExtensionBindingsSixth
+public class UnitySpriteHelperBinding
 {
 	static LuaCSFunction playAnimFunc;
 	static LuaCSFunction setSpriteVisibleFunc;

@@ -1,7 +1,7 @@
 using System;
 using LuaInterface;
 
-public class ExtensionBindingsFirst
+public class LoggerBinding
 {
 	/// <summary>
 	/// Static fields keep the delegates referenced while Lua holds their native pointers, and

@@ -4,7 +4,7 @@ using Extension;
 using LuaInterface;
 
 // Lua bindings for Extension.ExtensionUtil (a static library).
-public class ExtensionBindingsFourth
+public class ExtensionUtilBinding
 {
 	static LuaCSFunction getAppManagerFunc;
 	static LuaCSFunction getLuaManagerFunc;

@@ -4,7 +4,7 @@ using Extension;
 using LuaInterface;
 
 // Lua bindings for Extension.GameObjectExtensions: static functions taking the GameObject first.
-public class ExtensionBindingsFifth
+public class GameObjectExtensionsBinding
 {
 	static LuaCSFunction setLocalPositionXFunc;
 	static LuaCSFunction setLocalPositionYFunc;
