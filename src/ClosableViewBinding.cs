@@ -1,12 +1,12 @@
 /// <summary>
 /// Exposes Framework.ClosableView to Lua with Close, equality and string conversion.
 /// </summary>
-public class FrameworkBindingsTenth
+public class ClosableViewBinding
 {
     private static LuaInterface.LuaCSFunction closeFunction;
     private static LuaInterface.LuaCSFunction equalityFunction;
     private static LuaInterface.LuaCSFunction toStringFunction;
-    public FrameworkBindingsTenth()
+    public ClosableViewBinding()
     {
     }
     public static void RegisterFunctions(LuaInterface.LuaState L)

@@ -3,12 +3,12 @@ using Framework;
 using LuaInterface;
 
 // Lua binding for Framework.ManagerComponent, the base of the managers.
-public class ComponentBinding
+public class ManagerComponentBinding
 {
 	static LuaCSFunction opEqualsFunc;
 	static LuaCSFunction toStringFunc;
 
-	public static void RegisterComponent(LuaState L)
+	public static void RegisterManagerComponent(LuaState L)
 	{
 		L.BeginClass(typeof(ManagerComponent), typeof(ManagerAccessBehaviour));
 		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));

@@ -2,12 +2,12 @@
 /// Exposes Framework.ViewManager to Lua. Every Lua call passes the manager itself as argument 1, so
 /// the argument counts below include it.
 /// </summary>
-public class FrameworkBindingsFourth
+public class ViewManagerBinding
 {
     private static LuaInterface.LuaCSFunction createViewFunction;
     private static LuaInterface.LuaCSFunction createBoxFunction;
     private static LuaInterface.LuaCSFunction createPrefabFunction;
-    public FrameworkBindingsFourth()
+    public ViewManagerBinding()
     {
     }
     private static LuaInterface.LuaCSFunction closeViewFunction;

@@ -3,12 +3,12 @@ using Framework;
 using LuaInterface;
 
 // Lua binding for Framework.ManagerAccessBehaviour, the base of the managers and views.
-public class ManagerBaseBinding
+public class ManagerAccessBehaviourBinding
 {
 	static LuaCSFunction opEqualsFunc;
 	static LuaCSFunction toStringFunc;
 
-	public static void RegisterManagerBase(LuaState L)
+	public static void RegisterManagerAccessBehaviour(LuaState L)
 	{
 		L.BeginClass(typeof(ManagerAccessBehaviour), typeof(UnityEngine.MonoBehaviour));
 		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
