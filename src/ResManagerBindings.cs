@@ -11,46 +11,46 @@ public class ResManagerBindings
 	/// Each delegate is created once and then cached here. The cached delegate stays referenced
 	/// from a static field, so it is not collected while native Lua still holds its pointer.
 	/// </summary>
-	static LuaCSFunction _m0_hotfix = null;
+	static LuaCSFunction initializeFunc = null;
 
-	static LuaCSFunction _m1_hotfix = null;
+	static LuaCSFunction hasBundleFunc = null;
 
-	static LuaCSFunction _m2_hotfix = null;
+	static LuaCSFunction loadLanguageFunc = null;
 
-	static LuaCSFunction _m3_hotfix = null;
+	static LuaCSFunction getTextFunc = null;
 
-	static LuaCSFunction _m4_hotfix = null;
+	static LuaCSFunction loadAudioClipFunc = null;
 
-	static LuaCSFunction _m5_hotfix = null;
+	static LuaCSFunction loadChatVulgarCharsFunc = null;
 
-	static LuaCSFunction _m6_hotfix = null;
+	static LuaCSFunction loadPrefabFunc = null;
 
-	static LuaCSFunction _m7_hotfix = null;
+	static LuaCSFunction unloadAssetFunc = null;
 
-	static LuaCSFunction _m8_hotfix = null;
+	static LuaCSFunction preloadResFunc = null;
 
-	static LuaCSFunction _m9_hotfix = null;
+	static LuaCSFunction opEqualityFunc = null;
 
-	static LuaCSFunction _m10_hotfix = null;
+	static LuaCSFunction toStringFunc = null;
 
 	public static void RegisterResManager(LuaState L)
 	{
 		// Registering the base class lets Lua reach inherited Framework.ManagerComponent members
 		// through this type.
 		L.BeginClass(typeof(Framework.ResManager), typeof(Framework.ManagerComponent));
-		L.RegFunction("Initialize", _m0_hotfix ?? (_m0_hotfix = Initialize));
-		L.RegFunction("HasBundle", _m1_hotfix ?? (_m1_hotfix = HasBundle));
-		L.RegFunction("LoadLanguage", _m2_hotfix ?? (_m2_hotfix = LoadLanguage));
-		L.RegFunction("GetText", _m3_hotfix ?? (_m3_hotfix = GetText));
-		L.RegFunction("LoadAudioClip", _m4_hotfix ?? (_m4_hotfix = LoadAudioClip));
-		L.RegFunction("LoadChatVulgarChars", _m5_hotfix ?? (_m5_hotfix = LoadChatVulgarChars));
-		L.RegFunction("LoadPrefab", _m6_hotfix ?? (_m6_hotfix = LoadPrefab));
-		L.RegFunction("UnloadAsset", _m7_hotfix ?? (_m7_hotfix = UnloadAsset));
-		L.RegFunction("PreloadRes", _m8_hotfix ?? (_m8_hotfix = PreloadRes));
+		L.RegFunction("Initialize", initializeFunc ?? (initializeFunc = Initialize));
+		L.RegFunction("HasBundle", hasBundleFunc ?? (hasBundleFunc = HasBundle));
+		L.RegFunction("LoadLanguage", loadLanguageFunc ?? (loadLanguageFunc = LoadLanguage));
+		L.RegFunction("GetText", getTextFunc ?? (getTextFunc = GetText));
+		L.RegFunction("LoadAudioClip", loadAudioClipFunc ?? (loadAudioClipFunc = LoadAudioClip));
+		L.RegFunction("LoadChatVulgarChars", loadChatVulgarCharsFunc ?? (loadChatVulgarCharsFunc = LoadChatVulgarChars));
+		L.RegFunction("LoadPrefab", loadPrefabFunc ?? (loadPrefabFunc = LoadPrefab));
+		L.RegFunction("UnloadAsset", unloadAssetFunc ?? (unloadAssetFunc = UnloadAsset));
+		L.RegFunction("PreloadRes", preloadResFunc ?? (preloadResFunc = PreloadRes));
 		// __eq compares as UnityEngine.Object, so a destroyed object compares equal to nil-backed
 		// null on the C# side.
-		L.RegFunction("__eq", _m9_hotfix ?? (_m9_hotfix = op_Equality));
-		L.RegFunction("__tostring", _m10_hotfix ?? (_m10_hotfix = ToLua.op_ToString));
+		L.RegFunction("__eq", opEqualityFunc ?? (opEqualityFunc = op_Equality));
+		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = ToLua.op_ToString));
 		L.EndClass();
 	}
 

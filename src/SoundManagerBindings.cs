@@ -10,42 +10,42 @@ public class SoundManagerBindings
 	/// <summary>
 	/// Each delegate is cached in a static field so it stays alive while native Lua holds it.
 	/// </summary>
-	static LuaCSFunction _m0_hotfix = null;
+	static LuaCSFunction playMusicFunc = null;
 
-	static LuaCSFunction _m1_hotfix = null;
+	static LuaCSFunction stopMusicFunc = null;
 
-	static LuaCSFunction _m2_hotfix = null;
+	static LuaCSFunction playEffectFunc = null;
 
-	static LuaCSFunction _m3_hotfix = null;
+	static LuaCSFunction stopEffectFunc = null;
 
-	static LuaCSFunction _m4_hotfix = null;
+	static LuaCSFunction playOneShotFunc = null;
 
-	static LuaCSFunction _m5_hotfix = null;
+	static LuaCSFunction opEqualityFunc = null;
 
-	static LuaCSFunction _m6_hotfix = null;
+	static LuaCSFunction toStringFunc = null;
 
-	static LuaCSFunction _m7_hotfix = null;
+	static LuaCSFunction musicEnableGetter = null;
 
-	static LuaCSFunction _m8_hotfix = null;
+	static LuaCSFunction musicEnableSetter = null;
 
-	static LuaCSFunction _m9_hotfix = null;
+	static LuaCSFunction effectEnableGetter = null;
 
-	static LuaCSFunction _m10_hotfix = null;
+	static LuaCSFunction effectEnableSetter = null;
 
 	public static void RegisterSoundManager(LuaState L)
 	{
 		L.BeginClass(typeof(Framework.SoundManager), typeof(Framework.ManagerComponent));
-		L.RegFunction("PlayMusic", _m0_hotfix ?? (_m0_hotfix = PlayMusic));
-		L.RegFunction("StopMusic", _m1_hotfix ?? (_m1_hotfix = StopMusic));
-		L.RegFunction("PlayEffect", _m2_hotfix ?? (_m2_hotfix = PlayEffect));
-		L.RegFunction("StopEffect", _m3_hotfix ?? (_m3_hotfix = StopEffect));
-		L.RegFunction("PlayOneShot", _m4_hotfix ?? (_m4_hotfix = PlayOneShot));
-		L.RegFunction("__eq", _m5_hotfix ?? (_m5_hotfix = op_Equality));
-		L.RegFunction("__tostring", _m6_hotfix ?? (_m6_hotfix = ToLua.op_ToString));
+		L.RegFunction("PlayMusic", playMusicFunc ?? (playMusicFunc = PlayMusic));
+		L.RegFunction("StopMusic", stopMusicFunc ?? (stopMusicFunc = StopMusic));
+		L.RegFunction("PlayEffect", playEffectFunc ?? (playEffectFunc = PlayEffect));
+		L.RegFunction("StopEffect", stopEffectFunc ?? (stopEffectFunc = StopEffect));
+		L.RegFunction("PlayOneShot", playOneShotFunc ?? (playOneShotFunc = PlayOneShot));
+		L.RegFunction("__eq", opEqualityFunc ?? (opEqualityFunc = op_Equality));
+		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = ToLua.op_ToString));
 		// RegVar pairs a getter with a setter, so scripts can read and assign musicEnable like a
 		// field.
-		L.RegVar("musicEnable", _m7_hotfix ?? (_m7_hotfix = get_musicEnable), _m8_hotfix ?? (_m8_hotfix = set_musicEnable));
-		L.RegVar("effectEnable", _m9_hotfix ?? (_m9_hotfix = get_effectEnable), _m10_hotfix ?? (_m10_hotfix = set_effectEnable));
+		L.RegVar("musicEnable", musicEnableGetter ?? (musicEnableGetter = get_musicEnable), musicEnableSetter ?? (musicEnableSetter = set_musicEnable));
+		L.RegVar("effectEnable", effectEnableGetter ?? (effectEnableGetter = get_effectEnable), effectEnableSetter ?? (effectEnableSetter = set_effectEnable));
 		L.EndClass();
 	}
 
