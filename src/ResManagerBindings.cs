@@ -251,9 +251,9 @@ public class ResManagerBindings
 			ToLua.CheckArgsCount(L, 2);
 			// Both operands are cast without a type check, so comparing against a non-Unity value
 			// throws and becomes a Lua error.
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			bool o = o1 == o2;
+			UnityEngine.Object obj = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			bool o = obj == arg0;
 			LuaDLL.lua_pushboolean(L, o);
 			return 1;
 		}

@@ -156,9 +156,9 @@ public class SoundManagerBindings
 			ToLua.CheckArgsCount(L, 2);
 			// Both operands must be Unity objects; any other value fails the cast and becomes a
 			// Lua error.
-			UnityEngine.Object o1 = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			bool o = o1 == o2;
+			UnityEngine.Object obj = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			bool o = obj == arg0;
 			LuaDLL.lua_pushboolean(L, o);
 			return 1;
 		}

@@ -116,9 +116,9 @@ public class UISliderRangeBinding
 			// The cast to UnityEngine.Object means a value that is not one raises a Lua error
 			// instead of comparing false.
 			UnityEngine.Object obj = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object obj2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 2);
 			// This uses Unity's equality operator, so a destroyed object compares equal to nil.
-			bool value = obj == obj2;
+			bool value = obj == arg0;
 			LuaDLL.lua_pushboolean(L, value);
 			return 1;
 		}

@@ -159,10 +159,10 @@ public class UISliderValueBinding
 		{
 			ToLua.CheckArgsCount(L, 2);
 			UnityEngine.Object obj = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object obj2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 2);
 			// Unity's operator treats a destroyed object as equal to nil, so this comparison can
 			// be true for a slider that is gone.
-			bool value = obj == obj2;
+			bool value = obj == arg0;
 			LuaDLL.lua_pushboolean(L, value);
 			return 1;
 		}
