@@ -177,8 +177,8 @@ public class UISliderRangeBinding
 		{
 			obj = ToLua.ToObject(L, 1);
 			UISliderRange uISliderRange = (UISliderRange)obj;
-			UnityEngine.Transform[] array = uISliderRange.transChips;
-			ToLua.Push(L, array);
+			UnityEngine.Transform[] transChips = uISliderRange.transChips;
+			ToLua.Push(L, transChips);
 			return 1;
 		}
 		catch (Exception e)
