@@ -20,42 +20,38 @@ public class LuaInterface_EventObjectWrap
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     private static int op_Subtraction(IntPtr L)
     {
-        int num;
         try
         {
-            EventObject obj2 = (EventObject)ToLua.CheckObject(L, 1, typeof(EventObject));
+            EventObject obj = (EventObject)ToLua.CheckObject(L, 1, typeof(EventObject));
             // Argument 2 must be a Lua function convertible to the event's own delegate type.
-            obj2.func = ToLua.CheckDelegate(obj2.type, L, 2);
-            obj2.op = EventOp.Sub;
+            obj.func = ToLua.CheckDelegate(obj.type, L, 2);
+            obj.op = EventOp.Sub;
             // The same object is pushed back with the operation recorded; the return value is the
             // number of Lua results.
-            ToLua.Push(L, obj2);
-            num = 1;
+            ToLua.Push(L, obj);
+            return 1;
         }
         catch (Exception exception)
         {
             // Turns the C# exception into a Lua error so it does not cross into native code.
-            num = LuaDLL.toluaL_exception(L, exception, null, null);
+            return LuaDLL.toluaL_exception(L, exception, null, null);
         }
-        return num;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     private static int op_Addition(IntPtr L)
     {
-        int num;
         try
         {
-            EventObject obj2 = (EventObject)ToLua.CheckObject(L, 1, typeof(EventObject));
-            obj2.func = ToLua.CheckDelegate(obj2.type, L, 2);
-            obj2.op = EventOp.Add;
-            ToLua.Push(L, obj2);
-            num = 1;
+            EventObject obj = (EventObject)ToLua.CheckObject(L, 1, typeof(EventObject));
+            obj.func = ToLua.CheckDelegate(obj.type, L, 2);
+            obj.op = EventOp.Add;
+            ToLua.Push(L, obj);
+            return 1;
         }
         catch (Exception exception)
         {
-            num = LuaDLL.toluaL_exception(L, exception, null, null);
+            return LuaDLL.toluaL_exception(L, exception, null, null);
         }
-        return num;
     }
 }

@@ -16,38 +16,34 @@ public class LuaInterface_LuaConstructorWrap
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     private static int Call(IntPtr L)
     {
-        int num;
         try
         {
             // The constructor reads its own arguments from the Lua stack and returns how many
             // results it pushed.
-            num = ((LuaConstructor)ToLua.CheckObject(L, 1, typeof(LuaConstructor))).Call(L);
+            return ((LuaConstructor)ToLua.CheckObject(L, 1, typeof(LuaConstructor))).Call(L);
         }
         catch (Exception exception)
         {
-            num = LuaDLL.toluaL_exception(L, exception, null, null);
+            return LuaDLL.toluaL_exception(L, exception, null, null);
         }
-        return num;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     private static int Destroy(IntPtr L)
     {
-        int num;
         try
         {
             // Destroy takes exactly the object itself and returns no results.
             ToLua.CheckArgsCount(L, 1);
-            LuaConstructor obj2 = (LuaConstructor)ToLua.CheckObject(L, 1, typeof(LuaConstructor));
-            obj2.Destroy();
+            LuaConstructor obj = (LuaConstructor)ToLua.CheckObject(L, 1, typeof(LuaConstructor));
+            obj.Destroy();
             // Releases the Lua-side reference after the C# object is destroyed.
             ToLua.Destroy(L);
-            num = 0;
+            return 0;
         }
         catch (Exception exception)
         {
-            num = LuaDLL.toluaL_exception(L, exception, null, null);
+            return LuaDLL.toluaL_exception(L, exception, null, null);
         }
-        return num;
     }
 }

@@ -16,31 +16,27 @@ public class LuaInterface_LuaFieldWrap
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     private static int Get(IntPtr L)
     {
-        int num;
         try
         {
             // The field pushes its own results; the count it returns goes back to Lua.
-            num = ((LuaField)ToLua.CheckObject(L, 1, typeof(LuaField))).Get(L);
+            return ((LuaField)ToLua.CheckObject(L, 1, typeof(LuaField))).Get(L);
         }
         catch (Exception exception)
         {
-            num = LuaDLL.toluaL_exception(L, exception, null, null);
+            return LuaDLL.toluaL_exception(L, exception, null, null);
         }
-        return num;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     private static int Set(IntPtr L)
     {
-        int num;
         try
         {
-            num = ((LuaField)ToLua.CheckObject(L, 1, typeof(LuaField))).Set(L);
+            return ((LuaField)ToLua.CheckObject(L, 1, typeof(LuaField))).Set(L);
         }
         catch (Exception exception)
         {
-            num = LuaDLL.toluaL_exception(L, exception, null, null);
+            return LuaDLL.toluaL_exception(L, exception, null, null);
         }
-        return num;
     }
 }

@@ -16,38 +16,34 @@ public class LuaInterface_LuaMethodWrap
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     private static int Destroy(IntPtr L)
     {
-        int num;
         try
         {
             // Destroy takes exactly the object itself and returns no results.
             ToLua.CheckArgsCount(L, 1);
-            LuaMethod obj2 = (LuaMethod)ToLua.CheckObject(L, 1, typeof(LuaMethod));
-            obj2.Destroy();
+            LuaMethod obj = (LuaMethod)ToLua.CheckObject(L, 1, typeof(LuaMethod));
+            obj.Destroy();
             // Releases the Lua-side reference after the C# object is destroyed.
             ToLua.Destroy(L);
-            num = 0;
+            return 0;
         }
         catch (Exception exception)
         {
-            num = LuaDLL.toluaL_exception(L, exception, null, null);
+            return LuaDLL.toluaL_exception(L, exception, null, null);
         }
-        return num;
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     private static int Call(IntPtr L)
     {
-        int num;
         try
         {
             // The method reads its own arguments from the Lua stack and returns how many results
             // it pushed.
-            num = ((LuaMethod)ToLua.CheckObject(L, 1, typeof(LuaMethod))).Call(L);
+            return ((LuaMethod)ToLua.CheckObject(L, 1, typeof(LuaMethod))).Call(L);
         }
         catch (Exception exception)
         {
-            num = LuaDLL.toluaL_exception(L, exception, null, null);
+            return LuaDLL.toluaL_exception(L, exception, null, null);
         }
-        return num;
     }
 }
