@@ -5,22 +5,6 @@ using LuaInterface;
 
 public static class LuaBinder
 {
-	static LuaInterface.LuaCSFunction Events_UnityActionFunc;
-	static LuaInterface.LuaCSFunction Application_LowMemoryCallbackFunc;
-	static LuaInterface.LuaCSFunction Application_AdvertisingIdentifierCallbackFunc;
-	static LuaInterface.LuaCSFunction Application_LogCallbackFunc;
-	static LuaInterface.LuaCSFunction System_ActionFunc;
-	static LuaInterface.LuaCSFunction System_Predicate_intFunc;
-	static LuaInterface.LuaCSFunction System_Action_intFunc;
-	static LuaInterface.LuaCSFunction System_Comparison_intFunc;
-	static LuaInterface.LuaCSFunction System_Func_int_intFunc;
-	static LuaInterface.LuaCSFunction System_Action_bool_bytesFunc;
-	static LuaInterface.LuaCSFunction UILabel_ModifierFuncFunc;
-	static LuaInterface.LuaCSFunction UIWidget_OnDimensionsChangedFunc;
-	static LuaInterface.LuaCSFunction UIWidget_OnPostFillCallbackFunc;
-	static LuaInterface.LuaCSFunction UIWidget_HitCheckFunc;
-	static LuaInterface.LuaCSFunction UIDrawCall_OnRenderCallbackFunc;
-
 	/// <summary>
 	/// Registers every script-facing type with the Lua state. BeginModule/EndModule calls must stay
 	/// balanced and nested: each EndModule closes the most recent BeginModule, so a missing or
