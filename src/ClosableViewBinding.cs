@@ -6,9 +6,6 @@ public class ClosableViewBinding
     private static LuaInterface.LuaCSFunction closeFunction;
     private static LuaInterface.LuaCSFunction equalityFunction;
     private static LuaInterface.LuaCSFunction toStringFunction;
-    public ClosableViewBinding()
-    {
-    }
     public static void RegisterFunctions(LuaInterface.LuaState L)
     {
         L.BeginClass(typeof(Framework.ClosableView), typeof(Framework.ManagerAccessBehaviour), null);

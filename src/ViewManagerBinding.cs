@@ -7,9 +7,6 @@ public class ViewManagerBinding
     private static LuaInterface.LuaCSFunction createViewFunction;
     private static LuaInterface.LuaCSFunction createBoxFunction;
     private static LuaInterface.LuaCSFunction createPrefabFunction;
-    public ViewManagerBinding()
-    {
-    }
     private static LuaInterface.LuaCSFunction closeViewFunction;
     private static LuaInterface.LuaCSFunction setViewActiveFunction;
     private static LuaInterface.LuaCSFunction setViewEventFunction;
