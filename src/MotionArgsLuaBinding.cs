@@ -102,7 +102,7 @@ public class MotionArgsLuaBinding {
             MotionArgs obj = (MotionArgs)o;
             // Lua "ease" reads and writes RepeatCount and is pushed as an integer.
             var ret = obj.RepeatCount;
-            LuaDLL.lua_pushinteger(L, (int)ret);
+            LuaDLL.lua_pushinteger(L, ret);
             return 1;
         } catch(Exception e) {
             return LuaDLL.toluaL_exception(L, e, o, "attempt to index ease on a nil value");
