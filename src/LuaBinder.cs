@@ -5,22 +5,6 @@ using LuaInterface;
 
 public static class LuaBinder
 {
-	static LuaInterface.LuaCSFunction Events_UnityActionFunc;
-	static LuaInterface.LuaCSFunction Application_LowMemoryCallbackFunc;
-	static LuaInterface.LuaCSFunction Application_AdvertisingIdentifierCallbackFunc;
-	static LuaInterface.LuaCSFunction Application_LogCallbackFunc;
-	static LuaInterface.LuaCSFunction System_ActionFunc;
-	static LuaInterface.LuaCSFunction System_Predicate_intFunc;
-	static LuaInterface.LuaCSFunction System_Action_intFunc;
-	static LuaInterface.LuaCSFunction System_Comparison_intFunc;
-	static LuaInterface.LuaCSFunction System_Func_int_intFunc;
-	static LuaInterface.LuaCSFunction System_Action_bool_bytesFunc;
-	static LuaInterface.LuaCSFunction UILabel_ModifierFuncFunc;
-	static LuaInterface.LuaCSFunction UIWidget_OnDimensionsChangedFunc;
-	static LuaInterface.LuaCSFunction UIWidget_OnPostFillCallbackFunc;
-	static LuaInterface.LuaCSFunction UIWidget_HitCheckFunc;
-	static LuaInterface.LuaCSFunction UIDrawCall_OnRenderCallbackFunc;
-
 	/// <summary>
 	/// Registers every script-facing type with the Lua state. BeginModule/EndModule calls must stay
 	/// balanced and nested: each EndModule closes the most recent BeginModule, so a missing or
@@ -32,19 +16,19 @@ public static class LuaBinder
         // The null module is the global root; every module opened below is nested inside it until
         // the final EndModule.
         L.BeginModule(null);
-		CoreBindingsFirst.Register(L);
-		CoreBindingsSecond.Register(L);
-		CoreBindingsThird.Register(L);
-		CoreBindingsFourth.Register(L);
-		CoreBindingsFifth.RegisterSliderValue(L);
-		CoreBindingsSixth.RegisterSliderRange(L);
+		NativeCallBinding.Register(L);
+		SocketCipherBinding.Register(L);
+		CryptoHelperBinding.Register(L);
+		UIBalloonMoveBinding.Register(L);
+		UISliderValueBinding.RegisterSliderValue(L);
+		UISliderRangeBinding.RegisterSliderRange(L);
 		MotionArgsLuaBinding.Register(L);
-		CoreBindingsEighth.Register(L);
-		CoreBindingsNinth.Register(L);
-		CoreBindingsTenth.Register(L);
-		CoreBindingsEleventh.Register(L);
-		CoreBindingsTwelfth.Register(L);
-		CoreBindingsThirteenth.Register(L);
+		UICustomAnimatorBinding.Register(L);
+		UIFlowUVBinding.Register(L);
+		UISpriteFillAmountBinding.Register(L);
+		UILineDrawerBinding.Register(L);
+		UIDebugViewBinding.Register(L);
+		UILbNumAnimBinding.Register(L);
 		// Modules opened here are nested under the root, so scripts reach these types as
 		// LuaInterface.X.
 		L.BeginModule("LuaInterface");
@@ -54,17 +38,17 @@ public static class LuaBinder
 		LuaInterface_LuaConstructorWrap.Register(L);
 		L.EndModule();
 		L.BeginModule("UnityEngine");
-		UnityBindingsFirst.Register(L);
-		UnityBindingsSecond.Register(L);
-		UnityBindingsThird.Register(L);
-		UnityBindingsFourth.Register(L);
-		UnityBindingsFifth.Register(L);
-		UnityBindingsSixth.Register(L);
-		UnityBindingsSeventh.Register(L);
-		UnityBindingsEighth.Register(L);
-		UnityBindingsNinth.Register(L);
-		UnityBindingsTenth.Register(L);
-		UnityBindingsEleventh.Register(L);
+		UnityObjectBinding.Register(L);
+		UnityComponentBinding.Register(L);
+		BehaviourBinding.Register(L);
+		MonoBehaviourBinding.Register(L);
+		GameObjectBinding.Register(L);
+		TransformBinding.Register(L);
+		AudioClipBinding.Register(L);
+		ApplicationBinding.Register(L);
+		TimeBinding.Register(L);
+		PlayerPrefsBinding.Register(L);
+		ScreenBinding.Register(L);
 		// Opened while "UnityEngine" is still open, so the delegate factory is reached from Lua as
 		// UnityEngine.Events.UnityAction.
 		L.BeginModule("Events");
@@ -83,23 +67,23 @@ public static class LuaBinder
 		AppConfigBinding.RegisterAppConfig(L);
 		ByteBufferBinding.RegisterLuaBindings(L);
 		AppManagerBinding.RegisterAppManager(L);
-		FrameworkBindingsFourth.RegisterFunctions(L);
+		ViewManagerBinding.RegisterFunctions(L);
 		GameManagerBinding.RegisterGameManager(L);
 		SoundManagerBindings.RegisterSoundManager(L);
 		NetManagerBinding.RegisterNetManager(L);
 		ResManagerBindings.RegisterResManager(L);
 		LoadManagerBinding.RegisterLoadManager(L);
-		FrameworkBindingsTenth.RegisterFunctions(L);
-		ComponentBinding.RegisterComponent(L);
-		ManagerBaseBinding.RegisterManagerBase(L);
+		ClosableViewBinding.RegisterFunctions(L);
+		ManagerComponentBinding.RegisterManagerComponent(L);
+		ManagerAccessBehaviourBinding.RegisterManagerAccessBehaviour(L);
 		L.EndModule();
 		L.BeginModule("Extension");
-		ExtensionBindingsFirst.Register(L);
+		LoggerBinding.Register(L);
 		DeviceLuaBinding.RegisterLibrary(L);
 		NetworkLuaBinding.RegisterLib(L);
-		ExtensionBindingsFourth.Register(L);
-		ExtensionBindingsFifth.Register(L);
-		ExtensionBindingsSixth.Register(L);
+		ExtensionUtilBinding.Register(L);
+		GameObjectExtensionsBinding.Register(L);
+		UnitySpriteHelperBinding.Register(L);
 		L.EndModule();
 		// These factories build typed delegates from Lua functions, so scripts can pass callbacks
 		// to native APIs that expect System.Action, Predicate<int> and the like.

@@ -1,14 +1,11 @@
 /// <summary>
 /// Exposes Framework.ClosableView to Lua with Close, equality and string conversion.
 /// </summary>
-public class FrameworkBindingsTenth
+public class ClosableViewBinding
 {
     private static LuaInterface.LuaCSFunction closeFunction;
     private static LuaInterface.LuaCSFunction equalityFunction;
     private static LuaInterface.LuaCSFunction toStringFunction;
-    public FrameworkBindingsTenth()
-    {
-    }
     public static void RegisterFunctions(LuaInterface.LuaState L)
     {
         L.BeginClass(typeof(Framework.ClosableView), typeof(Framework.ManagerAccessBehaviour), null);

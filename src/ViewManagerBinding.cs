@@ -2,14 +2,11 @@
 /// Exposes Framework.ViewManager to Lua. Every Lua call passes the manager itself as argument 1, so
 /// the argument counts below include it.
 /// </summary>
-public class FrameworkBindingsFourth
+public class ViewManagerBinding
 {
     private static LuaInterface.LuaCSFunction createViewFunction;
     private static LuaInterface.LuaCSFunction createBoxFunction;
     private static LuaInterface.LuaCSFunction createPrefabFunction;
-    public FrameworkBindingsFourth()
-    {
-    }
     private static LuaInterface.LuaCSFunction closeViewFunction;
     private static LuaInterface.LuaCSFunction setViewActiveFunction;
     private static LuaInterface.LuaCSFunction setViewEventFunction;

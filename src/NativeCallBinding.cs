@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for NativeCall, the bridge to the native features.
-public class CoreBindingsFirst
+public class NativeCallBinding
 {
 	static LuaCSFunction createFunc;
 	static LuaCSFunction callLuaFunc;
@@ -129,7 +129,7 @@ public class CoreBindingsFirst
 		L.RegFunction("SetSdkUserId", setSdkUserIdFunc ?? (setSdkUserIdFunc = new LuaCSFunction(SetSdkUserId)));
 		L.RegFunction("AddSceneData", addSceneDataFunc ?? (addSceneDataFunc = new LuaCSFunction(AddSceneData)));
 		L.RegFunction("ReportEvent", reportEventFunc ?? (reportEventFunc = new LuaCSFunction(ReportEvent)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

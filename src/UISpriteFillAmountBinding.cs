@@ -3,7 +3,7 @@ using UnityEngine;
 using LuaInterface;
 
 // Lua bindings for UISpriteFillAmount.
-public class CoreBindingsTenth
+public class UISpriteFillAmountBinding
 {
 	static LuaCSFunction startFillAmountAnimFunc;
 	static LuaCSFunction opEqualsFunc;
@@ -13,7 +13,7 @@ public class CoreBindingsTenth
 	{
 		L.BeginClass(typeof(UISpriteFillAmount), typeof(MonoBehaviour));
 		L.RegFunction("StartFillAmountAnim", startFillAmountAnimFunc ?? (startFillAmountAnimFunc = new LuaCSFunction(StartFillAmountAnim)));
-		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityBindingsFirst.OpEquals)));
+		L.RegFunction("__eq", opEqualsFunc ?? (opEqualsFunc = new LuaCSFunction(UnityObjectBinding.OpEquals)));
 		L.RegFunction("__tostring", toStringFunc ?? (toStringFunc = new LuaCSFunction(ToLua.op_ToString)));
 		L.EndClass();
 	}

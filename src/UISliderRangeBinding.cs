@@ -5,7 +5,7 @@ using LuaInterface;
 /// Lua bindings for UISliderRange. Every entry point returns the number of values it left on the
 /// Lua stack, and turns C# exceptions into Lua errors so they do not cross into native code.
 /// </summary>
-public class CoreBindingsSixth
+public class UISliderRangeBinding
 {
 	/// <summary>
 	/// The delegates live in static fields so the instances handed to native Lua stay referenced
@@ -116,9 +116,9 @@ public class CoreBindingsSixth
 			// The cast to UnityEngine.Object means a value that is not one raises a Lua error
 			// instead of comparing false.
 			UnityEngine.Object obj = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object obj2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 2);
 			// This uses Unity's equality operator, so a destroyed object compares equal to nil.
-			bool value = obj == obj2;
+			bool value = obj == arg0;
 			LuaDLL.lua_pushboolean(L, value);
 			return 1;
 		}
@@ -177,8 +177,8 @@ public class CoreBindingsSixth
 		{
 			obj = ToLua.ToObject(L, 1);
 			UISliderRange uISliderRange = (UISliderRange)obj;
-			UnityEngine.Transform[] array = uISliderRange.transChips;
-			ToLua.Push(L, array);
+			UnityEngine.Transform[] transChips = uISliderRange.transChips;
+			ToLua.Push(L, transChips);
 			return 1;
 		}
 		catch (Exception e)
