@@ -7,7 +7,7 @@ class UIDragSlotBar : UIBaseDrag
     private Vector3 startPos, nowPos;
     private bool isDragging;
 
-    private UISprite sptite;
+    private UISprite sprite;
     private int spriteIndex = 1;
 
     private const float perOffset = 12f;
@@ -24,7 +24,7 @@ class UIDragSlotBar : UIBaseDrag
             drag = go.AddComponent<UIDragSlotBar>();
         }
 
-        drag.sptite = go.GetComponent<UISprite>();
+        drag.sprite = go.GetComponent<UISprite>();
         drag._callback = callback;
     }
 
@@ -46,7 +46,7 @@ class UIDragSlotBar : UIBaseDrag
             {
                 spriteIndex = (int)Mathf.Ceil(offset / perOffset);
                 spriteIndex = spriteIndex > maxFrame ? maxFrame : spriteIndex;
-                sptite.spriteName = "bar_" + spriteIndex.ToString("D2");
+                sprite.spriteName = "bar_" + spriteIndex.ToString("D2");
             }
         }
         else
@@ -81,7 +81,7 @@ class UIDragSlotBar : UIBaseDrag
         {
             yield return new WaitForSeconds(0.02f);
             spriteIndex--;
-            sptite.spriteName = "bar_" + spriteIndex.ToString("D2");
+            sprite.spriteName = "bar_" + spriteIndex.ToString("D2");
         }
     }
 
