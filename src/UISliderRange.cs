@@ -21,7 +21,7 @@ public class UISliderRange : MonoBehaviour
 	private const int MaxScale = 51;
 	private int[] SplitScale = new int[] { 50, 90 };
 	private LuaFunction func;
-	private UISlider silder;
+	private UISlider slider;
 
 	private void Awake()
 	{
@@ -30,8 +30,8 @@ public class UISliderRange : MonoBehaviour
 			goValue = lbValue.gameObject;
 		}
 
-		silder = GetComponent<UISlider>();
-		EventDelegate.Add(silder.onChange, OnValueChanged);
+		slider = GetComponent<UISlider>();
+		EventDelegate.Add(slider.onChange, OnValueChanged);
 	}
 
 	public void SetRange(long minValue, long maxValue, long minPerMoney,LuaFunction func)
@@ -43,8 +43,8 @@ public class UISliderRange : MonoBehaviour
 		rangeValue = maxValue - minValue;
 		// Step count is the number of minPerMoney increments plus one, capped at 51; e.g. range
 		// 2000 with minPerMoney 100 gives 21 steps.
-		silder.numberOfSteps = (int)Mathf.Min(Mathf.Ceil(1f * rangeValue / minPerMoney + 1), MaxScale);
-		silder.value = 0;
+		slider.numberOfSteps = (int)Mathf.Min(Mathf.Ceil(1f * rangeValue / minPerMoney + 1), MaxScale);
+		slider.value = 0;
 		UpdateView();
 	}
 
@@ -92,7 +92,7 @@ public class UISliderRange : MonoBehaviour
 			return;
 		}
 		// Index of the top visible chip; e.g. value 0.5 with 9 chips gives chip 4.
-		int pos = (int)(silder.value * (transChips.Length - 1));
+		int pos = (int)(slider.value * (transChips.Length - 1));
 		for (int i = 0; i < transChips.Length; i++)
 		{
 			var pos1 = transChips[i].localPosition;
@@ -140,7 +140,7 @@ public class UISliderRange : MonoBehaviour
 	/// </summary>
 	public long GetValue()
 	{
-		float t = silder.value;
+		float t = slider.value;
 		if (t >= 1f)
 		{
 			return maxValue;
@@ -149,7 +149,7 @@ public class UISliderRange : MonoBehaviour
 		{
 			return minValue;
 		}
-		int position = (int)Mathf.Ceil(t * (silder.numberOfSteps - 1));
+		int position = (int)Mathf.Ceil(t * (slider.numberOfSteps - 1));
 		// Up to 50 units: every step adds one minPerMoney.
 		if (rangeValue <= (minPerMoney * SplitScale[0]))
 		{

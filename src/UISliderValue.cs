@@ -18,12 +18,12 @@ public class UISliderValue : MonoBehaviour
 	private const long max_per_scale = 20;
 
 	private LuaFunction func;
-	private UISlider silder;
+	private UISlider slider;
 
 	private void Awake()
 	{
-		silder = GetComponent<UISlider>();
-		EventDelegate.Add(silder.onChange, OnValueChanged);
+		slider = GetComponent<UISlider>();
+		EventDelegate.Add(slider.onChange, OnValueChanged);
 	}
 
 	public void SetLuaFunCall(LuaFunction func)
@@ -48,21 +48,21 @@ public class UISliderValue : MonoBehaviour
 		_type = type;
 		// The slider's upper limit stops where range falls between min and max; e.g. min 1000, max
 		// 5000, range 3000 gives 0.5.
-		silder.maxValue = (float)(range - min) / (max - min);
+		slider.maxValue = (float)(range - min) / (max - min);
 		// A tiny nonzero start keeps GetValue off its exact-minimum branch.
-		silder.value = 0.00001f;
+		slider.value = 0.00001f;
 		UpdateView();
 	}
 
 	public void SetValue(long value)
 	{
-		silder.value = (float)(value - min) / (max - min);
+		slider.value = (float)(value - min) / (max - min);
 		UpdateView();
 	}
 
 	public long GetValue()
 	{
-		float t = Mathf.Min(silder.value, 1);
+		float t = Mathf.Min(slider.value, 1);
 		if (_type == 0)
 		{
 			return GetBuyingValue(min, max, t, range);
@@ -109,7 +109,7 @@ public class UISliderValue : MonoBehaviour
 		{
 			// The callback fires only at the slider's full end, telling Lua whether the value
 			// reached range.
-			if (silder.value == 1)
+			if (slider.value == 1)
 			{
 				func.Call(value >= range);
 			}
