@@ -69,7 +69,7 @@ public class UISliderValue : MonoBehaviour
 		}
 		else
 		{
-			return GetBetingValue(min, max, t);
+			return GetBettingValue(min, max, t);
 		}
 	}
 
@@ -116,7 +116,7 @@ public class UISliderValue : MonoBehaviour
 		}
 	}
 
-	private long GetBetingValue(long min_money, long max_money, double scale_value)
+	private long GetBettingValue(long min_money, long max_money, double scale_value)
 	{
 		if (scale_value >= 1)
 		{
@@ -140,8 +140,8 @@ public class UISliderValue : MonoBehaviour
 
 		double percent = 1.0 / scale;
 
-		long timer = (long)(scale_value / percent);
-		long value = (timer * unit + min_money);
+		long step = (long)(scale_value / percent);
+		long value = (step * unit + min_money);
 		return Math.Min(value, max_money);
 	}
 
@@ -160,8 +160,8 @@ public class UISliderValue : MonoBehaviour
 		double percent = 1.0 / scale;
 		// Buy-in steps are one min each, starting one step above min; the result never exceeds max
 		// or the player's range.
-		long timer = (long)(scale_value / percent) + 1;
-		long value = (timer * unit + min_money);
+		long step = (long)(scale_value / percent) + 1;
+		long value = (step * unit + min_money);
 		return Math.Min(Math.Min(value, max_money), user_max_money);
 	}
 
