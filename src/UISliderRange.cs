@@ -95,18 +95,18 @@ public class UISliderRange : MonoBehaviour
 		int pos = (int)(slider.value * (transChips.Length - 1));
 		for (int i = 0; i < transChips.Length; i++)
 		{
-			var pos1 = transChips[i].localPosition;
+			var chipPos = transChips[i].localPosition;
 			if (i <= pos)
 			{
 				UnitySpriteHelper.SetSpriteVisible(transChips[i].gameObject, true);
 				if (i == pos)
 				{
 					playFrameGo = transChips[i].gameObject;
-					pos1.x = UnityEngine.Random.Range(-5, 5);
+					chipPos.x = UnityEngine.Random.Range(-5, 5);
 					// The new top chip is pushed far out on z and only brought back when PlayFrame
 					// runs, so it appears after a short delay.
-					pos1.z = 100000;
-					transChips[i].localPosition = pos1;
+					chipPos.z = 100000;
+					transChips[i].localPosition = chipPos;
 
 					// Cancelling first keeps rapid slider moves from queuing several PlayFrame
 					// calls.
@@ -118,18 +118,18 @@ public class UISliderRange : MonoBehaviour
 					transChips[i].gameObject.SetSpriteName(frameName);
 					// A chip still parked at the far z from an earlier move is brought back with a
 					// fresh random x offset.
-					if (pos1.z >= 10000)
+					if (chipPos.z >= 10000)
 					{
-						pos1.x = UnityEngine.Random.Range(-5, 5);
-						pos1.z = 0;
-						transChips[i].localPosition = pos1;
+						chipPos.x = UnityEngine.Random.Range(-5, 5);
+						chipPos.z = 0;
+						transChips[i].localPosition = chipPos;
 					}
 				}
 			}
-			else if (i > pos && pos1.z < 10000)
+			else if (i > pos && chipPos.z < 10000)
 			{
-				pos1.z = 100000;
-				transChips[i].localPosition = pos1;
+				chipPos.z = 100000;
+				transChips[i].localPosition = chipPos;
 			}
 		}
 	}
