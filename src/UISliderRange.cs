@@ -153,8 +153,7 @@ public class UISliderRange : MonoBehaviour
 		// Up to 50 units: every step adds one minPerMoney.
 		if (rangeValue <= (minPerMoney * SplitScale[0]))
 		{
-			long value = position * minPerMoney + minValue;
-			return value;
+			return position * minPerMoney + minValue;
 		}
 		else if (rangeValue <= (minPerMoney * SplitScale[1]))
 		{
