@@ -50,7 +50,7 @@ public class UILbNumAnim : MonoBehaviour
         // target. When less than one frame remains, it snaps to the target.
         if (duration > Time.deltaTime && nowNumber != targetNumber)
         {
-            nowNumber = nowNumber + (long)((float)(targetNumber - nowNumber) * Time.deltaTime / duration);
+            nowNumber = nowNumber + (long)((targetNumber - nowNumber) * Time.deltaTime / duration);
         }
         else
         {
