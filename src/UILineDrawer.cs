@@ -74,8 +74,7 @@ public class UILineDrawer : MonoBehaviour
             else//中间插值点位置
             {
                 //i从1 ~ lineNum - 1 进行插值处理
-                Vector3 temp = Vector3.Lerp(lineVertexs[nowDrawLine- 1], lineVertexs[nowDrawLine], delta / perLineDuration);
-                lineRenderer.SetPosition(nowDrawLine, temp);
+                lineRenderer.SetPosition(nowDrawLine, Vector3.Lerp(lineVertexs[nowDrawLine- 1], lineVertexs[nowDrawLine], delta / perLineDuration));
             }
         }
         else
