@@ -76,13 +76,11 @@ public class UIProgressFillAmount : MonoBehaviour
             {
                 //首先算出来（此瞬间的进度条的数值=（1-初始值+目标值）*时间比）=（1 - fromValue + toValue）
                //符合最后自然向前转
-                float curValue = ((1 - fromValue + toValue) * (duration / maxDuration) + fromValue) % 1;
-                progress.value = curValue;
+                progress.value = ((1 - fromValue + toValue) * (duration / maxDuration) + fromValue) % 1;
             }
             else//正常情况
             {  //首先算出来（此瞬间的进度条的数值=（目标值-初始值）*时间比）
-                float curValue = (toValue - fromValue) * (duration / maxDuration) + fromValue;
-                progress.value = curValue;
+                progress.value = (toValue - fromValue) * (duration / maxDuration) + fromValue;
             }
         }
         else
