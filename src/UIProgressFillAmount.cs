@@ -9,7 +9,7 @@ public class UIProgressFillAmount : MonoBehaviour
     /// </summary>
     public bool isAlwaysForward = false;//是否保证UIProgressBar始终光正向渐变，对于顺时针的Radial类型的UIProgressBar需要开启（否则超过一圈的时候有时候会出现反向渐变）
 
-    private float duration = 1;
+    private float elapsed = 1;
     private float maxDuration;
     private float toValue;      //此瞬间进度条的数值
     private float fromValue;    //上个瞬间进度条的数值
@@ -29,7 +29,7 @@ public class UIProgressFillAmount : MonoBehaviour
     public void Play(float time,float toValue,bool isBegin)
     {
         enabled = true;
-        duration = 0;
+        elapsed = 0;
         maxDuration = time;
         //判定是否需要从0开始
         if (isBegin)
@@ -52,7 +52,7 @@ public class UIProgressFillAmount : MonoBehaviour
         fromValue = 0;
         toValue = 0;
         maxDuration = 0;
-        duration = 0;
+        elapsed = 0;
         if (func != null) func.Dispose();
         func = null;
     }
@@ -68,26 +68,26 @@ public class UIProgressFillAmount : MonoBehaviour
     void Update()
     {
         
-        duration += Time.deltaTime;
-        if (duration < maxDuration && fromValue != toValue)
+        elapsed += Time.deltaTime;
+        if (elapsed < maxDuration && fromValue != toValue)
         {
             //如果向前转并且目标值小于初始值的时候（如：从0.9转到0.3）
             if (isAlwaysForward && toValue < fromValue)
             {
                 //首先算出来（此瞬间的进度条的数值=（1-初始值+目标值）*时间比）=（1 - fromValue + toValue）
                //符合最后自然向前转
-                progress.value = ((1 - fromValue + toValue) * (duration / maxDuration) + fromValue) % 1;
+                progress.value = ((1 - fromValue + toValue) * (elapsed / maxDuration) + fromValue) % 1;
             }
             else//正常情况
             {  //首先算出来（此瞬间的进度条的数值=（目标值-初始值）*时间比）
-                progress.value = (toValue - fromValue) * (duration / maxDuration) + fromValue;
+                progress.value = (toValue - fromValue) * (elapsed / maxDuration) + fromValue;
             }
         }
         else
         {
             fromValue = toValue;
             progress.value = fromValue;
-            duration = 0;
+            elapsed = 0;
 
             // The Lua callback runs once per finished Play, then Update is disabled.
             if (func != null) func.Call();
