@@ -107,9 +107,7 @@ public class UIUniWebView : UniWebView
 			}
 		}
 		builder.Append("}");
-		var msg = LuaInterface.StringBuilderCache.GetStringAndRelease(builder);
-
-		NativeCall.CallLua("OnWebMessage", msg);
+		NativeCall.CallLua("OnWebMessage", LuaInterface.StringBuilderCache.GetStringAndRelease(builder));
 	}
 
 	// Quotes, backslashes and control characters become \u escapes, so a value stays one JSON string.
