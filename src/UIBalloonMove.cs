@@ -38,11 +38,11 @@ public class UIBalloonMove : MonoBehaviour
         if (m_time < second)
         {
             // Phase runs 0 to curveCount pi over the flight, giving curveCount half waves.
-            var tempInt = Mathf.Lerp(0, curveCount * Mathf.PI, m_time / second);
-            float mathfSinValue = Mathf.Sin(tempInt);
+            var phase = Mathf.Lerp(0, curveCount * Mathf.PI, m_time / second);
+            float mathfSinValue = Mathf.Sin(phase);
 
             // Wave height is distance over 2 * curveCount times curveHeight, e.g. 1600 / 16 = 100.
-            transform.localPosition = new Vector2(this.initPos.x + tempInt * deltaDistance, this.initPos.y + mathfSinValue * (distance / (curveCount * 2)) * curveHeight);
+            transform.localPosition = new Vector2(this.initPos.x + phase * deltaDistance, this.initPos.y + mathfSinValue * (distance / (curveCount * 2)) * curveHeight);
         }
         else
         {
