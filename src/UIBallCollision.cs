@@ -73,12 +73,12 @@ public class UIBallCollision : MonoBehaviour
         DoPlay(true);
     }
 
-    public void Play(string darw,LuaFunction luaFunc)
+    public void Play(string draw,LuaFunction luaFunc)
     {
         playState = PlayState.Play;
         collisionCount = 0;
         // Throws for any key not in ForceConfig.
-        forceData = ForceConfig[darw];
+        forceData = ForceConfig[draw];
         if (callback != null) callback.Dispose();
         callback = luaFunc;
     }
@@ -166,8 +166,8 @@ public class UIBallCollision : MonoBehaviour
             var tweener = collision.transform.DOLocalMove(ballTarget, ANIM_DURATION);
             tweener.SetEase(DG.Tweening.Ease.OutElastic);
 
-            var tween_0 = collision.transform.DOLocalRotate(Vector3.zero, 0.2f);
-            tween_0.OnComplete(() => {
+            var rotateTween = collision.transform.DOLocalRotate(Vector3.zero, 0.2f);
+            rotateTween.OnComplete(() => {
                 collision.transform.DOShakeRotation(0.3f, new Vector3(0, 0, 20), 100, 90, true);
             });
 
