@@ -76,11 +76,11 @@ class UIDragSwapItem : MonoBehaviour
         {
             tmpCell = cell;
 
-            int sou = tmpCell.transform.GetSiblingIndex();
+            int index = tmpCell.transform.GetSiblingIndex();
 
             if (_callback != null)
             {
-                _callback.Call(0, -1, sou);
+                _callback.Call(0, -1, index);
             }
         }
     }
