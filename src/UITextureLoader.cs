@@ -89,10 +89,10 @@ public class UITextureLoader : MonoBehaviour
 				}
 
 				// Another loader may have cached the same url while this request was in flight.
-				Texture tex1 = GetCache(url);
-				if(tex1 != null)
+				Texture cached = GetCache(url);
+				if(cached != null)
 				{
-					imageRender.mainTexture = tex1;
+					imageRender.mainTexture = cached;
                     OnComplete(url, true);
 					return;
 				}
