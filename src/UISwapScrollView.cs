@@ -121,12 +121,12 @@ public class UISwapScrollView : MonoBehaviour
         }
 
         mScroll.currentMomentum = Vector3.zero;
-        UIWidget.Pivot new_pivot = mScroll.contentPivot;
+        UIWidget.Pivot pivot = mScroll.contentPivot;
         // Pivot is switched only for this reset so the content aligns to the bottom, then
         // restored.
         mScroll.contentPivot = UIWidget.Pivot.Bottom;
         mScroll.ResetPosition();
-        mScroll.contentPivot = new_pivot;
+        mScroll.contentPivot = pivot;
     }
 
 
