@@ -321,10 +321,10 @@ public class UISwapScrollView : MonoBehaviour
         // The deleted item is reused at the tail index.
         SetItemPosition(deleteItem, lastRealIndex);
         //计算时间更新
-        var dieTime = (countDistance - 1) * DELAY_TIME + MOVE_TIME;
-        dieTime = dieTime < MOVE_TIME ? 0f : dieTime;
+        var invokeTime = (countDistance - 1) * DELAY_TIME + MOVE_TIME;
+        invokeTime = invokeTime < MOVE_TIME ? 0f : invokeTime;
         CancelInvoke("RestrictScrollView");
-        Invoke("RestrictScrollView", dieTime);
+        Invoke("RestrictScrollView", invokeTime);
     }
 
     protected void UpdateItem(Transform item, int realIndex)
