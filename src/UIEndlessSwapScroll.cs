@@ -230,18 +230,18 @@ public class UIEndlessSwapScroll : MonoBehaviour
         moveState = UIEndlessSwapScroll.MoveState.Idle;
     }
     
-    void SetItemPosition(Transform t, int realIndex, int warpIndex)
+    void SetItemPosition(Transform t, int realIndex, int wrapIndex)
     {
         t.localPosition = new Vector3(firstItemPos.x, firstItemPos.y - realIndex * rowSpacing, 0);
         t.name = realIndex.ToString();
-        UpdateItem(t, warpIndex, (int)UIEndlessSwapScroll.UpdateType.Exchange, realIndex);
+        UpdateItem(t, wrapIndex, (int)UIEndlessSwapScroll.UpdateType.Exchange, realIndex);
     }
 
-    void MoveItemPosition(Transform t, int realIndex, int warpIndex)
+    void MoveItemPosition(Transform t, int realIndex, int wrapIndex)
     {
         t.name = realIndex.ToString();
         t.DOLocalMove(new Vector3(firstItemPos.x, firstItemPos.y - realIndex * rowSpacing, 0), 0.3f);
-        UpdateItem(t, warpIndex, (int)UIEndlessSwapScroll.UpdateType.Stop, realIndex);
+        UpdateItem(t, wrapIndex, (int)UIEndlessSwapScroll.UpdateType.Stop, realIndex);
     }
 
     void UpdateItem(Transform item, int wrapIndex, int updateType, int realIndex)

@@ -265,11 +265,11 @@ public class UIEndlessSwapSmoothScroll : MonoBehaviour
         }
     }
 
-    void SetItemPosition(Transform t, int realIndex, int warpIndex)
+    void SetItemPosition(Transform t, int realIndex, int wrapIndex)
     {
         t.localPosition = new Vector3(firstItemPos.x, firstItemPos.y - realIndex * rowSpacing, 0);
         t.name = realIndex.ToString();
-        UpdateItem(t, warpIndex, null, realIndex);
+        UpdateItem(t, wrapIndex, null, realIndex);
     }
 
     void UpdateItem(Transform item, int wrapIndex, int? updateType, int realIndex)

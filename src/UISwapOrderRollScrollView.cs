@@ -176,11 +176,11 @@ public class UISwapOrderRollScrollView : MonoBehaviour
         }
     }
 
-    private void SetItemPosition(Transform t, int realIndex, int warpIndex)
+    private void SetItemPosition(Transform t, int realIndex, int wrapIndex)
     {
         t.localPosition = new Vector3(firstItemPos.x, firstItemPos.y - realIndex * rowSpacing, 0);
         t.name = realIndex.ToString();
-        UpdateItem(t, warpIndex, realIndex);
+        UpdateItem(t, wrapIndex, realIndex);
     }
 
     private void UpdateItem(Transform item, int wrapIndex, int realIndex)
