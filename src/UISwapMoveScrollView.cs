@@ -147,7 +147,7 @@ public class UISwapMoveScrollView : UISwapScrollView
             });
     }
 
-    public void MoveItemToCenter(bool isFroward, int swapIndex, int cycle, float duration)
+    public void MoveItemToCenter(bool isForward, int swapIndex, int cycle, float duration)
     {
         moveType = MoveType.ByCustom;
         moveDuration = 0f;
@@ -155,7 +155,7 @@ public class UISwapMoveScrollView : UISwapScrollView
 
         // The target index is the swap slot moved by whole laps, then set on the lap where
         // lastRealIndex lies.
-        int targetIndex = isFroward ? swapIndex + cycle * childCount : swapIndex - cycle * childCount;
+        int targetIndex = isForward ? swapIndex + cycle * childCount : swapIndex - cycle * childCount;
 		targetIndex += lastRealIndex - lastRealIndex % childCount;
 
         Vector3 initPos = transform.localPosition;
