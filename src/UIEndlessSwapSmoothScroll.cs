@@ -124,10 +124,10 @@ public class UIEndlessSwapSmoothScroll : MonoBehaviour
     {
         // Row count the strip has moved. stoppedRow is placed stoppedCircle laps further along in
         // the direction of the speed, so with y=-1230, 5 children and 2 laps it is -13-10 = -23.
-        float remainder = nowPos.y / rowSpacing;
+        float rowsMoved = nowPos.y / rowSpacing;
         int direction = runSpeed < 0 ? -1 : 1;
         
-        stoppedRow = Mathf.FloorToInt(remainder) + direction * stoppedCircle * childCount;
+        stoppedRow = Mathf.FloorToInt(rowsMoved) + direction * stoppedCircle * childCount;
 
         stoppingTargetPos.y = nowPos.y + direction * stoppingCircle * childCount * rowSpacing;
         stoppedTargetPos.y = stoppedRow * rowSpacing;
@@ -228,19 +228,19 @@ public class UIEndlessSwapSmoothScroll : MonoBehaviour
         moveState = UIEndlessSwapSmoothScroll.MoveState.Idle;
         // The tween time equals the distance to the stopped row divided by the run speed, so the
         // approach keeps roughly the same pace.
-        float rate = Mathf.Abs((stoppedRow * rowSpacing - transform.localPosition.y) / runSpeed);
+        float duration = Mathf.Abs((stoppedRow * rowSpacing - transform.localPosition.y) / runSpeed);
 
         if (isSpring)
         {
             // Spring: goes past by springOffset, then returns to the row in 0.1 s.
-            transform.DOLocalMoveY(stoppedRow * rowSpacing + springOffset, rate).OnComplete(() =>
+            transform.DOLocalMoveY(stoppedRow * rowSpacing + springOffset, duration).OnComplete(() =>
             {
                 transform.DOLocalMoveY(stoppedRow * rowSpacing, 0.1f).OnComplete(MoveEnd);
             });
         }
         else
         {
-            transform.DOLocalMoveY(stoppedRow * rowSpacing, rate).SetEase(Ease.InSine).OnComplete(MoveEnd);
+            transform.DOLocalMoveY(stoppedRow * rowSpacing, duration).SetEase(Ease.InSine).OnComplete(MoveEnd);
         }
     }
 
