@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class UIEndlessSwapOffsetScroll : UIEndlessSwapScroll {
 
-    float[] ySpacing;
+    float[] slotY;
     float[] xPos;
     Vector2[,] vertsOffset;
     const int VERTS_COUNT = 4;
@@ -17,7 +17,7 @@ public class UIEndlessSwapOffsetScroll : UIEndlessSwapScroll {
     public override void Awake()
     {
         base.Awake();
-        ySpacing = new float[childCount];
+        slotY = new float[childCount];
         xPos = new float[childCount];
         vertsOffset = new Vector2[childCount, VERTS_COUNT];
         for (int i = 0; i < childCount; i++)
@@ -26,7 +26,7 @@ public class UIEndlessSwapOffsetScroll : UIEndlessSwapScroll {
             mSprites.Add(sprite);
             // Rest heights for each slot in parent space; Move compares against these, so the
             // children must be laid out before Awake.
-            ySpacing[i] = mChildren[i].localPosition.y + transform.localPosition.y;
+            slotY[i] = mChildren[i].localPosition.y + transform.localPosition.y;
             xPos[i] = mChildren[i].localPosition.x;
             for (int j = 0; j < VERTS_COUNT; j++)
             {
@@ -38,20 +38,20 @@ public class UIEndlessSwapOffsetScroll : UIEndlessSwapScroll {
     public override void Move()
     {
         base.Move();
-        float deltaY;
+        float itemY;
         float per;
         for (int i = 0; i < childCount; i++)
         {
-            deltaY = mChildren[i].localPosition.y + transform.localPosition.y;
+            itemY = mChildren[i].localPosition.y + transform.localPosition.y;
             // Finds the first slot j that the item is above, then blends from slot j toward slot
             // j-1.
             for (int j = 1; j < childCount; j++)
             {
-                if (deltaY > ySpacing[j])
+                if (itemY > slotY[j])
                 {
                     // per is the fraction of a row the item has moved past slot j. For example, 30
                     // above with rowSpacing 60 gives 0.5, the midpoint.
-                    per = ((deltaY - ySpacing[j]) / rowSpacing);
+                    per = ((itemY - slotY[j]) / rowSpacing);
                     for (int k = 0; k < VERTS_COUNT; k++) {
                         if (vertsOffset[j,k] != vertsOffset[j-1,k])
                         {
