@@ -104,27 +104,27 @@ public class UIAutoLayout : MonoBehaviour
 
     void AdaptionLeftToRight(List<UIWidget> widgetsList)
     {        
-        float left_last_x, left_lasct_width, left_this_width;
+        float neighbourPos, neighbourExtent, ownExtent;
         Vector3 pos;
         // Going left from the fixed widget, each one's right edge sits spacing away from its
         // neighbour's left edge; a fixedIndex past the active list fixes its last widget.
         for (int i = Mathf.Min(fixedIndex, widgetsList.Count - 1) - 1; i >= 0; i--)
         {
-            left_last_x = widgetsList[i + 1].transform.localPosition.x;
-            left_lasct_width = (widgetsList[i + 1].pivotOffset.x * widgetsList[i + 1].width);
-            left_this_width = (1f - widgetsList[i].pivotOffset.x) * widgetsList[i].width;
+            neighbourPos = widgetsList[i + 1].transform.localPosition.x;
+            neighbourExtent = (widgetsList[i + 1].pivotOffset.x * widgetsList[i + 1].width);
+            ownExtent = (1f - widgetsList[i].pivotOffset.x) * widgetsList[i].width;
             pos = widgetsList[i].transform.localPosition;
-            pos.x = left_last_x - (left_lasct_width + left_this_width + spacing);
+            pos.x = neighbourPos - (neighbourExtent + ownExtent + spacing);
             widgetsList[i].transform.localPosition = pos;            
         }
 
         for (int i = fixedIndex + 1; i < widgetsList.Count; i++)
         {            
-            left_last_x = widgetsList[i - 1].transform.localPosition.x;
-            left_lasct_width = (1f - widgetsList[i - 1].pivotOffset.x) * widgetsList[i - 1].width;
-            left_this_width = widgetsList[i].pivotOffset.x * widgetsList[i].width;
+            neighbourPos = widgetsList[i - 1].transform.localPosition.x;
+            neighbourExtent = (1f - widgetsList[i - 1].pivotOffset.x) * widgetsList[i - 1].width;
+            ownExtent = widgetsList[i].pivotOffset.x * widgetsList[i].width;
             pos = widgetsList[i].transform.localPosition;
-            pos.x = left_last_x + (left_lasct_width + left_this_width + spacing);
+            pos.x = neighbourPos + (neighbourExtent + ownExtent + spacing);
             widgetsList[i].transform.localPosition = pos;
         }
     }
@@ -132,17 +132,17 @@ public class UIAutoLayout : MonoBehaviour
 
     void AdaptionTopToBottom(List<UIWidget> widgetsList)
     {
-        float left_last_x, left_lasct_width, left_this_width;
+        float neighbourPos, neighbourExtent, ownExtent;
         Vector3 pos;
 
         
         for (int i = Mathf.Min(fixedIndex, widgetsList.Count - 1) - 1; i >= 0; i--)
         {
-            left_last_x = widgetsList[i + 1].transform.localPosition.y;
-            left_lasct_width = (1f - widgetsList[i + 1].pivotOffset.y) * widgetsList[i + 1].height;
-            left_this_width = widgetsList[i].pivotOffset.y * widgetsList[i].height;
+            neighbourPos = widgetsList[i + 1].transform.localPosition.y;
+            neighbourExtent = (1f - widgetsList[i + 1].pivotOffset.y) * widgetsList[i + 1].height;
+            ownExtent = widgetsList[i].pivotOffset.y * widgetsList[i].height;
             pos = widgetsList[i].transform.localPosition;
-            pos.y = left_last_x + (left_lasct_width + left_this_width + spacing);
+            pos.y = neighbourPos + (neighbourExtent + ownExtent + spacing);
             widgetsList[i].transform.localPosition = pos;
             // lastItemPos ends as the final placed widget, or stays from an earlier run if only
             // the fixed one exists.
@@ -151,11 +151,11 @@ public class UIAutoLayout : MonoBehaviour
 
         for (int i = fixedIndex + 1; i < widgetsList.Count; i++)
         {
-            left_last_x = widgetsList[i - 1].transform.localPosition.y;
-            left_lasct_width = widgetsList[i - 1].pivotOffset.y * widgetsList[i - 1].height;
-            left_this_width = (1f - widgetsList[i].pivotOffset.y) * widgetsList[i].height;
+            neighbourPos = widgetsList[i - 1].transform.localPosition.y;
+            neighbourExtent = widgetsList[i - 1].pivotOffset.y * widgetsList[i - 1].height;
+            ownExtent = (1f - widgetsList[i].pivotOffset.y) * widgetsList[i].height;
             pos = widgetsList[i].transform.localPosition;
-            pos.y = left_last_x - (left_lasct_width + left_this_width + spacing);
+            pos.y = neighbourPos - (neighbourExtent + ownExtent + spacing);
             widgetsList[i].transform.localPosition = pos;
             lastItemPos = pos;
         }       
