@@ -199,10 +199,10 @@ public class UIAutoLayout : MonoBehaviour
         }
 
         //高度的一半
-        var halfWidth = (height + spacing * (widgetsList.Count - 1)) / 2;
+        var halfHeight = (height + spacing * (widgetsList.Count - 1)) / 2;
 
         Vector3 pos = widgetsList[0].transform.localPosition;
-        pos.y = halfWidth - widgetsList[0].height * (1 - widgetsList[0].pivotOffset.y);
+        pos.y = halfHeight - widgetsList[0].height * (1 - widgetsList[0].pivotOffset.y);
         widgetsList[0].transform.localPosition = pos;
         fixedIndex = 0;
         AdaptionTopToBottom(widgetsList);
