@@ -307,12 +307,12 @@ public class UISwapScrollView : MonoBehaviour
         for (int i = 0; i < childCount; i++)
         {
             Transform t = mChildren[i];
-            int dis = int.Parse(t.name);
-            if (dis > index)
+            int itemIndex = int.Parse(t.name);
+            if (itemIndex > index)
             {
                 countDistance += 1;
-                dis = dis - 1;
-                MoveItemPosition(t, dis, deleteItem); 
+                itemIndex = itemIndex - 1;
+                MoveItemPosition(t, itemIndex, deleteItem); 
             }
         }
         maxIndex -= 1;
