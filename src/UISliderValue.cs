@@ -18,12 +18,12 @@ public class UISliderValue : MonoBehaviour
 	private const long max_per_scale = 20;
 
 	private LuaFunction func;
-	private UISlider silder;
+	private UISlider slider;
 
 	private void Awake()
 	{
-		silder = GetComponent<UISlider>();
-		EventDelegate.Add(silder.onChange, OnValueChanged);
+		slider = GetComponent<UISlider>();
+		EventDelegate.Add(slider.onChange, OnValueChanged);
 	}
 
 	public void SetLuaFunCall(LuaFunction func)
@@ -48,28 +48,28 @@ public class UISliderValue : MonoBehaviour
 		_type = type;
 		// The slider's upper limit stops where range falls between min and max; e.g. min 1000, max
 		// 5000, range 3000 gives 0.5.
-		silder.maxValue = (float)(range - min) / (max - min);
+		slider.maxValue = (float)(range - min) / (max - min);
 		// A tiny nonzero start keeps GetValue off its exact-minimum branch.
-		silder.value = 0.00001f;
+		slider.value = 0.00001f;
 		UpdateView();
 	}
 
 	public void SetValue(long value)
 	{
-		silder.value = (float)(value - min) / (max - min);
+		slider.value = (float)(value - min) / (max - min);
 		UpdateView();
 	}
 
 	public long GetValue()
 	{
-		float t = Mathf.Min(silder.value, 1);
+		float t = Mathf.Min(slider.value, 1);
 		if (_type == 0)
 		{
 			return GetBuyingValue(min, max, t, range);
 		}
 		else
 		{
-			return GetBetingValue(min, max, t);
+			return GetBettingValue(min, max, t);
 		}
 	}
 
@@ -109,14 +109,14 @@ public class UISliderValue : MonoBehaviour
 		{
 			// The callback fires only at the slider's full end, telling Lua whether the value
 			// reached range.
-			if (silder.value == 1)
+			if (slider.value == 1)
 			{
 				func.Call(value >= range);
 			}
 		}
 	}
 
-	private long GetBetingValue(long min_money, long max_money, double scale_value)
+	private long GetBettingValue(long min_money, long max_money, double scale_value)
 	{
 		if (scale_value >= 1)
 		{
@@ -140,8 +140,8 @@ public class UISliderValue : MonoBehaviour
 
 		double percent = 1.0 / scale;
 
-		long timer = (long)(scale_value / percent);
-		long value = (timer * unit + min_money);
+		long step = (long)(scale_value / percent);
+		long value = (step * unit + min_money);
 		return Math.Min(value, max_money);
 	}
 
@@ -160,8 +160,8 @@ public class UISliderValue : MonoBehaviour
 		double percent = 1.0 / scale;
 		// Buy-in steps are one min each, starting one step above min; the result never exceeds max
 		// or the player's range.
-		long timer = (long)(scale_value / percent) + 1;
-		long value = (timer * unit + min_money);
+		long step = (long)(scale_value / percent) + 1;
+		long value = (step * unit + min_money);
 		return Math.Min(Math.Min(value, max_money), user_max_money);
 	}
 

@@ -121,12 +121,12 @@ public class UISwapScrollView : MonoBehaviour
         }
 
         mScroll.currentMomentum = Vector3.zero;
-        UIWidget.Pivot new_pivot = mScroll.contentPivot;
+        UIWidget.Pivot pivot = mScroll.contentPivot;
         // Pivot is switched only for this reset so the content aligns to the bottom, then
         // restored.
         mScroll.contentPivot = UIWidget.Pivot.Bottom;
         mScroll.ResetPosition();
-        mScroll.contentPivot = new_pivot;
+        mScroll.contentPivot = pivot;
     }
 
 
@@ -307,12 +307,12 @@ public class UISwapScrollView : MonoBehaviour
         for (int i = 0; i < childCount; i++)
         {
             Transform t = mChildren[i];
-            int dis = int.Parse(t.name);
-            if (dis > index)
+            int itemIndex = int.Parse(t.name);
+            if (itemIndex > index)
             {
                 countDistance += 1;
-                dis = dis - 1;
-                MoveItemPosition(t, dis, deleteItem); 
+                itemIndex = itemIndex - 1;
+                MoveItemPosition(t, itemIndex, deleteItem); 
             }
         }
         maxIndex -= 1;
@@ -321,10 +321,10 @@ public class UISwapScrollView : MonoBehaviour
         // The deleted item is reused at the tail index.
         SetItemPosition(deleteItem, lastRealIndex);
         //计算时间更新
-        var dieTime = (countDistance - 1) * DELAY_TIME + MOVE_TIME;
-        dieTime = dieTime < MOVE_TIME ? 0f : dieTime;
+        var invokeTime = (countDistance - 1) * DELAY_TIME + MOVE_TIME;
+        invokeTime = invokeTime < MOVE_TIME ? 0f : invokeTime;
         CancelInvoke("RestrictScrollView");
-        Invoke("RestrictScrollView", dieTime);
+        Invoke("RestrictScrollView", invokeTime);
     }
 
     protected void UpdateItem(Transform item, int realIndex)
