@@ -297,7 +297,7 @@ public class UIExpandSwapScroll : MonoBehaviour
     /// <summary>
     /// 将列表中的某个元素删除
     /// </summary>
-    public void DelteItem(Transform deleteItem)
+    public void DeleteItem(Transform deleteItem)
     {
         // Items after the deleted one slide back one slot, each delayed by its distance from the
         // deleted index so they move in a cascade.

@@ -117,7 +117,7 @@ public class UISwapOrderRollScrollView : MonoBehaviour
         }
     }
 
-    public void PlayScorll(int number)
+    public void PlayScroll(int number)
     {
         // Distance still left from the last shown number back to 0. With last=3 and 10 numbers it
         // is 7*100 = 700, so adding number*rowSpacing lands on the new number.

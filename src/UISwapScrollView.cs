@@ -4,7 +4,7 @@ using DG.Tweening;
 
 /// <summary>
 /// Recycles a fixed pool of child items while scrolling; each child's name holds the data index it
-/// currently shows, and OnMove, UpdateItems and DelteItem parse it back.
+/// currently shows, and OnMove, UpdateItems and DeleteItem parse it back.
 /// </summary>
 [RequireComponent(typeof(UIScrollView))]
 public class UISwapScrollView : MonoBehaviour
@@ -298,7 +298,7 @@ public class UISwapScrollView : MonoBehaviour
         }
     }
 
-    public virtual void DelteItem(Transform deleteItem)
+    public virtual void DeleteItem(Transform deleteItem)
     {
         if (maxIndex < 0)
             return;

@@ -187,7 +187,7 @@ public class UISwapVariableSpacingScrollView : UISwapScrollView
         }
     }
 
-    public override void DelteItem(Transform deleteItem)
+    public override void DeleteItem(Transform deleteItem)
     {
         if (maxIndex < 0)
             return;

@@ -490,7 +490,7 @@ E.ResetScrollToTop(go) Say('top') E.ResetScrollWithPivot(go, 4) Say('middle') E.
         Lua(U + "U.SetExpandScrollMaxIndex(go, 9, true)");
         Host.Frame();
         Lua(U + "U.ExpandScrollItem(go, 1, true) U.ExpandScrollItem(go, 3, true)");
-        go.GetComponent<UIExpandSwapScroll>().DelteItem(go.transform.Find("2"));
+        go.GetComponent<UIExpandSwapScroll>().DeleteItem(go.transform.Find("2"));
         Host.RunFrames(60);
         Func<float[]> ys = () => Items(go).OrderBy(t => int.Parse(t.name)).Select(t => t.localPosition.y).ToArray();
         Assert.Equal(new[] { 0f, -100, -250, -400, -500, -600 }, ys());

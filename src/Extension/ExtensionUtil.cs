@@ -841,7 +841,7 @@ namespace Extension
         static public void DeleteSwapScrollItem(GameObject go, GameObject deleteItem)
         {
             var widget = go.GetComponent<UISwapScrollView>();
-            widget.DelteItem(deleteItem.transform);
+            widget.DeleteItem(deleteItem.transform);
         }
 
         static public void UpdateSwapScrollItems(GameObject go)
@@ -1071,7 +1071,7 @@ namespace Extension
             var widget = go.GetComponent<UISwapOrderRollScrollView>();
             if (widget != null)
             {
-                widget.PlayScorll(number);
+                widget.PlayScroll(number);
             }
         }
 
