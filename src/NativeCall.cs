@@ -446,19 +446,19 @@ public class NativeCall : MonoBehaviour
 
     /// <summary>
     /// Reaches a manager object through the activity's _getManagement, then calls mgrMethod on the
-    /// object returned by mgrGeter.
+    /// object returned by mgrGetter.
     /// </summary>
-    private static T CallMgr<T>(String mgrGeter, String mgrMethod, params object[] args)
+    private static T CallMgr<T>(String mgrGetter, String mgrMethod, params object[] args)
     {
         using (AndroidJavaObject manage = Call<AndroidJavaObject>("_getManagement"))
-        using (AndroidJavaObject mgr = manage.Call<AndroidJavaObject>(mgrGeter))
+        using (AndroidJavaObject mgr = manage.Call<AndroidJavaObject>(mgrGetter))
             return mgr.Call<T>(mgrMethod, args);
     }
 
-    private static void CallMgr(String mgrGeter, String mgrMethod, params object[] args)
+    private static void CallMgr(String mgrGetter, String mgrMethod, params object[] args)
     {
         using (AndroidJavaObject manage = Call<AndroidJavaObject>("_getManagement"))
-        using (AndroidJavaObject mgr = manage.Call<AndroidJavaObject>(mgrGeter))
+        using (AndroidJavaObject mgr = manage.Call<AndroidJavaObject>(mgrGetter))
             mgr.Call(mgrMethod, args);
     }
     #endregion

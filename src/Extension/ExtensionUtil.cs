@@ -872,10 +872,10 @@ namespace Extension
         }
         #endregion
         #region UISwapMoveScrollView
-        static public void MoveSwapItemToCenter(GameObject go, bool isFroward, int swapIndex, int cycle, float duration)
+        static public void MoveSwapItemToCenter(GameObject go, bool isForward, int swapIndex, int cycle, float duration)
         {
             var widget = go.GetComponent<UISwapMoveScrollView>();
-            widget.MoveItemToCenter(isFroward, swapIndex, cycle, duration);
+            widget.MoveItemToCenter(isForward, swapIndex, cycle, duration);
         }
 
         static public void SetSwapMoveType(GameObject go, int typeIndex)

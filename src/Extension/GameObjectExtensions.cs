@@ -606,13 +606,13 @@ namespace Extension
             if (atlasObj == null)
                 return list;
 
-            var atlasTempalte = atlasObj.GetComponent<UIAtlas>();
-            if (atlasTempalte != null)
+            var atlasTemplate = atlasObj.GetComponent<UIAtlas>();
+            if (atlasTemplate != null)
             {
-                list = new string[atlasTempalte.spriteList.Count];
-                for (int i = 0; i < atlasTempalte.spriteList.Count; i++)
+                list = new string[atlasTemplate.spriteList.Count];
+                for (int i = 0; i < atlasTemplate.spriteList.Count; i++)
                 {
-                    list[i] = atlasTempalte.spriteList[i].name;
+                    list[i] = atlasTemplate.spriteList[i].name;
                 }
             }
             return list;
@@ -774,8 +774,8 @@ namespace Extension
                 // text did fit, the last fitted character is dropped and "..." appended: a fitted
                 // "Hello wor" becomes "Hello wo...". If the text fits, or nothing fitted, the full
                 // text is shown.
-                bool isWrapFulll = label.Wrap(text, out wrapText, label.height);
-                if (!isWrapFulll && !string.IsNullOrEmpty(wrapText))
+                bool isWrapFull = label.Wrap(text, out wrapText, label.height);
+                if (!isWrapFull && !string.IsNullOrEmpty(wrapText))
                 {
                     wrapText = wrapText.Substring(0, wrapText.Length - 1);
                     wrapText += "...";

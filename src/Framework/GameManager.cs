@@ -33,7 +33,7 @@ namespace Framework
             }
         }
 
-        #region ----Game Menegement----
+        #region ----Game Management----
         /// <summary>
         /// 进入游戏
         /// </summary>
