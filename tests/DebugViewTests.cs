@@ -107,7 +107,11 @@ public class DebugViewTests : BridgeTest
             Say("UIDebugView.Create()");
             Host.Frame();
             Press("Hotfix");
-            Wait(() => { Press("Hotfix"); return Logs.Count(l => l.StartsWith("Server file")) == 2; });
+            int lines = Logs.Count;
+            // The run's download error is logged as it ends; then a press starts the second run.
+            Wait(() => Logs.Count > lines);
+            Press("Hotfix");
+            Wait(() => Logs.Count(l => l.StartsWith("Server file")) == 2);
             Assert.Contains("Server file " + AppConfig.HotfixUrl + "/data_v1.txt", Logs);
             Assert.DoesNotContain(Logs, l => l.StartsWith("Local file") || l.StartsWith("Download list count"));
         }

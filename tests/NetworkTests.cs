@@ -81,6 +81,10 @@ public class NetworkTests : GameTest
 
     void Expect(params string[] lines) => Wait(() => { lock (Logs) return lines.All(Logs.Contains); });
 
+    /// <summary>Waits for the report of the socket's end, Closed or, when the end comes as an error, Error: sockets report
+    /// from their own threads into NetManager's static queue, so a report still pending would reach the next case.</summary>
+    void ExpectEnd() => Wait(() => { lock (Logs) return Logs.Contains("state 19") || Logs.Contains("state 18"); });
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -120,6 +124,7 @@ public class NetworkTests : GameTest
             Lua("Extension.ExtensionUtil.GetNetManager():Close()");
             Assert.True(server.Ended());
         }
+        ExpectEnd();
     }
 
     [Theory]
@@ -150,6 +155,7 @@ public class NetworkTests : GameTest
             Expect("20 10 6687 on");
             Assert.DoesNotContain(Logs, l => l.StartsWith("state"));
         }
+        ExpectEnd();
     }
 
     [Fact]
